@@ -1,0 +1,35 @@
+/// <summary>
+/// NoAttack is last, value 28, so a default field reads as JAB.
+/// </summary>
+public enum AttackClass
+{
+	JAB,
+	JABFOLLOWUP,
+	JABENDER,
+	JABLOW,
+	JABLOWFOLLOWUP,
+	JABLOWENDER,
+	FIERCE,
+	FIERCEFOLLOWUP,
+	FIERCEENDER,
+	AIRJAB,
+	AIRJABFOLLOWUP,
+	AIRJABENDER,
+	UPPERCUT,
+	FIERCEAIRPOUND,
+	POUND,
+	JABDASH,
+	JABLOWDASH,
+	HOP,
+	DASH,
+	DASHDW,
+	GRAB,
+	GRABAIR,
+	GRABDASH,
+	JABEXTRA1,
+	JABEXTRA2,
+	JABEXTRA3,
+	JABEXTRA4,
+	JABEXTRA5,
+	NoAttack
+}

@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+/// <summary>
+/// Internal, so only code in this assembly can use it.
+/// </summary>
+internal enum CARPETAS
+{
+	Props,
+	PropsArbolesFolder
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the spawned enemy typed as EnemyStateControllerBase.
+/// </summary>
+public interface EnemyInWaveObjectObserver
+{
+	void OnEnemySpawned(EnemyStateControllerBase enemy);
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Carries no data; passed as saveCallback to SaveGameData.
+/// </summary>
+public delegate void OnSaveGame();

@@ -1,0 +1,381 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Switch for a sliding door. Standing in the trigger and pushing the stick plays sounds, shuts off
+/// the listed lasers and slides the sibling "puerta" object to local x 0.7. It can also hand the
+/// camera to another target.
+/// </summary>
+public class Puerta : MonoBehaviour {
+
+	bool activo = true;
+
+	public Transform gui_A_Mostrar_Over;
+	GuiPuerta guiPuerta;
+
+	bool puertaCerrada = true;
+
+	bool puedeAbrir = false;
+
+	GameObject objPuerta;
+
+	public easeEquations easeTypes;
+
+	Vector3 puertaPosOriginal;
+
+	public bool cerradoAutomatico = true;
+
+	public bool nuevoFollowCam;
+	public TiposMovNewTarget tipoMovNewTarget = TiposMovNewTarget.Fade;
+	public GameObject newTarget;
+	public float newTargetTimeTransition = 1f;
+	public bool ZoomNuevoFollowCam = false;
+	public float ZoomNuevoFollowValue = 5f;
+	GameObject camara;
+	public float inTapaNegra = 0.25f;
+	public float outTapaNegra = 0.25f;
+	public float tiempoEnNewFollow = 1f;
+
+	public bool tieneGrafico = false;
+
+	Light luzSwitch;
+	SpriteRenderer botonOff;
+	SpriteRenderer botonOn;
+
+	public Color luzOn;
+	public Color luzOff;
+
+	public GameObject[] lasers;
+
+	public string funcionAudioOpenDoor = string.Empty;
+	public string funcionAudioCloseDoor = string.Empty;
+	public string funcionAudioCickDoor = string.Empty;
+
+	public float timeBeforeOpenCloseAction = 0.75f;
+	public float timeToOpenCloseDoor = 1.35f;
+	public float timeToStayOppened = 1.7f;
+
+	public enum TiposMovNewTarget
+	{
+		Fade,
+		Transicion
+	}
+
+
+	// Use this for initialization
+	void Start () {
+	
+		// Only direct children are scanned. If more than one child has a Light, the last one found
+		// is the one used.
+		foreach (Transform t in transform)
+		{
+			if (t.GetComponent<SpriteRenderer>())
+			{
+				if (t.name=="botonOn")
+					botonOn = t.GetComponent<SpriteRenderer>();
+
+				if (t.name=="botonOff")
+					botonOff = t.GetComponent<SpriteRenderer>();
+			}
+			if (t.GetComponent<Light>())
+			{
+				luzSwitch = t.GetComponent<Light>();
+			}
+		}
+
+		// Starts in the off look. This does nothing unless both "botonOn" and "botonOff" children
+		// were found.
+		cambiaEncendido(false);
+
+		camara = GameObject.Find("Main Camera");
+
+		easeTypes = gameObject.AddComponent<easeEquations>();
+
+		if (gui_A_Mostrar_Over != null)
+			guiPuerta = gui_A_Mostrar_Over.GetComponent<GuiPuerta>();
+
+		// Needs a parent that has a child named "puerta". The door's x at Start is later used as
+		// its closed position.
+		objPuerta = transform.parent.transform.Find("puerta").gameObject;
+		
+		puertaPosOriginal = objPuerta.transform.localPosition;
+
+	}
+
+
+	void OnTriggerEnter(Collider col)
+	{
+		// Only the object named "RandallCC" counts. The prompt shows only while the door is
+		// closed, but opening is allowed either way.
+		if (col.transform.name == "RandallCC")
+		{
+			if (activo)
+			{
+				if (puertaCerrada)
+				{
+					if (guiPuerta != null)
+						guiPuerta.FadeToVisible();
+				}
+				puedeAbrir = true;
+			}
+
+		}
+	}
+
+	void OnTriggerExit(Collider col)
+	{
+		if (col.transform.name == "RandallCC")
+		{
+			if (guiPuerta != null)
+				guiPuerta.FadeToZero();
+
+			if (activo)
+				puedeAbrir = false;
+		}
+	}
+
+
+
+	void Update()
+	{
+
+		if (puedeAbrir)
+		{
+			// The stick angle must be within 22.5 degrees either side of 0, a 45-degree cone, and
+			// the stick must be active.
+			if (Mathf.Abs(EncounterController.Instance.ThePlayerController._axisAngle) <= 22.5f &&
+			    EncounterController.Instance.ThePlayerController._axisAngleActive == true)
+			{
+				if (guiPuerta != null)
+					guiPuerta.FadeToZero();
+
+				if (funcionAudioCickDoor != (string.Empty))
+				{
+					Vector3 posAudio = this.transform.position;
+					// The click is always placed at (0, 0, -100), whatever the door's position.
+					// The open sound keeps the switch's x and y.
+					posAudio.x = 0;
+					posAudio.y = 0;
+					posAudio.z = -100;
+					DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(funcionAudioCickDoor,posAudio);
+				}
+
+				if (funcionAudioOpenDoor != (string.Empty))
+				{
+					Vector3 posAudio = this.transform.position;
+					posAudio.z = -100;
+					DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(funcionAudioOpenDoor,posAudio);
+				}
+
+				if (lasers.Length>0)
+				{
+					foreach(GameObject laser in lasers)
+					{
+						// Entries without a Rayo are skipped.
+						if (laser.GetComponent<Rayo>())
+						{
+							laser.GetComponent<Rayo>().ApagaRayo();
+						}
+					}
+				}
+
+				// 0.7 is the open x. Both movers compare against this exact float literal to
+				// decide between the open and closed branches.
+				StartCoroutine(MoverPuerta(objPuerta.transform.localPosition.x, 0.7f));
+				cambiaEncendido(true);
+
+				if (nuevoFollowCam)
+				{
+					if (tipoMovNewTarget == TiposMovNewTarget.Fade)
+						StartCoroutine(AsignaNuevoFollow());
+					else if (tipoMovNewTarget == TiposMovNewTarget.Transicion)
+						StartCoroutine(AsignaNuevoFollowTransicion());
+
+					// Player control and device input are switched off for the camera move. This
+					// class never switches them back on.
+					EncounterController.Instance.ThePlayerController.PLAYERCONTROLLED = false;
+					EncounterController.Instance.ThePlayerController.IObj.GetInputFromDevice = false;
+					EncounterController.Instance.ThePlayerController.IObj.ResetController();
+				}
+
+			}
+		}
+	}
+
+	/// <summary>
+	/// Runs at once, unlike the Fade path, which waits 0.5 s first.
+	/// </summary>
+	IEnumerator AsignaNuevoFollowTransicion()
+	{
+		CameraSmoothFollow2D camClass = camara.GetComponent<CameraSmoothFollow2D>();
+		camClass.llamando_transicion(newTarget, tiempoEnNewFollow, ZoomNuevoFollowCam, ZoomNuevoFollowValue, newTargetTimeTransition, true);
+		yield return new WaitForSeconds (0.02f);
+	}
+
+	/// <summary>
+	/// Only OpenDoor and CloseDoor set and read this flag. The player-driven MoverPuerta ignores
+	/// it.
+	/// </summary>
+	bool moviendoPuerta = false;
+
+	public bool OpenDoor()
+	{
+		if (moviendoPuerta)
+			return false;
+		
+		moviendoPuerta = true;
+		// Started by name with one argument, so it can also be stopped by name.
+		StartCoroutine("MoverPuertaEncuentro",0.7f);
+		return true;
+	}
+
+	public bool CloseDoor()
+	{
+		if (moviendoPuerta)
+			return false;
+		
+		moviendoPuerta = true;
+		StartCoroutine("MoverPuertaEncuentro",puertaPosOriginal.x);
+		return true;
+	}
+
+	/// <summary>
+	/// Waits timeBeforeOpenCloseAction, then moves x linearly over timeToOpenCloseDoor, one step
+	/// per physics tick. At 1.35 s with a 0.02 s step, that is 68 steps.
+	/// </summary>
+	public IEnumerator MoverPuertaEncuentro(float posFinal)
+	{
+		yield return new WaitForSeconds(timeBeforeOpenCloseAction);
+
+		float timeStart = 0;
+		float timeEnd = timeToOpenCloseDoor;
+		float valStart= objPuerta.transform.localPosition.x;
+		float valEnd= posFinal;
+		
+		
+		float ease = 0;
+		Vector3 laPos = objPuerta.transform.localPosition;
+		
+		
+		while (timeStart < timeEnd)
+		{
+			ease = easeTypes.linearTween(timeStart, valStart, valEnd - valStart, timeEnd); 	
+			laPos.x = ease;
+			objPuerta.transform.localPosition = laPos;
+			
+			timeStart += Time.fixedDeltaTime;
+			yield return new WaitForFixedUpdate(); 
+			
+		} //End While
+		
+		// The last tween step lands short of the target, so x is set exactly here.
+		laPos.x = posFinal;
+		objPuerta.transform.localPosition = laPos;
+
+		// An open door has no collider, so the player can pass. A closed door blocks again.
+		if (posFinal==0.7f)
+		{
+			puertaCerrada = false;
+			objPuerta.GetComponent<Collider>().enabled = false;
+		}else{
+			objPuerta.GetComponent<Collider>().enabled = true;
+			puertaCerrada = true;
+		}
+		
+		moviendoPuerta = false;
+	}
+
+	/// <summary>
+	/// Player-driven move. With the defaults, an auto-closing cycle takes 0.75 + 1.35 + 1.7 + 0.75
+	/// + 1.35 = 5.9 s.
+	/// </summary>
+	public IEnumerator MoverPuerta(float _valStart, float _valEnd)
+	{
+		yield return new WaitForSeconds(timeBeforeOpenCloseAction);
+
+		float timeStart = 0;
+		float timeEnd = timeToOpenCloseDoor;
+		float valStart=_valStart;
+		float valEnd=_valEnd;
+
+		// Marked open for the whole move, so the prompt stays hidden until the close finishes.
+		puertaCerrada = false;
+		
+		float ease = 0;
+		Vector3 laPos = objPuerta.transform.localPosition;
+
+
+		while (timeStart < timeEnd)
+		{
+			ease = easeTypes.linearTween(timeStart, valStart, valEnd - valStart, timeEnd); 	
+			laPos.x = ease;
+			objPuerta.transform.localPosition = laPos;
+			
+			timeStart += Time.fixedDeltaTime;
+			yield return new WaitForFixedUpdate(); 
+			
+		} //End While
+
+		if (_valEnd == 0.7f)
+		{
+			objPuerta.GetComponent<Collider>().enabled = false;
+			
+			if (cerradoAutomatico)
+			{
+				yield return new WaitForSeconds(timeToStayOppened);
+
+				if (funcionAudioCloseDoor != (string.Empty))
+				{
+					Vector3 posAudio = this.transform.position;
+					posAudio.z = -100;
+					DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(funcionAudioCloseDoor,posAudio);
+				}
+
+				// The close starts from wherever the opening tween ended. puertaCerrada goes true
+				// only after that close completes.
+				StartCoroutine(MoverPuerta(objPuerta.transform.localPosition.x, puertaPosOriginal.x));
+			}
+		}else{
+			objPuerta.GetComponent<Collider>().enabled = true;
+			puertaCerrada = true;
+
+		}
+
+
+
+	}
+
+	void cambiaEncendido(bool tipoEncendido)
+	{
+		if (botonOn != null && botonOff != null)
+		{
+			if (tipoEncendido)
+			{
+				botonOn.enabled = true;
+				botonOff.enabled = false;
+				if (luzSwitch!=null)
+					luzSwitch.color= luzOn;
+			}else{
+				botonOn.enabled = false;
+				botonOff.enabled = true;
+				if (luzSwitch!=null)
+					luzSwitch.color= luzOff;
+			}
+
+
+		}
+
+	}
+	
+	IEnumerator AsignaNuevoFollow()
+	{
+		yield return new WaitForSeconds(0.5f);
+
+		CameraSmoothFollow2D camClass = camara.GetComponent<CameraSmoothFollow2D>();
+		camClass.llamando(newTarget, inTapaNegra, outTapaNegra, tiempoEnNewFollow);
+		yield return new WaitForSeconds (0f);
+	}
+	
+
+
+}

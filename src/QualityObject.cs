@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Qlevel is the level VideoMenuController passes to QualitySettings.SetQualityLevel.
+/// </summary>
+public class QualityObject : MonoBehaviour
+{
+	public int Qlevel;
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class SampleInfo : MonoBehaviour 
+{
+	/// <summary>
+	/// OnGUI draws this every GUI event. The button opens the URL in the system browser.
+	/// </summary>
+	void OnGUI()
+	{
+		GUILayout.Label("iTween can spin, shake, punch, move, handle audio, fade color and transparency \nand much more with each task needing only one line of code.");
+		// BeginHorizontal must be paired with EndHorizontal, or GUILayout reports a layout error.
+		GUILayout.BeginHorizontal();
+		GUILayout.Label("iTween works with C#, JavaScript and Boo. For full documentation and examples visit:");
+		if (GUILayout.Button("http://itween.pixelplacement.com"))
+		{
+			Application.OpenURL("http://itween.pixelplacement.com");
+		}
+		GUILayout.EndHorizontal();
+	}
+}
