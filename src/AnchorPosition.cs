@@ -6,5 +6,6 @@ public enum AnchorPosition
 	OnTheGround,
 	OnTheCeiling,
 	OnTheLeftWall,
-	OnTheRightWall
+	OnTheRightWall,
+	NONE
 }

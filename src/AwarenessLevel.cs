@@ -23,5 +23,11 @@ public enum AwarenessLevel
 	Controlled,
 	Reacting,
 	OutsideEncounter,
-	EnemyActive
+	EnemyActive,
+	/// <summary>
+	/// Checked by some behaviours; nothing sets them yet.
+	/// </summary>
+	NonActive,
+	Suspended,
+	SENSORIAL_CONCIENTIOUS
 }

@@ -381,7 +381,7 @@ public class BehaviorControlLaserEnemy : MonoBehaviour {
 				break;
 			}	
 			//Si el chucho esta en el piso o en el techo
-			if ( _movementController.PosicionCuerpo == AnchorPosition.OnTheCeiling || _movementController.PosicionCuerpo == AnchorPosition.OnTheFloor) 
+			if ( _movementController.PosicionCuerpo == AnchorPosition.OnTheCeiling || _movementController.PosicionCuerpo == AnchorPosition.OnTheGround) 
 			{
 				//Revisa hacia donde queda el jugador
 				relativePosition = EncounterController.Instance.getPlayerRelativePosition (_movementController.MyBody.transform);
@@ -464,7 +464,7 @@ public class BehaviorControlLaserEnemy : MonoBehaviour {
 				if (_decelerateForHeadingChange)
 				{
 
-					if(_movementController.PosicionCuerpo == AnchorPosition.OnTheCeiling || _movementController.PosicionCuerpo == AnchorPosition.OnTheFloor)
+					if(_movementController.PosicionCuerpo == AnchorPosition.OnTheCeiling || _movementController.PosicionCuerpo == AnchorPosition.OnTheGround)
 					{
 						_distanceToRandall = Mathf.Abs (EncounterController.Instance.ThePlayerController.transform.position.x - _movementController.MyBody.transform.position.x);
 					} 

@@ -1877,9 +1877,9 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 		bool interrumpeAtaqueDashOrilla = false;
 		bool randallKilledBySceneDamage = false;
 
-		if (DashShieldAction != InputAction.Error) {
+		if (DashShieldAction != InputAction.NoButton) {
 			// Only the configured shield action becomes a dash attack. The hit is looked up by
-			// name, and its knockDown_ItemDrop reaction is the one that carries the stun.
+			// name, and its Stunt_Regular reaction (the ground stun, which reads Stun) is the one held.
 			if (accion.ActionType == DashShieldAction) {
 				for (int i=0;i<myBodyController.peleaReaccion.GolpesObj.Count;i++) {
 					switch (DashShieldAction) {
@@ -1917,7 +1917,7 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 				}
 				
 				for (int i=0;i<infoGolpePeleaReacciones.reacciones.Length;i++) {
-					if (infoGolpePeleaReacciones.reacciones[i].TypeReaccion == PeleaReacciones.TypeReaccion.knockDown_ItemDrop) {
+					if (infoGolpePeleaReacciones.reacciones[i].TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Stunt_Regular) {
 						
 						selectedReactionObjet = infoGolpePeleaReacciones.reacciones[i];
 						break;
@@ -2194,6 +2194,11 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 	}
 
 	public InputAction DashShieldAction;
+	/// <summary>
+	/// Prefab with a ProjectileController, left beside the player when the dash attack pins them
+	/// against a wall or an edge.
+	/// </summary>
+	public GameObject DanioEstaticoHostil;
 
 	List<PerfilAccionAtaque> listaPerfiles;
 	int currentRange = -1;

@@ -665,7 +665,7 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
                         if (this.listaPerfiles[x] != null && this.accion != null)
                         {
                             //Revisa si la acción que estaba ejecutando se puede interrumpir (es un dash)
-                            if (!(this.accion.ActionType == InputAction.JumpButton || this.accion.ActionType == InputAction.BackDash || this.accion.ActionType == InputAction.DashButton) || this.accion.ActionType < InputAction.MAXimproveThisSection)
+                            if (!(this.accion.ActionType == InputAction.JumpButton || this.accion.ActionType == InputAction.BackDash || this.accion.ActionType == InputAction.DashButton) || this.accion.ActionType < InputAction.FierceButton)
                             {
                                 //Ni modo de igual manera interrumpir la acción porque Randall sigue en otro rango
                                 //aunque su posición cambie
@@ -1691,7 +1691,7 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
     /// is what callers poll. A null profile or action list ends at once with the flag cleared. A
     /// HeadingState of 0 means no forced direction.
     /// </summary>
-    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = 0)
+    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = HeadingState.HeadingZero)
     {
         secondsTotal = 0;
         if (currentActionProfile == null || currentActionProfile.AccionesEnPerfil == null)
@@ -2114,14 +2114,14 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
                     // OpuestoARandall actions are re-sent when the robot ends up facing him.
                     if (tmpAccion.DireccionParaAccion == ActionHeading.HaciaRandall)
                     {
-                        if (botController.RandallRelativePosition != myBodyController.direction)
+                        if ((int)botController.RandallRelativePosition != myBodyController.direction)
                             botController.sendToInput(tmpAccion.ActionType, tmpAccion.SecondsForAction, false, tmpAccion.DireccionParaAccion);
                     }
                     else
                     {
                         if (tmpAccion.DireccionParaAccion == ActionHeading.OpuestoARandall)
                         {
-                            if (botController.RandallRelativePosition == myBodyController.direction)
+                            if ((int)botController.RandallRelativePosition == myBodyController.direction)
                                 botController.sendToInput(tmpAccion.ActionType, tmpAccion.SecondsForAction, false, tmpAccion.DireccionParaAccion);
                         }
                     }
@@ -2300,7 +2300,7 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
                 break;
             default:
 
-                if (accion.ActionType < InputAction.MAXimproveThisSection)
+                if (accion.ActionType < InputAction.FierceButton)
                     yield break;
 
                 myIObj.SetVerticalAxis1Frame(UpDownState.ZERO);

@@ -1521,7 +1521,7 @@ public class BehaviourSystemUnderground : BehaviourSystemBase
 					accion.ActionType == InputAction.WalkLeft ||
 					accion.ActionType == InputAction.WalkRight ||
 					accion.ActionType == InputAction.Wonkie ||
-					accion.ActionType == InputAction.None
+					accion.ActionType == InputAction.NoButton
 				)) {
 
 					break;

@@ -1316,7 +1316,7 @@ public class BehaviourSystemVolante : BehaviourSystemBase
 
 
     
-    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = 0)
+    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = HeadingState.HeadingZero)
     {
         float secondsTotal = 0f;
 
@@ -1713,7 +1713,7 @@ public class BehaviourSystemVolante : BehaviourSystemBase
                         // wonkie and null actions. Attacks run out their time.
                         if (accion.ActionType == InputAction.AxisMovement || accion.ActionType == InputAction.AxisMovementLeft || accion.ActionType == InputAction.AxisMovementRight || accion.ActionType == InputAction.AxisMovementStop ||
                             accion.ActionType == InputAction.Walk || accion.ActionType == InputAction.BackWalk || accion.ActionType == InputAction.WalkLeft || accion.ActionType == InputAction.WalkRight || accion.ActionType == InputAction.Wonkie ||
-                            accion.ActionType == InputAction.Null)
+                            accion.ActionType == InputAction.NoButton)
                         {
                             break;
                         }

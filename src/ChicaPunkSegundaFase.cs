@@ -86,7 +86,7 @@ public class ChicaPunkSegundaFase : MonoBehaviour
 		// The model is hidden by zero scale and Die called only once grounded and IDLE.
 		while (true) {
 			if (enemyController.bodyController.isGrounded
-			    && enemyController.bodyController.stateRandall == ActionState.IDLE) {
+			    && enemyController.bodyController.stateRandall == randallCharacterController.State.Stand) {
 				break;
 			}
 			yield return new WaitForFixedUpdate ();

@@ -38,7 +38,7 @@ public class ChompBlocks : Hazzard {
         }
     }
 
-    public void StartHazzard() {
+    public override void StartHazzard() {
         isRunning = true;
         StopBlock();
     }

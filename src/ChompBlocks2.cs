@@ -32,7 +32,7 @@ public class ChompBlocks2 : Hazzard {
     /// <summary>
     /// Only switches on the detector ray. Detected still triggers a drop without it.
     /// </summary>
-    public void StartHazzard() {
+    public override void StartHazzard() {
         isRunning = true;
     }
 

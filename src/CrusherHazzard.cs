@@ -70,7 +70,7 @@ public class CrusherHazzard : Hazzard {
         }
     }
 
-    public void StartHazzard() {
+    public override void StartHazzard() {
         _doingShake = false;
         _doingSoftShake = false;
         // direction becomes ±1, with 0 treated as closing. -3 becomes -1. Later checks compare

@@ -180,7 +180,7 @@ public class TriggerCinematic : ConversationBase
 	void  Start ()
 	{
         // A cutscene already recorded in the save data disables itself, so it plays once per save.
-        if (SaveValue != RandallCharDialogs.none)
+        if (SaveValue != RandallCharDialogs.NONE)
         {
             if (RandallGame.Instance.CharData.HasDialog(SaveValue))
             {
@@ -224,7 +224,7 @@ public class TriggerCinematic : ConversationBase
 	//start first encounter
 	public void StartCinematic(){
         // Recorded at the start, not the end, so leaving mid-cutscene still counts it as seen.
-        if (SaveValue != RandallCharDialogs.none)
+        if (SaveValue != RandallCharDialogs.NONE)
         {
             RandallGame.Instance.CharData.AddDialog(SaveValue);
         }

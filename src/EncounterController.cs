@@ -356,7 +356,7 @@ public class EncounterController : MonoBehaviour
 		randallWallet = new Wallet(0f);
 
 		Debug.Log(_thePlayerController);
-		_thePlayerController.LifeGauge.LoadSavedValues();
+		_thePlayerController.LifeGauge.LoadSavedValues(null);
 
 
 		/*********************************************

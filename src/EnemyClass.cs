@@ -35,5 +35,6 @@ public enum EnemyClass
 	EnemigoNovatoPlus,
 	EnemigoWarden,
 	EnemigoChicaPunk,
-	EnemigoRandallViejo
+	EnemigoRandallViejo,
+	None
 }

@@ -100,7 +100,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 		{
 			// While Reacting, an empty mental shield is not restarted here. The exit from Reacting
 			// restarts it instead.
-			if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue <= 0f && !this.esperandoParaRegenerar && !this.BarraEscudoMental.Replenishing && this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+			if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue <= 0f && !this.esperandoParaRegenerar && !this.BarraEscudoMental.Replenishing && this.generalState != AwarenessLevel.Reacting)
 			{
 				this.EnemigoConEscudoMental = false;
 				this.esperandoParaRegenerar = true;
@@ -112,7 +112,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 				// The regular shield regenerates only if CanAutoReplenish is set and the enemy is
 				// not Reacting. Otherwise it breaks for good: the projectile is thrown, the visual
 				// is hidden and BarraEscudo is nulled, so this branch runs once.
-				if (this.BarraEscudo.CanAutoReplenish && this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+				if (this.BarraEscudo.CanAutoReplenish && this.generalState != AwarenessLevel.Reacting)
 				{
 					this.esperandoParaRegenerar = true;
 					this.restartShield(this.BarraEscudo);
@@ -154,7 +154,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 			{
 				this.bodyController.IsInvencible = true;
 			}
-			if (this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+			if (this.generalState != AwarenessLevel.Reacting)
 			{
 				// On entering a reaction, hit FX children are cleared and both shields stop their
 				// automatic processes.
@@ -171,7 +171,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 							}
 						}
 					}
-					this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.Reacting);
+					this.SetGeneralState(AwarenessLevel.Reacting);
 					if (this.BarraEscudoMental != null)
 					{
 						this.esperandoParaRegenerar = false;
@@ -209,13 +209,13 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 				// SetGeneralState turns this back on for EnemyActive. For Communicating it stays
 				// off.
 				this.BehaviourComponent.enabled = false;
-				if (this.MyClass == EnemyStateControllerBase.EnemyClass.EnemigoRandallViejo)
+				if (this.MyClass == EnemyClass.EnemigoRandallViejo)
 				{
-					this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.Communicating);
+					this.SetGeneralState(AwarenessLevel.Communicating);
 				}
 				else
 				{
-					this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.EnemyActive);
+					this.SetGeneralState(AwarenessLevel.EnemyActive);
 				}
 				if (this.BarraEscudoMental != null)
 				{
@@ -247,18 +247,18 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 		}
 	}
 
-	public override void SetGeneralState(EnemyStateControllerBase.AwarenessLevel state)
+	public override void SetGeneralState(AwarenessLevel state)
 	{
 		this.SetSensorAviability(false);
 		switch (state)
 		{
-		case EnemyStateControllerBase.AwarenessLevel.Retreating:
-		case EnemyStateControllerBase.AwarenessLevel.EnemyActive:
-		case EnemyStateControllerBase.AwarenessLevel.Searching:
-		case EnemyStateControllerBase.AwarenessLevel.Engaging:
+		case AwarenessLevel.Retreating:
+		case AwarenessLevel.EnemyActive:
+		case AwarenessLevel.Searching:
+		case AwarenessLevel.Engaging:
 			// Every active-type state collapses to EnemyActive. Coming out of Reacting flags the
 			// behaviour to resume through its interruptor.
-			if (this.generalState == EnemyStateControllerBase.AwarenessLevel.Reacting)
+			if (this.generalState == AwarenessLevel.Reacting)
 			{
 				this.BehaviourComponent.ReturningFromReaction = true;
 				this.BehaviourComponent.ActivateInterruptor = true;
@@ -267,20 +267,20 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 			{
 				this.BehaviourComponent.ReturningFromReaction = false;
 			}
-			this.generalState = EnemyStateControllerBase.AwarenessLevel.EnemyActive;
+			this.generalState = AwarenessLevel.EnemyActive;
 			this.BehaviourComponent.enabled = true;
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Idle:
+		case AwarenessLevel.Idle:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);
 			this.bodyController.IObj.SetVerticalAxisValue(UpDownState.ZERO);
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Communicating:
-		case EnemyStateControllerBase.AwarenessLevel.Reacting:
+		case AwarenessLevel.Communicating:
+		case AwarenessLevel.Reacting:
 			this.bodyController.IObj.ResetController();
 			this.generalState = state;
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Dying:
+		case AwarenessLevel.Dying:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);
 			this.bodyController.IObj.SetVerticalAxisValue(UpDownState.ZERO);
@@ -314,7 +314,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 		}
 	}
 
-	public override void resetEnemy(HeadingState h, EnemyStateControllerBase.AwarenessLevel a)
+	public override void resetEnemy(HeadingState h, AwarenessLevel a)
 	{
 		// A zero heading is treated as facing -1.
 		float direction = (float)h;
@@ -410,7 +410,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 					this.ProximitySensorCollection[i].gameObject.SetActive(true);
 				}
 			}
-			this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.EnemyActive);
+			this.SetGeneralState(AwarenessLevel.EnemyActive);
 		}
 		return true;
 	}

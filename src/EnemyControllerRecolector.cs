@@ -97,7 +97,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 			return;
 		}
 		// While Reacting, an empty mental shield waits for the Reacting exit to restart it.
-		if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue <= 0f && !this.esperandoParaRegenerar && !this.BarraEscudoMental.Replenishing && this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+		if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue <= 0f && !this.esperandoParaRegenerar && !this.BarraEscudoMental.Replenishing && this.generalState != AwarenessLevel.Reacting)
 		{
 			this.EnemigoConEscudoMental = false;
 			this.esperandoParaRegenerar = true;
@@ -108,7 +108,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 			this.EnemigoConEscudo = false;
 			// If the shield can't regenerate now, it breaks for good and BarraEscudo is nulled, so
 			// this branch runs once.
-			if (this.BarraEscudo.CanAutoReplenish && this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+			if (this.BarraEscudo.CanAutoReplenish && this.generalState != AwarenessLevel.Reacting)
 			{
 				this.esperandoParaRegenerar = true;
 				this.restartShield(this.BarraEscudo);
@@ -142,7 +142,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 				this.BarraEscudo = null;
 			}
 		}
-		if (this.generalState != EnemyStateControllerBase.AwarenessLevel.Reacting)
+		if (this.generalState != AwarenessLevel.Reacting)
 		{
 			// On entering a reaction, hit FX are cleared and the shields stop their automatic
 			// processes.
@@ -159,7 +159,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 						}
 					}
 				}
-				this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.Reacting);
+				this.SetGeneralState(AwarenessLevel.Reacting);
 				if (this.BarraEscudoMental != null)
 				{
 					this.esperandoParaRegenerar = false;
@@ -196,7 +196,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 			else
 			{
 				this.BehaviourComponent.enabled = false;
-				this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.EnemyActive);
+				this.SetGeneralState(AwarenessLevel.EnemyActive);
 				if (this.BarraEscudoMental != null)
 				{
 					if (this.BarraEscudoMental.CurrentValue <= 0f)
@@ -227,18 +227,18 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 		}
 	}
 
-	public override void SetGeneralState(EnemyStateControllerBase.AwarenessLevel state)
+	public override void SetGeneralState(AwarenessLevel state)
 	{
 		this.SetSensorAviability(false);
 		switch (state)
 		{
-		case EnemyStateControllerBase.AwarenessLevel.Retreating:
-		case EnemyStateControllerBase.AwarenessLevel.EnemyActive:
-		case EnemyStateControllerBase.AwarenessLevel.Searching:
-		case EnemyStateControllerBase.AwarenessLevel.Engaging:
+		case AwarenessLevel.Retreating:
+		case AwarenessLevel.EnemyActive:
+		case AwarenessLevel.Searching:
+		case AwarenessLevel.Engaging:
 			// Active-type states collapse to EnemyActive. Leaving Reacting flags the behaviour to
 			// resume through its interruptor.
-			if (this.generalState == EnemyStateControllerBase.AwarenessLevel.Reacting)
+			if (this.generalState == AwarenessLevel.Reacting)
 			{
 				this.BehaviourComponent.ReturningFromReaction = true;
 				this.BehaviourComponent.ActivateInterruptor = true;
@@ -247,20 +247,20 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 			{
 				this.BehaviourComponent.ReturningFromReaction = false;
 			}
-			this.generalState = EnemyStateControllerBase.AwarenessLevel.EnemyActive;
+			this.generalState = AwarenessLevel.EnemyActive;
 			this.BehaviourComponent.enabled = true;
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Idle:
+		case AwarenessLevel.Idle:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);
 			this.bodyController.IObj.SetVerticalAxisValue(UpDownState.ZERO);
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Communicating:
-		case EnemyStateControllerBase.AwarenessLevel.Reacting:
+		case AwarenessLevel.Communicating:
+		case AwarenessLevel.Reacting:
 			this.bodyController.IObj.ResetController();
 			this.generalState = state;
 			break;
-		case EnemyStateControllerBase.AwarenessLevel.Dying:
+		case AwarenessLevel.Dying:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);
 			this.bodyController.IObj.SetVerticalAxisValue(UpDownState.ZERO);
@@ -293,7 +293,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 		}
 	}
 
-	public override void resetEnemy(HeadingState h, EnemyStateControllerBase.AwarenessLevel a)
+	public override void resetEnemy(HeadingState h, AwarenessLevel a)
 	{
 		// Requires a recolectorExtendedController on the same object. Unlike the basic reset, the
 		// shield, CanBeControlled, CanDie, DyingProcessStarted and scale are left as they are.
@@ -375,7 +375,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 					this.ProximitySensorCollection[i].gameObject.SetActive(true);
 				}
 			}
-			this.SetGeneralState(EnemyStateControllerBase.AwarenessLevel.EnemyActive);
+			this.SetGeneralState(AwarenessLevel.EnemyActive);
 		}
 		return true;
 	}

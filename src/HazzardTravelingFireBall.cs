@@ -30,7 +30,7 @@ public class HazzardTravelingFireBall : MonoBehaviour
         _currentHorizontalHeading = startingHorizontalHeading;
         _currentVerticalHeading = startingVerticalHeading;
 
-        if (_currentHorizontalHeading != HeadingState.Neutral || _currentVerticalHeading != UpDownState.NEUTRAL)
+        if (_currentHorizontalHeading != HeadingState.HeadingZero || _currentVerticalHeading != UpDownState.ZERO)
         {
             StartCoroutine("process_pause");        
         }
@@ -56,11 +56,11 @@ public class HazzardTravelingFireBall : MonoBehaviour
             _currentSeconsPause += Time.fixedDeltaTime;
         }
 
-        if (_currentHorizontalHeading != HeadingState.Neutral)
+        if (_currentHorizontalHeading != HeadingState.HeadingZero)
         {
             StartCoroutine("process_horizontalMovement");
         }
-        else if (_currentVerticalHeading != UpDownState.NEUTRAL)
+        else if (_currentVerticalHeading != UpDownState.ZERO)
         {
             StartCoroutine("process_verticalMovement");
         }

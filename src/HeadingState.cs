@@ -7,5 +7,9 @@ public enum HeadingState
 {
 	HeadingLeft = -1,
 	HeadingZero,
-	HeadingRight = 1
+	HeadingRight = 1,
+	/// <summary>
+	/// No preset direction (LaserDimension). Not a heading: 2, outside the -1..1 sign range.
+	/// </summary>
+	NoImporta
 }

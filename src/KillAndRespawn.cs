@@ -106,7 +106,7 @@ public class KillAndRespawn : MonoBehaviour {
 				GameController.Instance.randallController.NoDirection ();
 				// In hard mode, dying inside a persistent encounter counts as losing the fight; -1
 				// means no current encounter.
-				if (RandallGame.Instance.CharData.IsHardMode && EncounterController.Instance.currentEncounter != -1 && EncounterController.Instance.currentEncounterObject.Persistance != EncounterPersitance.NotPersistant) {
+				if (RandallGame.Instance.CharData.IsHardMode && EncounterController.Instance.currentEncounter != -1 && EncounterController.Instance.currentEncounterObject.Persistance != EncounterPersistance.AlwaysActive) {
 					RandallGame.Instance.CharData.HasLostFight = true;
 				} 
 				// Runs last, after control, gravity, velocity and direction are cleared.

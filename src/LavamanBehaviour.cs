@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Lava boss. It plays the dizzy animations and the platform special attack, and ties invincibility
@@ -119,7 +118,7 @@ public class LavamanBehaviour : MonoBehaviour {
         // trigger.
         while (true)
         {
-            if (botController.bodyController.isGrounded && botController.bodyController.stateRandall == StateRandall.idle)
+            if (botController.bodyController.isGrounded && botController.bodyController.stateRandall == randallCharacterController.State.Stand)
             {
                 break;
             }
@@ -147,7 +146,7 @@ public class LavamanBehaviour : MonoBehaviour {
     {
         while (true)
         {
-            if (botController.bodyController.isGrounded && botController.bodyController.stateRandall == StateRandall.idle)
+            if (botController.bodyController.isGrounded && botController.bodyController.stateRandall == randallCharacterController.State.Stand)
             {
                 break;
             }

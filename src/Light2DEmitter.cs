@@ -11,3 +11,11 @@ public struct Light2DTriangle
 	public Vector2[] uvs;
 	public Color color;
 }
+
+/// <summary>
+/// A 2D light source. Only its UV offset is kept here: Light2D_UVRotation turns it each frame.
+/// </summary>
+public class Light2DEmitter : MonoBehaviour
+{
+	public float uvVariable;
+}

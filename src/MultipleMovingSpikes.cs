@@ -94,7 +94,7 @@ public class MultipleMovingSpikes : Hazzard {
 		StartCoroutine ("MainUpdate");
 	}
 
-	public void StartHazzard(){
+	public override void StartHazzard(){
 		// The guard keeps a second MainUpdate from running alongside the first.
 		if (!isRunning) {
 			isRunning = true;

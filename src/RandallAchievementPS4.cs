@@ -1,5 +1,4 @@
 using UnityEngine;
-using SonyPS4SavedGames;
 
 /// <summary>
 /// Implements RandallAchievementInterface, which RandallAchievementComponent uses to report

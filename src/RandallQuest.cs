@@ -153,7 +153,7 @@ public class RandallQuest : MonoBehaviour {
 
 			// Automatic resolution completes the quest within this call; otherwise it stays in
 			// WaitingToComplete until CompleteQuest is called.
-			if ( this.questResolution == RandallQuestResolution.AUTOMATIC )
+			if ( this.questResolution == RandallQuestResolution.Instant )
             {
 				CompleteQuest ();
 			}

@@ -55,6 +55,8 @@ public class RandallSaveComponent : MonoBehaviour
 			RandallSaveObject newData = CreateNewGameData();
 
 			RandallGame.Instance.InitializeSaveObject(newData);
+
+			SaveGameData(newData);
 		}
 	}
 

@@ -34,7 +34,7 @@ public class RandallSpawnPoint : MonoBehaviour
     {
         get
         {
-            if (this.direccion == HeadingState.None)
+            if (this.direccion == HeadingState.HeadingZero)
             {
                 return HeadingState.HeadingRight;
             }
@@ -80,7 +80,7 @@ public class RespawnObject : MonoBehaviour
             if (GameController.Instance.randallController.LifeGauge.CurrentValue>0 ) {
                 GameController.Instance.HardModeCurrentLife = GameController.Instance.randallController.LifeGauge.CurrentValue;
             }
-            if (this.respawnDir != HeadingState.None)
+            if (this.respawnDir != HeadingState.HeadingZero)
             {
                 GameController.Instance.LastRespawnDirection = this.respawnDir;
             }

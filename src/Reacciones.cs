@@ -49,7 +49,8 @@ public class Reacciones : MonoBehaviour {
 		Mental,
 		Face1Escudo,
 		Rocks,
-		vsEscudo}
+		vsEscudo,
+		Nada}
 	;
 
 }

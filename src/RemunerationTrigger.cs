@@ -38,7 +38,7 @@ public class RemunerationTrigger : MonoBehaviour
 
     public string SoundName;
 
-    [Range(0f, 1f)]
+    [UnityEngine.Range(0f, 1f)]
     public float intensity;
 
     private bool activo;
@@ -145,7 +145,7 @@ public class RemunerationTrigger : MonoBehaviour
     {
         // Containers already owned are hidden on load, so collected ones do not reappear. If
         // RandallGame.Instance is null, the check is skipped.
-        if (this.remunerationContainerValue != RandallCharContainers.None && RandallGame.Instance != null && RandallGame.Instance.CharData.HasContainer(this.remunerationContainerValue))
+        if (this.remunerationContainerValue != RandallCharContainers.NONE && RandallGame.Instance != null && RandallGame.Instance.CharData.HasContainer(this.remunerationContainerValue))
         {
             base.gameObject.SetActive(false);
         }
@@ -218,7 +218,7 @@ public class RemunerationTrigger : MonoBehaviour
         // `active` makes the reward apply at most once, even if both entry paths fire.
         if (this.active)
         {
-            if (this.remunerationContainerValue != RandallCharContainers.None)
+            if (this.remunerationContainerValue != RandallCharContainers.NONE)
             {
                 // The container is recorded before anything else, so Awake hides this pickup on
                 // later loads.

@@ -5,7 +5,7 @@ using UnityEngine;
 public class RoomSound
 {
     public String name;
-    [Range(0.0f, 1.0f)]
+    [UnityEngine.Range(0.0f, 1.0f)]
     public float intensity;
 }
 

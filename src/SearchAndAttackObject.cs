@@ -2,20 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Unity stores enum fields as integers, so reordering or inserting members changes what saved
-/// assets mean.
-/// </summary>
-public enum EnemyClass
-{
-	Blackout,
-	Bogat,
-	Megabogat,
-	Biotrampero,
-	Mino,
-	Raton
-}
-
 [Serializable]
 /// <summary>
 /// DEPRECATED
@@ -111,24 +97,6 @@ public class AccionMovimiento
 	public float SecondsForAction = 0.5f;
 }
 
-public enum ActionHeading
-{
-	HaciaRandall,
-	PartidaDireccion,
-	DireccionOpuestaPartida,
-	HaciaElPerdidoDeVisual
-}
-
-public enum HeadingState
-{
-	/// <summary>
-	/// Stored by these explicit numbers. Keep them when renaming or reordering.
-	/// </summary>
-	Derecha = 3,
-	Izquierda = 2,
-	NoTengoLoQueQuieroPeroNoImporta = 4
-}
-
 [Serializable]
 public class DireccionXTiempo
 {
@@ -184,13 +152,6 @@ public class PerfilPrefab_Busqueda : MonoBehaviour
 	public string Descripcion = string.Empty;
 }
 
-public enum OpcionDireccionPatrullaje
-{
-	LadoMasLargo,
-	LadoOposito,
-	RandallEsteMasCercano
-}
-
 [Serializable]
 public class PerfilPrefab_Patrullaje : MonoBehaviour
 {	public bool CambiarValoresPatrullaje;
@@ -207,13 +168,6 @@ public class PerfilPrefab_Patrullaje : MonoBehaviour
 	
 	public bool PatrullajeFisico;
 	public OpcionDireccionPatrullaje ComoCalculaDireccionEnPatrullaje = OpcionDireccionPatrullaje.LadoMasLargo;
-}
-
-public enum sensorTypeEnumeration
-{
-	AreaDeAttackOrDefence,
-	AreaDeAttackDefault,
-	AreaDeAttackTermination
 }
 
 [Serializable]
@@ -254,13 +208,3 @@ public class SearchAndAttackObject
 	public float LimiteAreaBusquedaTrasero = -0.5f;
 }
 
-/// <summary>
-/// Stored as an integer, so RangeToRespond in GeneralAttackActionObject depends on this order.
-/// </summary>
-public enum RangeTriggered
-{
-	RangoA,
-	RangoB,
-	RangoC,
-	NoAplica	
-}

@@ -38,7 +38,7 @@ public class SpikeHazzard : Hazzard {
 		}
 	}
 	
-	public void StartHazzard(){
+	public override void StartHazzard(){
 		isRunning = true;
 
 		StartCoroutine (MainUpdate ());

@@ -4,5 +4,9 @@
 public enum TiposDeSwitchRelease
 {
 	Subida,
-	Bajada
+	Bajada,
+	/// <summary>
+	/// Neither: the platform keeps its own points.
+	/// </summary>
+	Ida_Y_Vuelta
 }

@@ -27,7 +27,7 @@ public class TriggerTrampas : MonoBehaviour {
 		for(int i = 0; i < grupos.Length; i++)
 		{
 			// Any action other than encender switches the group off.
-			if(grupos[i].accion == Accion.encender)
+			if(grupos[i].accion == Accion.Encender)
 			{
 				grupos[i].grupo.encenderGrupo();
 			}else

@@ -35,5 +35,6 @@ public enum TutorialType
 	Mapa_Reciclaje_Seccion3,
 	Mapa_Laboratorio_Seccion1,
 	Mapa_Laboratorio_Seccion2,
-	Mapa_Laboratorio_Seccion3
+	Mapa_Laboratorio_Seccion3,
+	Tutorial_Jump
 }

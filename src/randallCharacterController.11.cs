@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -53,7 +52,7 @@ public partial class randallCharacterController : MonoBehaviour
 		else
 			myHurtBox.GetComponent<hurtBox_a_randall>()._enabled = true;	
 		
-		if(reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Heavy_Ground ||
+		if(reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Stunt_Regular ||
 			reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Crumple ||
 			reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Soft_Trip ||
 			reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Hard_Trip	)
@@ -129,7 +128,7 @@ public partial class randallCharacterController : MonoBehaviour
 		{
 			reacttionAirGrab(reaction,idInfoReaccion);
 		}
-		else if(reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Heavy_Ground ||
+		else if(reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Stunt_Regular ||
 				reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Crumple ||
 				reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Soft_Trip ||
 				reaction.TypeReaccion == PeleaReacciones.reactionObject.ReaacionType.Hard_Trip	)

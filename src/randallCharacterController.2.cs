@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using System;
-using TKGameStatistics;
-using TKPS4SavedGames;
 
 
 
@@ -370,7 +368,6 @@ public partial class randallCharacterController : MonoBehaviour
 	
 	
 	//Declaración para la muerte
-	float _currentSecondsToDie;
 	bool _Dying;
 	public void EnemyDies(bool waitForGrounded=true){
 		// Made invincible first so no hit lands during the death sequence. Rebind resets the

@@ -123,13 +123,13 @@ public partial class randallCharacterController : MonoBehaviour
 
 			// Mind control starts only while idle, without wonkies, and with an encounter enemy
 			// controller present.
-			if (stateRandall == State.idle && !wonkiesActive && EncounterController.Instance.TheEnemyController != null)
+			if (stateRandall == State.Stand && !wonkiesActive && EncounterController.Instance.TheEnemyController != null)
 				randyDoingMindControl();
 		}
 		else
 		{
 			bool mareado = IObj.GetComponent<EnemyStateControllerBase>().BehaviourComponent.EnemigoMareado;
-			if (!isVolante && stateRandall == State.idle && !wonkiesActive && mareado && !IObj.GetComponent<EnemyStateControllerBase>().EnemyUnderMindControl)
+			if (!isVolante && stateRandall == State.Stand && !wonkiesActive && mareado && !IObj.GetComponent<EnemyStateControllerBase>().EnemyUnderMindControl)
 				showWonkie(-1.0f, 0.0f, 1);
 			else if (isVolante && stateRandall == State.jump && !wonkiesActive && mareado && !IObj.GetComponent<EnemyStateControllerBase>().EnemyUnderMindControl && !doingDesplazaXinteraction)
 				showWonkie(-1.0f, 0.0f, 1);
@@ -255,7 +255,7 @@ public partial class randallCharacterController : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 
-		if (stateRandall == State.idle && audios != null && audiosActive)
+		if (stateRandall == State.Stand && audios != null && audiosActive)
 			audios.playSound(audios._audioStand.nameAudio, true);
 
 		crouchActive = false;
@@ -272,7 +272,7 @@ public partial class randallCharacterController : MonoBehaviour
 			{
 				StartCoroutine(timeFlipCrouch());
 			}
-			else if ((stateRandall == State.idle || stateRandall == State.Run) && !flipStand)
+			else if ((stateRandall == State.Stand || stateRandall == State.Run) && !flipStand)
 			{
 				if (isRecolector)
 					StartCoroutine(timeFlipStandRecolector(direction));

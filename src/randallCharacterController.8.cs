@@ -1,5 +1,4 @@
 using System.Collections;
-using PeleaReacciones;
 using UnityEngine;
 
 public partial class randallCharacterController : MonoBehaviour

@@ -1,10 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using MTAssets.SimpleMinimapSystem;
-using SonyNP;
-using SonyNP.Savegames;
-using TMPro;
-using UnityCommon.Fsm;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
@@ -1091,7 +1086,7 @@ public partial class randallCharacterController : MonoBehaviour
 
         StartCoroutine(noMoveDashDw());
 
-        showFXRandall("FX1-LowDash");
+        showFXRandall("FX1-LowDash", 1, 1);
     }
     private void dashAirIn(){
         // Only one air dash can be pending. It is refused on the ground, during an air dash, or

@@ -1,8 +1,6 @@
 using UnityEngine;
-using RaysExtension;
 using System.Collections;
 using System.Collections.Generic;
-using Rewired;
 using System.Xml.Linq;
 using System;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using System.Collections;
-using TexturePacker;
-using PathologicalGames;
 using System.Collections.Generic;
 
 public partial class randallCharacterController : MonoBehaviour

@@ -512,7 +512,7 @@ public class recolectorExtendedController : MonoBehaviour {
 			HeadingState randallState = botController.RandallRelativePosition;
 			
 			// An unknown side is treated as left.
-			if( randallState == HeadingState.Unknown ){
+			if( randallState == HeadingState.HeadingZero ){
 				randallState = HeadingState.HeadingLeft;
 			}
 			

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Camera shake, on the MainCamera object. Shake(decay, intensity) offsets the camera by up to
+/// intensity on x and y each frame, the intensity dropping by decay per frame, then puts it back.
+/// The offset is added on top of the position, so a follow script can keep moving the camera.
+/// </summary>
+public class AgitarCamara : MonoBehaviour
+{
+	private float _decay;
+	private float _intensity;
+	private Vector3 _offset = Vector3.zero;
+	private Vector3 _shakenPosition;
+
+	public void Shake(float decay, float intensity)
+	{
+		_decay = decay;
+		_intensity = intensity;
+	}
+
+	void LateUpdate()
+	{
+		// The offset is taken back only if nothing else has placed the camera since.
+		if (transform.position == _shakenPosition)
+		{
+			transform.position -= _offset;
+		}
+		_offset = Vector3.zero;
+		// A decay of zero or less would never end, so the shake stops after this frame.
+		if (_intensity > 0)
+		{
+			_offset = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0) * _intensity;
+			transform.position += _offset;
+			_shakenPosition = transform.position;
+			_intensity = _decay > 0 ? _intensity - _decay : 0;
+		}
+	}
+}

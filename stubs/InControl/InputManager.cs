@@ -1,0 +1,46 @@
+// Stand-in for the InControl input library: InputManager (active device, per-frame update of every action set) and InControlManager.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace InControl
+{
+	public static class InputManager
+	{
+		static readonly InputDevice keyboard = new InputDevice("Keyboard");
+		static readonly List<PlayerActionSet> actionSets = new List<PlayerActionSet>();
+
+		public static InputDevice ActiveDevice
+		{
+			get { return keyboard; }
+		}
+
+		internal static void AttachPlayerActionSet(PlayerActionSet set)
+		{
+			if (!actionSets.Contains(set))
+			{
+				actionSets.Add(set);
+			}
+		}
+
+		/// <summary>
+		/// Reads every binding and computes the pressed/released edges. The host's frame loop calls this once
+		/// at the start of every frame, before any Update runs.
+		/// </summary>
+		public static void Update()
+		{
+			float dt = Time.unscaledDeltaTime;
+			for (int i = 0; i < actionSets.Count; i++)
+			{
+				actionSets[i].Update(dt);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The scene component the library lives on. Updating is done by InputManager.Update, which the host calls
+	/// each frame, so this component does no work of its own.
+	/// </summary>
+	public class InControlManager : MonoBehaviour
+	{
+	}
+}

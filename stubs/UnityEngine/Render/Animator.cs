@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine: Animator (keeps its parameters and the state last played; nothing is animated).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
+
+    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
+        public AnimatorControllerParameterType type;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly string state;
+        internal AnimatorStateInfo(string state) { this.state = state; }
+        public bool IsName(string name) { return state != null && state == name; }
+    }
+
+    public class Animator : Behaviour
+    {
+        // Every parameter set so far with its kind and value (bools and triggers as 0/1), in the order first set.
+        private readonly Dictionary<string, AnimatorControllerParameterType> types = new Dictionary<string, AnimatorControllerParameterType>();
+        private readonly Dictionary<string, float> values = new Dictionary<string, float>();
+        private readonly float[] layerWeights = new float[8];
+        private string state;
+
+        public AnimatorCullingMode cullingMode;
+
+        public AnimatorControllerParameter[] parameters
+        {
+            get
+            {
+                List<AnimatorControllerParameter> list = new List<AnimatorControllerParameter>();
+                foreach (var kv in types) list.Add(new AnimatorControllerParameter { name = kv.Key, type = kv.Value });
+                return list.ToArray();
+            }
+        }
+
+        private void Set(string name, AnimatorControllerParameterType type, float value)
+        {
+            if (!types.ContainsKey(name)) types[name] = type;
+            values[name] = value;
+        }
+
+        private float Get(string name) { float v; return values.TryGetValue(name, out v) ? v : 0f; }
+
+        public void SetFloat(string name, float value) { Set(name, AnimatorControllerParameterType.Float, value); }
+        public float GetFloat(string name) { return Get(name); }
+        public void SetInteger(string name, int value) { Set(name, AnimatorControllerParameterType.Int, value); }
+        public int GetInteger(string name) { return (int)Get(name); }
+        public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f); }
+        public bool GetBool(string name) { return Get(name) != 0f; }
+        public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 1f); }
+        public void ResetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 0f); }
+
+        public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
+        public float GetLayerWeight(int layer) { return layerWeights[layer]; }
+
+        public void Play(string stateName) { state = stateName; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state); }
+
+        // Back to the start: every parameter to its default and no state played.
+        public void Rebind()
+        {
+            foreach (string name in types.Keys) values[name] = 0f;
+            state = null;
+        }
+
+        // Inverse kinematics has no effect here.
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 position) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion rotation) { }
+    }
+}
