@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Penner easing functions. Each one is f(t, b, c, d): t the elapsed time, b the start value,
 /// c the total change and d the duration (not zero). It holds no state, so it also works when
-/// made with new instead of AddComponent.
+/// made with new instead of AddComponent. RandallIk inherits them.
 /// </summary>
 public class easeEquations : MonoBehaviour
 {
