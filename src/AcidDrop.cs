@@ -56,7 +56,7 @@ public class AcidDrop : MonoBehaviour {
 		hasStarted = true;
 	}
 
-	void	OnEnabled ()
+	void	OnEnable ()
 	{
 		if (hasStarted)
 			if (AutoAcidDrop)
@@ -84,7 +84,7 @@ public class AcidDrop : MonoBehaviour {
 		}
 	}
 
-	void	OnDisabled ()
+	void	OnDisable ()
 	{
 		StopAllCoroutines ();
 		if (acidRenderer != null)

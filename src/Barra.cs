@@ -282,11 +282,11 @@ public class Barra : MonoBehaviour {
 						if(_startAutoReplenish) {
 							_startAutoReplenish = false;
 							_replenishing = true;
-							StartCoroutine(fullReplenishValue());
+							StartCoroutine("fullReplenishValue");
 						}
 					}else{
 						_replenishing = true;
-						StartCoroutine(replenishValue());
+						StartCoroutine("replenishValue");
 					}
 				}else{
 					_replenishing = true;

@@ -9,10 +9,6 @@ public class BehaviorControlRebotanteEnemy : MonoBehaviour {
 
     //Modo Gunner
     public bool useGun = false;
-    /// <summary>
-    /// Explode calls _myGun, which is fetched only when useGun is set, so a proximity trigger needs
-    /// useGun.
-    /// </summary>
     private GunCannon _myGun;
     private bool _gunShot;
     private bool _randallDetectedProximity;
@@ -376,10 +372,10 @@ public class BehaviorControlRebotanteEnemy : MonoBehaviour {
             yield return new WaitForFixedUpdate();
             seconds += Time.fixedDeltaTime;
         }
-        // The object is destroyed only after the gun reports it has stopped shooting.
-        _myGun.ShootWeapon(0f, false);
+        // The object is destroyed only after the gun, if any, reports it has stopped shooting.
+        if (useGun) _myGun.ShootWeapon(0f, false);
         while (true) {
-            if (!_myGun.ShootingGun) {
+            if (!useGun || !_myGun.ShootingGun) {
                 Destroy(gameObject);
                 break;
             }

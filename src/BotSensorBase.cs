@@ -18,16 +18,12 @@ public class BotSensorBase : MonoBehaviour {
 
     public int _EnemyID;
 
-    /// <summary>
-    /// Reads come from stateController, which must be assigned; a written value is kept only in
-    /// _EnemyID and the getter does not return it.
-    /// </summary>
     public int EnemyID
     {
 
         get
         {
-            return stateController.EnemyID;
+            return _EnemyID;
         }
         set
         {

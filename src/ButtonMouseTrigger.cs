@@ -3,12 +3,12 @@ using UnityEngine;
 public class ButtonMouseTrigger : MonoBehaviour {
 
     public int IndexToSelect;
-    private MainMenuController mainMenuController;
+    private MenuControllerBase mainMenuController;
     // Use this for initialization
     void Start()
     {
-        // This object must be a direct child of the MainMenuController object.
-        mainMenuController = transform.parent.GetComponent<MainMenuController>();
+        // This object must be a direct child of its menu controller's object.
+        mainMenuController = transform.parent.GetComponent<MenuControllerBase>();
     }
 
     // Update is called once per frame

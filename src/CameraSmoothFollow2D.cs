@@ -266,7 +266,7 @@ public class CameraSmoothFollow2D: MonoBehaviour
 					// Side limits sit at size * 22 / 7 from the centre. A size of 10 puts them at
 					// about ±31.43.
 					newPositionLimI.x = -(Resolutions.currentCameraSize * 22f / 7);
-					Vector3 newPositionLimD = limI.transform.localPosition;
+					Vector3 newPositionLimD = limD.transform.localPosition;
 					newPositionLimD.x = (Resolutions.currentCameraSize * 22f / 7);
 					
 					limI.transform.localPosition = newPositionLimI;
@@ -516,13 +516,13 @@ public class CameraSmoothFollow2D: MonoBehaviour
 		
 		// limiteHabit_* of 0 means "do not move this bound" to ReescalaLimitesEase. A computed
 		// value of exactly 0 is treated the same way.
-		if(MAX_Y != -3000) {
+		if(MAX_Y != 3000) {
 			limiteHabit_Up = MAX_Y - limUp.transform.localPosition.y;
 		}
 		else {
 			limiteHabit_Up = 0f;
 		}
-		if(MIN_Y != 3000) {
+		if(MIN_Y != -3000) {
 			limiteHabit_Down = MIN_Y - limUp.transform.localPosition.y;
 		}
 		else {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -93,8 +94,8 @@ public class CinematicFrame : MonoBehaviour
 		// otherwise.
 		CinematicItem cinematicItem = GetCinematicItemByType( type );
 		// Already unlocked: skip the video and travel straight there. First time: unlock it, then
-		// either travel at once when no video loads, or save the destination so LoadNextLevel can
-		// travel after the video.
+		// either travel at once when no video loads, or save the destination, play the video and
+		// travel after it.
 		if( cinematicItem.unlocked )
 		{
 			RandallGame.Instance.TravelToLevel( cinematicItem.LevelToLoad, cinematicItem.SpawnPointID, 0 );
@@ -112,8 +113,17 @@ public class CinematicFrame : MonoBehaviour
 				RandallGame.Instance.CurrentLevel = cinematicItem.LevelToLoad;
 				RandallGame.Instance.CurrentSpawnPoint = cinematicItem.SpawnPointID;
 				RandallGame.Instance.SaveGame ();
+				StartCoroutine( PlayVideo() );
 			}
 		}
+	}
+
+	IEnumerator PlayVideo()
+	{
+		currentVideo.Play();
+		while( currentVideo.isPlaying )
+			yield return null;
+		LoadNextLevel();
 	}
 
 	public void LoadNextLevel ()

@@ -50,7 +50,6 @@ public class CinematicScreenControllerPC : MonoBehaviour
         // Loads from a Cinematics folder under Resources.
         movie = Resources.Load("Cinematics/" + video, typeof(MovieTexture)) as MovieTexture;
 		this.Screen.GetComponent<RawImage>().texture = movie as Texture;
-		audio.clip = movie.audioClip;
 	}
 	
 	public void ActivateVideoScreen(bool screen, bool skip = false)
@@ -67,6 +66,7 @@ public class CinematicScreenControllerPC : MonoBehaviour
 		SetVideo(videoName);
 		if(movie != null)
 		{
+			audio.clip = movie.audioClip;
 			credits = playCreditsAfter;
 			this.actions = actions;
 			Play();

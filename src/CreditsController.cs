@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Editor-only: keeps the sprite and val in step with cantidad. val is private and not serialized,
-/// so it does not carry into play mode by itself.
+/// Editor-only: keeps the sprite and val in step with cantidad. Value is the amount cantidad names.
 /// </summary>
 [ExecuteInEditMode]
 public class CreditsController : MonoBehaviour {
@@ -17,7 +16,7 @@ public class CreditsController : MonoBehaviour {
     public float Value
     {
         get
-        { return val; }
+        { return cantidad == CantidadCreditos.Cien ? 100 : cantidad == CantidadCreditos.Cincuenta ? 50 : 10; }
         set
         { val = value; }
     }

@@ -91,7 +91,7 @@ public class DialogController : MonoBehaviour {
 	public void showDialog(string text, Transform targetPos, int roomid, float timeOnScreen = 0f) {
 		RoomId = roomid;
 		if(IsDialogVisible()) {
-			hideDialog(0f);
+			StartCoroutine(hideDialog(0f));
 		}
 
 		if(transform == null) {

@@ -785,6 +785,7 @@ public class EncounterController : MonoBehaviour
 		{
 			Vector3 pos = transform.position;
 			projectile = (GameObject)Object.Instantiate(Resources.Load(requestedClass.ToString()),pos,transform.rotation);
+			projectile.GetComponent<ProjectileController>().InitProjectile();
 			return projectile;
 		}
 	}
@@ -1743,7 +1744,7 @@ public class EncounterController : MonoBehaviour
 				shakeTime = 0.35f;
 			break;
 		}
-		_cameraShakeController.Shake(shakeMagnitude, shakeTime);
+		_cameraShakeController.Shake(shakeTime, shakeMagnitude);
 	}
 
 	public bool CanBuyShopItem(ShopItemType ItemType)

@@ -536,13 +536,7 @@ public class EncounterObject : MonoBehaviour{
                     StartCoroutine("EncounterLoop");
                     break;
                 case EncounterPersistance.OnceInGame:
-                    break;
                 case EncounterPersistance.OnceInLevel:
-                    if (_allEnemyDead == false)
-                    {
-                        ResetEncounter();
-                        StartCoroutine("EncounterLoop");
-                    }
                     break;
             }
         }else
@@ -997,6 +991,7 @@ public class EncounterObject : MonoBehaviour{
                 }
 
 				bsb.MoveToSpawnPoint = enemyInWave.MoveToSpawnPoint;
+				bsb.UpdateProperties(bsb.PerfilPrefabBusqueda, bsb.PerfilPrefabPatrullaje, true);
 			
 			enemy.ColeccionPerfiles = enemyInWave.ColeccionPerfiles;
 			if(enemyInWave.ColeccionPerfiles != null && enemyInWave.ColeccionPerfiles.Count > 0){

@@ -57,9 +57,9 @@ public class EndGameTrigger : MonoBehaviour {
 	{
 		bool breakEnding = true;
 		breakEnding = RandallGame.Instance.CharData.HasItem(RandallCharItems.Periodico);
-		breakEnding = RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoPrensa);
-		breakEnding = RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoLavaman);
-		breakEnding = RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoRandall);
+		breakEnding &= RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoPrensa);
+		breakEnding &= RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoLavaman);
+		breakEnding &= RandallGame.Instance.CharData.HasItem(RandallCharItems.FotoRandall);
 		
 		return breakEnding;
 	}

@@ -641,8 +641,9 @@ public abstract class EnemyStateControllerBase : MonoBehaviour {
     }
 
     // The speed cancels out, so this is 1 / (fixedDeltaTime * Deceleration) rounded up. For
-    // example, a 0.02 s step with a deceleration of 5 gives 10 frames.
-    int frames = Mathf.CeilToInt(Mathf.Abs(-v / (v * Time.fixedDeltaTime) / Deceleration)); // N Frames que tarda en decelerar
+    // example, a 0.02 s step with a deceleration of 5 gives 10 frames. Actions not listed do not
+    // move the body and need no frames.
+    int frames = v == 0 ? 0 : Mathf.CeilToInt(Mathf.Abs(-v / (v * Time.fixedDeltaTime) / Deceleration)); // N Frames que tarda en decelerar
     return frames;
   }
 

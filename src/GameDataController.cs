@@ -129,7 +129,7 @@ public class GameDataController:MonoBehaviour{
 		PlayerPrefs.SetFloat("RandallZ" + slotNumber.ToString(), 0.0f);
 		PlayerPrefs.SetInt("RandallHealth" + slotNumber.ToString(), 100);
 		PlayerPrefs.SetInt("RandallPower" + slotNumber.ToString(), 100);		
-		PlayerPrefs.SetFloat("PlayTime" + slotNumber.ToString(), 0.0f);
+		PlayerPrefs.SetInt("PlayTime" + slotNumber.ToString(), 0);
 		PlayerPrefs.Save();
 	}
 	
@@ -262,14 +262,14 @@ public class GameDataController:MonoBehaviour{
 	/// </summary>
 	public void SaveCheckPoint(Vector3 checkPointPosition, int checkPointNumber)
 	{
-		float health = 100.0f;
+		int health = 100;
 		
 		PlayerPrefs.SetInt("ReachedCheckPoint" + currentSlot.ToString(), 1);
 		PlayerPrefs.SetInt("LastCheckPointNumber" + currentSlot.ToString(), checkPointNumber);
 		PlayerPrefs.SetFloat("RandallX" + currentSlot.ToString(), checkPointPosition.x);
 		PlayerPrefs.SetFloat("RandallY" + currentSlot.ToString(), checkPointPosition.y);
 		PlayerPrefs.SetFloat("RandallZ" + currentSlot.ToString(), checkPointPosition.z);
-		PlayerPrefs.SetFloat("RandallHealth" + currentSlot.ToString(), health);
+		PlayerPrefs.SetInt("RandallHealth" + currentSlot.ToString(), health);
 		PlayerPrefs.Save();
 	}
 
@@ -390,7 +390,7 @@ public class GameDataController:MonoBehaviour{
 	{
 		if(PlayerPrefs.HasKey("RandallHealth" + currentSlot.ToString()))
 		{
-			return PlayerPrefs.GetFloat("RandallHealth" + currentSlot.ToString());
+			return PlayerPrefs.GetInt("RandallHealth" + currentSlot.ToString());
 		}
 		else
 		{

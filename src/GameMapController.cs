@@ -179,6 +179,14 @@ public class GameMapController : UIFrame {
         }
     }
 
+    public override void OnMapKey()
+    {
+        if(isShowingUI)
+            HideGameMap();
+        else
+            ShowUIMap();
+    }
+
     public void PushUIMap(GameSceneMap newMap)
     {
         simpleMapCanvas.HideMap();

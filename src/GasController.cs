@@ -107,6 +107,7 @@ public class GasController : MonoBehaviour {
 			audioController.PlaySound ();
 		}
 		particles.emissionRate = originalEmision;
+		GasActive = true;
 		danio.SetActive (true);
 	}
 		
@@ -131,6 +132,7 @@ public class GasController : MonoBehaviour {
 		if (audioController != null) {
 			audioController.StopSound ();
 		}
+		GasActive = false;
 		danio.SetActive (false);
 	}
 
@@ -146,6 +148,7 @@ public class GasController : MonoBehaviour {
 		if (audioController != null && audioController.room == Camera.main.GetComponent<CameraSmoothFollow2D> ().RoomActual) {
 			audioController.PlaySound ();
 		}
+		GasActive = true;
 		danio.SetActive (true);
 
 		yield return new WaitForSeconds (timeOn);
@@ -165,6 +168,7 @@ public class GasController : MonoBehaviour {
 		if (audioController != null) {
 			audioController.StopSound ();
 		}
+		GasActive = false;
 		danio.SetActive (false);
 		yield return new WaitForSeconds (timeOff);
 		StartCoroutine ("fadeIn");

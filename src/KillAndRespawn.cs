@@ -111,6 +111,8 @@ public class KillAndRespawn : MonoBehaviour {
 				} 
 				// Runs last, after control, gravity, velocity and direction are cleared.
 				GameController.Instance.MoveToRespawnPoint (tipoDeMuerte);
+				this._randallKilled = true;
+				this.StartCoroutine (this.resetRandallKilled ());
 			}
 		}
 		if (hit.tag == EnemyTagToReact) {										

@@ -82,7 +82,7 @@ public class MisionsManager : MonoBehaviour {
 	void CeateDialogueWaitPress(){		
 		
 		
-		if (dialogueMision == null) {
+		if (dialogueMision != null) {
 			Debug.Log ("creando msj");
 
 			dialogueMision.GetComponent<RectTransform> ().localScale = Vector3.zero;

@@ -65,7 +65,7 @@ public class MoveInArc : MonoBehaviour {
 		get{return _processingArcMovement;}
 	}
 
-	void OnEnabled()
+	void OnEnable()
 	{
 		moveDirection = new Vector3(0, 0, 0);
 	}

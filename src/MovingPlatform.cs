@@ -184,14 +184,14 @@ public class MovingPlatform : MonoBehaviour {
 		initialX = transform.position.x;
 		t = 0;
 		
-		// Ends only at exactly zero distance. MoveWithEase always writes z as 0, so this needs
-		// StartPoint at z 0.
-		while(Vector3.Distance(transform.position,StartPoint.position) > 0)
+		// Eases for 0.5 s, then lands exactly on StartPoint.
+		while(t < 0.5f)
 		{
 			transform.position = MoveWithEase(easeType,NextX,NextY,0.5f);
 			t += Time.fixedDeltaTime;
 			yield return new WaitForSeconds(0);
 		}
+		transform.position = StartPoint.position;
 		t = 0;
 		GetStationData();
 		yield return new WaitForSeconds(0);

@@ -55,7 +55,7 @@ public class MultipleMovingSpikes : Hazzard {
 	public void InitializeSpikes(){
 		activeSpikesOriginal = new List<bool> ();
 
-		for (int i = 0; i < activeSpikes.Count - 1; i++) {
+		for (int i = 0; i < activeSpikes.Count; i++) {
 			if (activeSpikes [i]) {
 				spikes [i].FullSpikes ();
 			}
@@ -69,7 +69,7 @@ public class MultipleMovingSpikes : Hazzard {
 
 		activeSpikesOriginal = new List<bool> ();
 
-		for (int i = 0; i < activeSpikes.Count - 1; i++) {
+		for (int i = 0; i < activeSpikes.Count; i++) {
 			if (activeSpikes [i]) {
 				spikes [i].ReturnSpikes ();
 			}
@@ -79,7 +79,7 @@ public class MultipleMovingSpikes : Hazzard {
 	public void RestartSpikes(){
 		isRunning = false;
 		StopCoroutine ("MainUpdate");
-		for (int i = 0; i < activeSpikes.Count - 1; i++) {
+		for (int i = 0; i < activeSpikes.Count; i++) {
 			
 			// Needs InitializeSpikes to have run since the last HideSpikes, which empties
 			// activeSpikesOriginal.

@@ -59,6 +59,12 @@ public class NPCDialogue : MonoBehaviour {
 
 	}
 
+	void OnDestroy(){
+		Dialoguer.events.onStarted -= onStarted;
+		Dialoguer.events.onEnded -= onEnded;
+		Dialoguer.events.onTextPhase -= onTextPhase;
+	}
+
 	// Update is called once per frame
 	void Update ()
 	{
@@ -88,7 +94,7 @@ public class NPCDialogue : MonoBehaviour {
 				// and _choices.
 				Dialoguer.ContinueDialogue();
 			}else{
-				Dialoguer.ContinueDialogue();
+				Dialoguer.ContinueDialogue(npcDialogueSeleccionable.optionSelected == npcDialogueSeleccionable.option2Obj ? 1 : 0);
 			}
 			
 			// Remove comes before create because dialogueGeneric holds only one bubble at a time.

@@ -60,7 +60,7 @@ public class PlatformActivation : MonoBehaviour {
 			if(touchCounter == TouchLimit)
 			{
 				StopCoroutine("CountToDestruction");
-				StartCoroutine(CountToDestruction());	
+				StartCoroutine("CountToDestruction");	
 			}
 		}
 		

@@ -25,10 +25,10 @@ public class PlatformSensor : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.gameObject.name == "platCollider")
+		if(col.gameObject.name == "PlatCollider")
 		{
 			
-			// The great-grandparent of platCollider is taken as the player root. Parenting it here
+			// The grandparent of PlatCollider is taken as the player root. Parenting it here
 			// makes it ride along.
 			col.transform.parent.parent.parent = transform.parent.parent;
 			if(platformActivation != null)
@@ -83,7 +83,7 @@ public class PlatformSensor : MonoBehaviour {
 	void OnTriggerExit(Collider col)
 	{
 		
-		if(col.gameObject.name == "platCollider")
+		if(col.gameObject.name == "PlatCollider")
 		{
 			col.transform.parent.parent.parent = null;
 			if(platformActivation != null)

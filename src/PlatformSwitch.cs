@@ -142,9 +142,10 @@ public class PlatformSwitch : MonoBehaviour {
 					int iCont=0;
 					foreach (Transform child in pltaformas) {
 						if(child.GetComponent<MovingPlatform>()){
+							child.GetComponent<MovingPlatform>().indicePlataforma = iCont;
 							child.GetComponent<MovingPlatform>().resetPlataforma();
 						}
-
+						iCont++;
 					}
 					// The reset path waits a fixed 0.75 s rather than delayEncendido.
 					StartCoroutine("TiempoCambiaEncendido");

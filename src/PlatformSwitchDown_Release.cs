@@ -49,6 +49,7 @@ public TiposDeSwitchRelease tipoSwitchRelease = TiposDeSwitchRelease.Ida_Y_Vuelt
 					child.GetComponent<MovingPlatform>().encendido = true;
 					child.GetComponent<MovingPlatform>().indicePlataforma = iCont;
 				}
+				iCont++;
 			}
 		}
 		
@@ -64,6 +65,7 @@ public TiposDeSwitchRelease tipoSwitchRelease = TiposDeSwitchRelease.Ida_Y_Vuelt
 					child.GetComponent<MovingPlatform>().encendido = false;
 					child.GetComponent<MovingPlatform>().indicePlataforma = iCont;
 				}
+				iCont++;
 			}
 		}
 		

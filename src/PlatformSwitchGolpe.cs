@@ -137,9 +137,10 @@ public class PlatformSwitchGolpe : MonoBehaviour {
 					int iCont=0;
 					foreach (Transform child in pltaformas) {
 						if(child.GetComponent<MovingPlatform>()){
+							child.GetComponent<MovingPlatform>().indicePlataforma = iCont;
 							child.GetComponent<MovingPlatform>().resetPlataforma();
 						}
-
+						iCont++;
 					}
 					// The reset path uses a fixed 0.75 s wait, not delayEncendido.
 					StartCoroutine("TiempoCambiaEncendido");

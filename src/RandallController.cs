@@ -19,6 +19,8 @@ public class RandallController : MonoBehaviour {
 
 	float			BuyedPhysicalStrenghtBoost	= 0f;
 	float			BuyedMentalStrenghtBoost	= 0f;
+	float			BuyedAllyStrenghtBoost		= 0f;
+	float			BuyedEnduranceBoost			= 0f;
 
 	float			SegundosPosesionPorPiezaMental	= 0f;
 
@@ -76,6 +78,8 @@ public class RandallController : MonoBehaviour {
 		Mental_AR_Seconds		= randallCC.MentalGauge.AR_Seconds	;
 		BuyedPhysicalStrenghtBoost	= randallCC.BuyedPhysicalStrengthBoost	;
 		BuyedMentalStrenghtBoost	= randallCC.BuyedMentalStrengthBoost	;
+		BuyedAllyStrenghtBoost		= randallCC.BuyedAllyStrenghtBoost		;
+		BuyedEnduranceBoost			= randallCC.BuyedEnduranceBoost			;
 		SegundosPosesionPorPiezaMental	= randallCC.SegundosPosesionPorPiezaMental	;
 
 		newRCC.hitterInteraccionFisica		= randallCC.hitterInteraccionFisica;
@@ -90,6 +94,8 @@ public class RandallController : MonoBehaviour {
 		randallCC.MentalGauge.AR_Seconds = Mental_AR_Seconds	;
 		randallCC.BuyedPhysicalStrengthBoost = BuyedPhysicalStrenghtBoost	;
 		randallCC.BuyedMentalStrengthBoost = BuyedMentalStrenghtBoost	;
+		randallCC.BuyedAllyStrenghtBoost = BuyedAllyStrenghtBoost	;
+		randallCC.BuyedEnduranceBoost = BuyedEnduranceBoost	;
 		randallCC.SegundosPosesionPorPiezaMental = SegundosPosesionPorPiezaMental	;
 
 		// Pausing is switched off on the fresh instance.

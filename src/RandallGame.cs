@@ -319,8 +319,7 @@ public class RandallGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the overload above, this stores the given location and does not ask
-    /// EncounterController for its live data.
+    /// Unlike the overload above, this stores the given location instead of the current one.
     /// </summary>
     public void SaveGame(int levelId, int spawnpointId, int roomId)
     {
@@ -331,6 +330,10 @@ public class RandallGame : MonoBehaviour
 
         // Save time
         _SaveObject.currentSaveTime = TimeMeasure.Instance.CurrentTime;
+        if (EncounterController.Instance != null)
+        {
+            EncounterController.Instance.SaveDataToGameInstance();
+        }
 
         _SaveComponent.SaveGameData(_SaveObject);
     }

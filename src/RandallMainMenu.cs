@@ -19,7 +19,7 @@ public class RandallMainMenu : RandallCanvas
 	private UIItemGroup buttonGroup;
 	
 	/// <summary>
-	/// Navigation order is new game, continue, options, quit. Continue is left out when there is
+	/// Navigation order is new game, continue, options, key bindings, quit. Continue is left out when there is
 	/// nothing to continue.
 	/// </summary>
 	public override void InitializeCanvas ()
@@ -44,6 +44,10 @@ public class RandallMainMenu : RandallCanvas
 		
 		if(optionButton){
 			InitializeButton(optionButton, OPTION_GAME_BUTTON, true);
+		}
+		
+		if(keybindingsButton){
+			InitializeButton(keybindingsButton, KEY_BINDINGS_MENU_BUTTON, true);
 		}
 		
 		if(quitButton){

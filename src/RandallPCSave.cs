@@ -74,6 +74,7 @@ public class RandallPCSave: RandallSaveInterface
 
 	public void EraseGameData()
 	{
+		File.Delete(GetFilePath());
 	}
 
 	public bool TestSaveData()

@@ -215,7 +215,7 @@ public class RandallQuest : MonoBehaviour {
 	
 	protected void GiveCreditsToPlayer(int Credits)
 	{
-        EncounterController.Instance.randallWallet.depositar(Credits);
+        EncounterController.Instance.remunerationManager.setCredits(EncounterController.Instance.remunerationManager.Credits + Credits);
 	}
 	
 	protected virtual void GiveRewards()

@@ -158,7 +158,7 @@ public class RandallSaveObject {
 	
 	/// <summary>
 	/// With isNewGame true on the save path, the unlock flags on the live level and teleport data
-	/// are cleared as well as the saved copies. Cinematics are not part of this sequence.
+	/// are cleared as well as the saved copies.
 	/// </summary>
 	private void GatterOrRestoreGameObjects(bool isLoading, bool isNewGame = false)
 	{
@@ -171,6 +171,8 @@ public class RandallSaveObject {
         InitializeShopData(isLoading);
         InitializeDialogData(isLoading);
         InitializeQuestData(isLoading);
+        if(CinematicFrame.Instance != null)
+            InitializeCinematicsData(isLoading);
 	}
 
     public bool NewGameHardMode{
@@ -615,10 +617,6 @@ public class RandallSaveObject {
         }
     }
 
-	/// <summary>
-	/// This is not part of GatterOrRestoreGameObjects, so cinematic unlock state only moves when
-	/// this is called directly.
-	/// </summary>
 	public void InitializeCinematicsData(bool isLoading)
 	{
 		if(isLoading)

@@ -289,7 +289,7 @@ public class RemunerationTrigger : MonoBehaviour
                 case RemunerationType.Credits:
                     if (base.GetComponent<CreditsController>() != null)
                     {
-                        EncounterController.Instance.remunerationManager.setCredits(base.GetComponent<CreditsController>().Value);
+                        EncounterController.Instance.remunerationManager.setCredits(EncounterController.Instance.remunerationManager.Credits + base.GetComponent<CreditsController>().Value);
                     }
                     break;
                 case RemunerationType.EnableLedgeGrab:

@@ -35,7 +35,7 @@ public class RoomPared : MonoBehaviour {
 		// they are enemies under player control.
 		if(other.gameObject.name == "RandallCC" || other.gameObject.name == "Area") {
 			camClass.cameraFollowX = false;
-			EjecutaEstado(other.GetComponent<randallCharacterController>(), true);
+			EjecutaEstado(other.GetComponentInParent<randallCharacterController>(), true);
 		} else if(other.tag == "RandallCC" && other.name != "RandallCC"){
 			randallCharacterController rCC = other.GetComponent<randallCharacterController>();
 			
@@ -53,7 +53,7 @@ public class RoomPared : MonoBehaviour {
 
 	void OnTriggerExit(Collider other) {
 		if(other.gameObject.name == "RandallCC" || other.gameObject.name == "Area") {
-			EjecutaEstadoY(other.GetComponent<randallCharacterController>(), false);	
+			EjecutaEstadoY(other.GetComponentInParent<randallCharacterController>(), false);	
 		} else if(other.tag == "RandallCC" && other.name != "RandallCC"){
 			randallCharacterController rCC = other.GetComponent<randallCharacterController>();
 			
@@ -67,7 +67,7 @@ public class RoomPared : MonoBehaviour {
 		// entroAlCuarto false.
 		if(other.gameObject.name == "RandallCC" || other.gameObject.name == "Area") {
 			camClass.cameraFollowX = false;
-			EjecutaEstado(other.GetComponent<randallCharacterController>(), false);
+			EjecutaEstado(other.GetComponentInParent<randallCharacterController>(), false);
 		} else if(other.tag == "RandallCC" && other.name != "RandallCC"){
 			randallCharacterController rCC = other.GetComponent<randallCharacterController>();
 			

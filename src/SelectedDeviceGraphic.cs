@@ -52,7 +52,7 @@ public class SelectedDeviceGraphic : MonoBehaviour {
 				if (currentSource != "Keyboard")
 				{
 					currentSource = "Keyboard";
-					ReplaceAllSprites("keyboard");
+					ReplaceAllSprites("Keyboard");
 				}
 			}else{
 			
@@ -62,7 +62,7 @@ public class SelectedDeviceGraphic : MonoBehaviour {
 					
 					if (currentSource == "PlayStation 4 Controller")
 					{
-						ReplaceAllSprites("ps4");
+						ReplaceAllSprites("PlayStation 4 Controller");
 					}else{
 						ReplaceAllSprites("xbox");
 					}

@@ -213,7 +213,7 @@ public class ShopFrame : UIFrame {
 			break;
 		case ShopItemType.GodMode:
 			result = false;
-			ShopItemData godData = GetItemDataByType(itemType);
+			ShopItemData godData = GetItemDataByType(ShopItemType.DemiGodMode);
 
 			if(godData != null)
 			{

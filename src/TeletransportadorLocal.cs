@@ -67,7 +67,7 @@ public class TeletransportadorLocal : ConversationBase
 			// An airborne entry waits for landing before it evaluates encounters. Leaving the
 			// trigger clears randallIn, which ends the wait.
 			if (!EncounterController.Instance.ThePlayerController.isGrounded) {
-				StartCoroutine(WaitForGrounded(col));
+				StartCoroutine("WaitForGrounded", col);
 			} else {
 				EvaluateEncounters(col);
 			}
@@ -90,7 +90,7 @@ public class TeletransportadorLocal : ConversationBase
 		// With blockDoorIfEncounterActive, the input prompt is held back until the current
 		// encounter object clears.
 		if (EncounterController.Instance.currentEncounterObject != null && blockDoorIfEncounterActive) {
-			StartCoroutine(checkEncounter(col));	
+			StartCoroutine("checkEncounter", col);	
 		} else {
 			randallIns(col);
 		}
@@ -98,7 +98,7 @@ public class TeletransportadorLocal : ConversationBase
 
 	public void randallIns(Collider col){
 		inputSprite.SetActive(true);
-		StartCoroutine(randallInside(col));
+		StartCoroutine("randallInside", col);
 	}
 
 	public IEnumerator checkEncounter(Collider col){

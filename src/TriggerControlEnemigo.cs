@@ -169,6 +169,12 @@ public class TriggerControlEnemigo : MonoBehaviour
 				auxHeading = HeadingState.HeadingLeft;
 			}
 			break;
+		case ActionHeading.HaciaRandall:
+			auxHeading = randyBot.MyBotController.RandallRelativePosition;
+			break;
+		case ActionHeading.OpuestoARandall:
+			auxHeading = (HeadingState)(-(int)randyBot.MyBotController.RandallRelativePosition);
+			break;
 		}
 		InputControlObject auxIObj = randyBot.IObj;
 		

@@ -41,6 +41,10 @@ public class TriggerTeleporterGlobal : MonoBehaviour {
 		if(IsRandall(col) && RandallInputManager.Instance.CharacterActions.Jump.WasPressed)
 		{
 			GameMapController.Instance.ShowGlobalMap();
+			// The keyboard's Jump key is also Accept and ToggleMap: the press that opened the map
+			// must not reach it this frame.
+			RandallInputManager.Instance.UIActions.ToggleMap.ClearInputState();
+			RandallInputManager.Instance.UIActions.Accept.ClearInputState();
 		}
 	}
 

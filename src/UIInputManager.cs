@@ -123,7 +123,7 @@ public class UIInputManager : MonoBehaviour
 	private bool MapKeyDown {
 		get {
 			if (RandallInputManager.Instance.CharacterActions.mapAction.WasPressed) {
-				return false;
+				return true;
 			}
 			return false;
 		}	
@@ -152,9 +152,11 @@ public class UIInputManager : MonoBehaviour
 
 		if (EnterKeyDown) { Frame.OnMainKey (); }
 
-		if (MapKeyDown) { }
+		if (MapKeyDown) { Frame.OnMapKey(); }
 
 		if (ToggleMapKeyDown) { Frame.OnToggleMapKey(); }
+
+		if (CheatsKeyDown) { Frame.OnCheatsKey(); }
 
 		// Accept and Back never both fire in one frame; Back is read only when Accept was not
 		// pressed.
@@ -211,8 +213,9 @@ public class UIInputManager : MonoBehaviour
         float inputX = RandallInputManager.Instance.CharacterActions.Horozontal.RawValue;
 
 		Vector2 input = Vector2.zero;
-		// Horizontal axis snaps to -1, 0 or 1 with a 0.1 dead zone: 0.05 gives 0, 0.3 gives 1.
+		// Each axis snaps to -1, 0 or 1 with a 0.1 dead zone: 0.05 gives 0, 0.3 gives 1.
 		input.x = (inputX < -InputContinuousMoveSensibility ? -1 : (inputX > InputContinuousMoveSensibility ? 1 : 0));
+		input.y = (inputY < -InputContinuousMoveSensibility ? -1 : (inputY > InputContinuousMoveSensibility ? 1 : 0));
 
 		Vector3 moveDireciton = Vector3.zero;
 

@@ -1004,7 +1004,7 @@ public partial class randallCharacterController : MonoBehaviour
 		// A cancelled launch starts no fall, so the bounce flag is cleared here instead.
 		if(!cancelOldReaction)
 		{
-			object[] parmsSendReaction = new object[3]{reaction,0,idInfoReaccion};
+			object[] parmsSendReaction = new object[3]{reaction,countBounce,idInfoReaccion};
 			
 			StartCoroutine("jumpDwbyReaction",parmsSendReaction);
 		}

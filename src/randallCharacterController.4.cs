@@ -893,7 +893,7 @@ public partial class randallCharacterController : MonoBehaviour {
                 // copies.
                 if(colWallRise == false && someJumpVert == false)
                 {
-                    StartCoroutine(collisionInWallRise());
+                    StartCoroutine("collisionInWallRise");
                 }
                 colWallRise = true;
             }else{

@@ -701,10 +701,8 @@ public partial class randallCharacterController : MonoBehaviour {
 		yield break;
 	}
 	IEnumerator timerCanParkour(float tiempo, bool withX) {
-		// The argument is always replaced, so every wall hold lasts 0.083333336 s. The comparisons
-		// with timerInWallNormal, timerInWallParVertical and timerInEnemyWall below therefore test
-		// this value.
-		tiempo = 0.083333336f;
+		// The hold lasts tiempo, and tiempo chooses what follows it (timerInWallNormal,
+		// timerInWallParVertical or timerInEnemyWall, compared below).
 		canParkourTime = true;
 		timerCanParkourNoX = withX;
 		float newTime = Time.time + tiempo;

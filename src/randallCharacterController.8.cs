@@ -116,7 +116,7 @@ public partial class randallCharacterController : MonoBehaviour
 
 		if (isRecolector)
 		{
-			if (hit.collider.name == "Pared" || hit.collider.name == "ParedNO")
+			if (hit.collider.name == "Pared" || hit.collider.name == "ParedNo")
 			{
 				// The reactionActive check keeps repeated wall contacts during one dash from
 				// restarting the reaction.
@@ -642,7 +642,7 @@ public partial class randallCharacterController : MonoBehaviour
 				return;
 			}
 
-			if (isGrounded && !jumpActive)
+			if ((isGrounded && !jumpActive) || ledgeGrabbed)
 			{
 				jabsGround();
 			}

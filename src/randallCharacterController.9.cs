@@ -230,7 +230,7 @@ public partial class randallCharacterController : MonoBehaviour
         animaPreventMultiple=false;
 
         anim.SetFloat("FightAltura", 1);//0 lows 1 mids y 2 high
-        anim.SetFloat("FightGolpeFCount", _golpe_jabA.CATEGORIA);
+        anim.SetFloat("FightGolpeCount", _golpe_jabA.CATEGORIA);
     }
     public void addGrabGroundOk()
     {

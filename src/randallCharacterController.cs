@@ -1550,7 +1550,7 @@ public partial class randallCharacterController : MonoBehaviour {
     public bool ThisIsAnEnemy
     {
         get{ return _thisIsAnEnemy; }
-        set{ _thisIsAnEnemy = true; }
+        set{ _thisIsAnEnemy = value; }
     }
 
 	/// <summary>

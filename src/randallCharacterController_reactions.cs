@@ -326,9 +326,8 @@ public partial class randallCharacterController : MonoBehaviour
 				//SI REBOTA OTRA VEZ SE NECESITA HACER UNA ESPERA PARA QUE VOLVAMOS A REBOTAR
 				if (countBounce < reaction.bounceReaction.Length) {
 					//ESPERAMOS UN TIEMPO RETORNAMOS A LA LLAMADA
-					object[] parmsSendReaction = new object[]{ reaction, 0, idInfoReaccion };
 					Debug.LogError ("entrando a rebotewait");
-					StartCoroutine ("ReboteWait", parmsSendReaction);
+					StartCoroutine (ReboteWait (reaction, countBounce, idInfoReaccion));
 				} else if (!cancelOldReaction && !inGrabOfChango) {
 					//FIN DE REBOTES
 
@@ -656,7 +655,7 @@ public partial class randallCharacterController : MonoBehaviour
 			tStart += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate ();
 		}
-		object[] parmsSendReaction = new object[]{ reaction, 0, idInfoReaccion };
+		object[] parmsSendReaction = new object[]{ reaction, countBounce, idInfoReaccion };
 		StartCoroutine ("jumpByReaction", parmsSendReaction);
 	}
 

@@ -43,7 +43,7 @@ namespace InControl
 		}
 	}
 
-	/// <summary>A gamepad control: kept, but never pressed, since no gamepad is attached.</summary>
+	/// <summary>A gamepad control, read from the device given (the keyboard has none).</summary>
 	public class DeviceBindingSource : BindingSource
 	{
 		public readonly InputControlType Control;
@@ -59,7 +59,7 @@ namespace InControl
 
 		public override float GetValue(InputDevice device)
 		{
-			return 0f;
+			return device.GetControl(Control);
 		}
 	}
 

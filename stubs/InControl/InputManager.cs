@@ -8,10 +8,18 @@ namespace InControl
 	{
 		static readonly InputDevice keyboard = new InputDevice("Keyboard");
 		static readonly List<PlayerActionSet> actionSets = new List<PlayerActionSet>();
+		static InputDevice gamepad;
 
+		/// <summary>The attached gamepad, else the keyboard.</summary>
 		public static InputDevice ActiveDevice
 		{
-			get { return keyboard; }
+			get { return gamepad ?? keyboard; }
+		}
+
+		/// <summary>The host plugs a gamepad in (null unplugs it).</summary>
+		public static void AttachDevice(InputDevice device)
+		{
+			gamepad = device;
 		}
 
 		internal static void AttachPlayerActionSet(PlayerActionSet set)

@@ -47,6 +47,10 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Input.Reset();
             Physics.Reset();
+            InControl.InputManager.AttachDevice(null);
+            Screen.SetResolution(1920, 1080, true);
+            QualitySettings.SetQualityLevel(0, true);
+            RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
         }
 
         /// <summary>Makes a prefab: the object leaves the scene (no messages, not found, kept across loads) and only its clones live.</summary>
@@ -89,7 +93,7 @@ namespace UnityEngine
             InControl.InputManager.Update();
             Time.Advance();
             RunStarts();
-            if (Time.timeScale > 0f)
+            if (Time.timeScale > 0f && Application.isPlaying)
             {
                 Time.inFixedStep = true;
                 Broadcast("FixedUpdate");
@@ -222,7 +226,7 @@ namespace UnityEngine
                 toStart.Clear();
                 foreach (MonoBehaviour mb in batch)
                 {
-                    if (mb.destroyed || mb.started) continue;
+                    if (mb.destroyed || mb.started || !mb.go.InScene) continue;
                     if (!mb.isActiveAndEnabled) continue;
                     mb.started = true;
                     mb.CallMessage("Start");
@@ -287,7 +291,16 @@ namespace UnityEngine
             {
                 IEnumerator top = c.stack.Peek();
                 bool more;
-                more = top.MoveNext();
+                try { more = top.MoveNext(); }
+                catch (Exception e)
+                {
+                    // The engine logs an exception thrown inside a coroutine and ends that coroutine.
+                    LastException = e;
+                    Debug.LogError(e);
+                    c.done = true;
+                    coroutines.Remove(c);
+                    return;
+                }
                 if (c.done) return;
                 if (!more) { c.stack.Pop(); continue; }
                 object y = top.Current;

@@ -11,14 +11,16 @@ namespace UnityEngine
     }
 
     // A legacy video. The placeholder has no frames (duration 0): after Play() it reports playing
-    // during the first frame in which it is asked, and has ended from the next frame on.
+    // during the first frame in which it is asked, and has ended from the next frame on; a video
+    // the host gives a duration plays for that many seconds.
     public class MovieTexture : Texture
     {
         private bool started;
         private int seenFrame = -1;
         private AudioClip sound;
+        private float startTime;
 
-        public float duration { get { return 0f; } }
+        public float duration { get; set; }
         public AudioClip audioClip { get { if (sound == null) sound = new AudioClip(); return sound; } }
 
         public bool isPlaying
@@ -27,13 +29,13 @@ namespace UnityEngine
             {
                 if (!started) return false;
                 if (seenFrame < 0) seenFrame = Time.frameCount;
-                if (Time.frameCount == seenFrame) return true;
+                if (Time.frameCount == seenFrame || Time.time - startTime < duration) return true;
                 started = false;
                 return false;
             }
         }
 
-        public void Play() { if (!started) { started = true; seenFrame = -1; } }
+        public void Play() { if (!started) { started = true; seenFrame = -1; startTime = Time.time; } }
         public void Stop() { started = false; }
     }
 }

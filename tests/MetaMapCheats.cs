@@ -1,0 +1,449 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs M9-M17: video and quest cinematics, tutorial panel, ending, teleport and area map, map reveal, achievements, cheats.
+public class MetaMapCheatsTests
+{
+    static void NewSaveFolder()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N")));
+        PlayerPrefs.Reload();
+    }
+
+    static GameObject Canvas(GameObject parent, string name)
+    {
+        GameObject go = Host.Child(parent, name);
+        go.AddComponent<Canvas>();
+        return go;
+    }
+
+    /// <summary>Boots to the main menu with the start scene's persistent cinematics frame and Steam's achievement manager.</summary>
+    static CinematicFrame BootWithCinematics()
+    {
+        Host.Boot();
+        CinematicFrame frame = new GameObject("Cinematics").AddComponent<CinematicFrame>();
+        CinematicItem item = new CinematicItem();
+        item.type = CinematicType.NookHistory;
+        item.LevelToLoad = 1;
+        frame.cinematicsDataList.Add(item);
+        new GameObject("Steam").AddComponent<AchievementManager>();
+        for (int i = 0; i < 1000 && SceneManager.GetActiveScene().name != Host.MainMenuScene; i++) Engine.Step();
+        Engine.Step(20);
+        return frame;
+    }
+
+    [Fact]
+    public void M10_QuestCinematicPlaysItsVideoSavesTheUnlockAndTravels()
+    {
+        NewSaveFolder();
+        Resources.Add("Cinematics/Cinematic01_SFX_Audio", new MovieTexture());
+        CinematicFrame frame = BootWithCinematics();
+        Assert.False(frame.IsCinematicUnlocked(CinematicType.NookHistory));
+
+        frame.PlayCinematic(CinematicType.NookHistory);
+        for (int i = 0; i < 1000 && SceneManager.GetActiveScene().name != Host.LevelScenes[1]; i++) Engine.Step();
+        Assert.Equal(Host.LevelScenes[1], SceneManager.GetActiveScene().name);
+        Assert.Equal(1, RandallGame.Instance.Save.currentLevel);
+
+        // The unlock came back from the save: the second time it travels straight there.
+        frame = BootWithCinematics();
+        Assert.True(frame.IsCinematicUnlocked(CinematicType.NookHistory));
+        frame.PlayCinematic(CinematicType.NookHistory);
+        Assert.Equal(1, RandallGame.Instance.CurrentLevel);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void M11_TutorialPanelShowsAndClosesWithAccept()
+    {
+        StartTests.BootToMainMenu();
+        TutorialMenu panel = null;
+        TutorialFrame tutorials = null;
+        Engine.LoadObjects(() =>
+        {
+            GameObject go = new GameObject("Tutorials");
+            panel = Canvas(go, "DashPanel").AddComponent<TutorialMenu>();
+            Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();
+            Host.Set(panel, "_TutorialType", TutorialType.Tutorial_Dash);
+            tutorials = go.AddComponent<TutorialFrame>();
+        });
+        Engine.Step(2);
+        UIFrame menu = UIFrameManager.Instance.InputManager.Frame;
+        Assert.False(panel.gameObject.activeSelf);
+
+        tutorials.ShowTutorial(TutorialType.Tutorial_Dash);
+        Engine.Step(5);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Same(tutorials, UIFrameManager.Instance.InputManager.Frame);
+
+        Host.Press(KeyCode.Return);
+        Assert.False(tutorials.IsShowingTutorial);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Same(menu, UIFrameManager.Instance.InputManager.Frame);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void M16_AchievementUnlocksOnceReachesSteamAndIsSaved()
+    {
+        NewSaveFolder();
+        SteamManager.Start(480);
+        try
+        {
+            BootWithCinematics();
+            RandallAchievementComponent achievements = RandallGame.Instance.AchievementManager;
+            bool onSteam;
+            Steamworks.SteamUserStats.ResetAllStats(true);
+
+            RandallGame.Instance.CharData.AddItem(RandallCharItems.FotoRandall);
+            Assert.True(achievements.GetAchievement(RandallAchievementComponent.AchievementWhoAmI).IsUnlocked);
+            Steamworks.SteamUserStats.GetAchievement(AchievementManager.WHO_AM_I, out onSteam);
+            Assert.True(onSteam);
+
+            achievements.UnlockAchievement(RandallAchievementComponent.AchievementHardMode5Fight, 1);
+            Assert.True(achievements.GetAchievement(RandallAchievementComponent.AchievementHardMode5Fight).IsUnlocked);
+            Assert.False(achievements.GetAchievement(RandallAchievementComponent.AchievementHardMode10Fight).IsUnlocked);
+
+            // Unlocked already: it is not sent to Steam again.
+            Steamworks.SteamUserStats.ResetAllStats(true);
+            achievements.UnlockAchievement(RandallAchievementComponent.AchievementWhoAmI);
+            Steamworks.SteamUserStats.GetAchievement(AchievementManager.WHO_AM_I, out onSteam);
+            Assert.False(onSteam);
+
+            RandallGame.Instance.SaveGame();
+            Engine.Step(20);
+            BootWithCinematics();
+            Assert.True(RandallGame.Instance.AchievementManager.GetAchievement(RandallAchievementComponent.AchievementHardMode5Fight).IsUnlocked);
+            Assert.Null(Engine.LastException);
+        }
+        finally { SteamManager.Stop(); }
+    }
+
+    /// <summary>
+    /// The hero's level with what the start scene keeps: the save, the frame manager and the HUD frame, the quests and
+    /// the shop the save reads, and the map with one area map (an icon 12 tiles right of the hero).
+    /// </summary>
+    static randallCharacterController World(Action scene = null)
+    {
+        Rig.Hero(0f, () =>
+        {
+            GameObject game = GameObject.Find("RandallGame");
+            game.GetComponent<RandallGame>().enabled = true;
+            game.AddComponent<TimeMeasure>();
+            GameObject ui = new GameObject("UI");
+            Host.Set(ui.AddComponent<UIFrameManager>(), "_InputManager", ui.AddComponent<UIInputManager>());
+            GameObject.Find("HUD").AddComponent<RandallHUDSetup>();
+            new GameObject("Steam").AddComponent<AchievementManager>();
+            new GameObject("Quests").AddComponent<RandallQuestManager>();
+            GameObject shop = new GameObject("Shop");
+            Canvas(shop, "ShopMenu").AddComponent<ShopMenu>();
+            Canvas(shop, "ShopConfirm").AddComponent<ShopConfirmDialog>();
+            Canvas(shop, "ShopError").AddComponent<ShopErrorDialog>();
+            GameObject shopItem = Engine.MakePrefab(new GameObject("ShopItem"));
+            shopItem.AddComponent<ShopItem>();
+            Host.Set(shop.AddComponent<ShopFrame>(), "shopItemPrefab", shopItem);
+
+            GameObject area = new GameObject("AreaMap");
+            area.AddComponent<tk2dTileMap>();
+            area.AddComponent<GameSceneMap>();
+            GameObject icon = Host.Child(area, "Icon");
+            icon.transform.position = new Vector3(52f, 10f, 0f);
+            icon.AddComponent<GameMapIcon>();
+            Engine.MakePrefab(area);
+            GameObject map = GameObject.Find("GameMap");
+            Host.Set(map.GetComponent<GameMapController>(), "sceneMapPrefabList", new System.Collections.Generic.List<GameSceneMap> { area.GetComponent<GameSceneMap>() });
+            Canvas(GameObject.Find("GlobalMap"), "Level0").AddComponent<GameMapUIGlobalIcon>().mapName = "Prison";
+            GameObject level = new GameObject("MapData");
+            GameMapTransform mt = level.AddComponent<GameMapTransform>();
+            mt.minWorldLocation = new Vector3(-40f, -10f, 0f);
+            mt.maxWorldLocation = new Vector3(40f, 10f, 0f);
+            mt.maxMapLocation = new Vector2(80f, 20f);
+            level.AddComponent<GameMapGlobalData>().mapId = 0;
+
+            new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>().CleanScreenTime = 0.2f;
+            new GameObject("Cinematics").AddComponent<CinematicController>();
+            GameObject video = new GameObject("VideoScreen");
+            CinematicScreenControllerPC screen = video.AddComponent<CinematicScreenControllerPC>();
+            screen.Screen = Host.Child(video, "Screen");
+            screen.Screen.AddComponent<RawImage>();
+            screen.SkipButton = Host.Child(video, "Skip");
+            screen.audio = video.AddComponent<AudioSource>();
+            GameObject tutorials = new GameObject("Tutorials");
+            TutorialMenu panel = Canvas(tutorials, "MapPanel").AddComponent<TutorialMenu>();
+            Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();
+            panel.youAreHereImage = Host.Child(panel.gameObject, "YouAreHere").AddComponent<Image>();
+            Host.Set(panel, "_TutorialType", TutorialType.Mapa_Prision_Seccion1);
+            tutorials.AddComponent<TutorialFrame>();
+            if (scene != null) scene();
+        });
+        GameObject.Find("CharBars").SetActive(false); // the gauges are not part of these jobs
+        // What the encounter controller's Start (off in the rig) makes.
+        EncounterController.Instance.remunerationManager = new RemunerationManager();
+        return Rig.Cc;
+    }
+
+    static Color32 Tile(GameSceneMap map, int x, int y)
+    {
+        tk2dRuntime.TileMap.ColorChunk chunk = map.ColorChannel.chunks[(y / 32) * 4 + x / 32];
+        return chunk.colors.Length == 0 ? new Color32(255, 255, 255, 255) : chunk.colors[(y % 32) * 33 + x % 32];
+    }
+
+    [Fact]
+    public void M14_MapKeyOpensAndClosesTheAreaMap()
+    {
+        World();
+        GameMapController maps = GameMapController.Instance;
+        Rig.Hold(2, KeyCode.Tab);
+        Engine.Step();
+        Assert.True(maps.IsShowingUI);
+        Assert.Same(maps, UIFrameManager.Instance.InputManager.Frame);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+
+        Rig.Hold(2, KeyCode.Tab);
+        Engine.Step(10);
+        Assert.False(maps.IsShowingUI);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.IsType<RandallHUDSetup>(UIFrameManager.Instance.InputManager.Frame);
+        Assert.True(Rig.Cc.PLAYERCONTROLLED);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void M15_WalkingRevealsTilesAndIconsWhichSurviveASaveAndLoad()
+    {
+        MaquinaMapa kiosk = null;
+        World(() =>
+        {
+            GameObject go = new GameObject("MapKiosk");
+            go.transform.position = new Vector3(10f, 1f, 0f);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            kiosk = go.AddComponent<MaquinaMapa>();
+            kiosk.InputSprite = Host.Child(go, "Prompt");
+            kiosk.MostrarMapa = TutorialType.Mapa_Prision_Seccion1;
+            kiosk.YouAreHere_xPos = 120f;
+            kiosk.YouAreHere_yPos = 40f;
+        });
+        GameSceneMap map = GameMapController.Instance.MapList[0];
+        GameMapIcon icon = map.IconList[0];
+        Assert.Equal(Color.black, (Color)Tile(map, 40, 10));
+        Assert.Equal(Color.white, (Color)Tile(map, 45, 10));
+        Assert.False(icon.WasFound);
+
+        Rig.Hold(40, KeyCode.RightArrow);
+        Engine.Step(10);
+        Assert.True(Rig.Cc.transform.position.x > 4f);
+        Assert.Equal(Color.black, (Color)Tile(map, 45, 10));
+        Assert.True(icon.WasFound);
+
+        // The kiosk shows the map panel with "you are here" and gives control back when it closes.
+        kiosk.transform.position = Rig.Cc.transform.position + Vector3.up;
+        Engine.Step();
+        Rig.Hold(2, KeyCode.C);
+        Assert.True(TutorialFrame.Instance.IsShowingTutorial);
+        Assert.Equal(new Vector3(120f, 40f, 0f), TutorialFrame.Instance.GetComponentInChildren<TutorialMenu>().youAreHereImage.rectTransform.position);
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+        Host.Press(KeyCode.Return);
+        Engine.Step(3);
+        Assert.False(TutorialFrame.Instance.IsShowingTutorial);
+        Assert.True(Rig.Cc.PLAYERCONTROLLED);
+
+        RandallGame.Instance.SaveGame();
+        Engine.Step(20);
+        World(() => GameObject.Find("SpawnPoint").transform.position = new Vector3(-30f, 0f, 0f));
+        map = GameMapController.Instance.MapList[0];
+        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+        Assert.Equal(Color.black, (Color)Tile(map, 45, 10));
+        Assert.True(map.IconList[0].WasFound);
+        Assert.Null(Engine.LastException);
+    }
+
+    static void PlayUntilControlReturns()
+    {
+        for (int i = 0; i < 300 && !(Rig.Cc.PLAYERCONTROLLED && Rig.Cc.CAN_PAUSE); i++) Engine.Step();
+    }
+
+    [Fact]
+    public void M09_VideoCinematicEndsOrIsSkippedWithJabTwice()
+    {
+        World();
+        Resources.Add("Cinematics/Cinematic_Long", new MovieTexture { duration = 60f });
+        CinematicController.Instance.Play("Cinematic_Blank");
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+        Assert.False(Rig.Cc.CAN_PAUSE);
+        PlayUntilControlReturns();
+        Assert.True(Rig.Cc.PLAYERCONTROLLED && Rig.Cc.CAN_PAUSE);
+
+        CinematicController.Instance.Play("Cinematic_Long");
+        Engine.Step(40);
+        CinematicScreenControllerPC screen = CinematicScreenControllerPC.Instance;
+        Assert.True(screen.IsPlaying);
+        Host.Press(KeyCode.C);
+        Assert.True(screen.SkipButton.activeSelf);
+        Assert.True(screen.IsPlaying);
+        Host.Press(KeyCode.C);
+        Assert.False(screen.IsPlaying);
+        PlayUntilControlReturns();
+        Assert.True(Rig.Cc.PLAYERCONTROLLED && Rig.Cc.CAN_PAUSE);
+        Assert.False(screen.Screen.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
+
+    static EndGameTrigger Ending(params RandallCharItems[] items)
+    {
+        TriggerMovies bad = null, good = null;
+        GameObject end = null;
+        World(() =>
+        {
+            GameObject movies = new GameObject("Movies");
+            TriggerMovies credits = movies.AddComponent<TriggerMovies>();
+            credits.VideoName = "Credits";
+            credits.IsCredits = true;
+            bad = Host.Child(movies, "Bad").AddComponent<TriggerMovies>();
+            bad.VideoName = "BadEnding";
+            bad.credits = credits;
+            good = Host.Child(movies, "Good").AddComponent<TriggerMovies>();
+            good.VideoName = "GoodEnding";
+            good.credits = credits;
+            end = new GameObject("EndGame");
+            end.SetActive(false);
+        });
+        foreach (RandallCharItems item in items) RandallGame.Instance.CharData.AddItem(item);
+        EndGameTrigger trigger = end.AddComponent<EndGameTrigger>();
+        trigger.badEnding = bad;
+        trigger.goodEnding = good;
+        end.SetActive(true);
+        Engine.Step(110);
+        return trigger;
+    }
+
+    [Fact]
+    public void M12_EndingSetsTheGameFinishedAndPicksTheEndingFromAllTheCollectibles()
+    {
+        Ending(RandallCharItems.Periodico, RandallCharItems.FotoPrensa, RandallCharItems.FotoLavaman, RandallCharItems.FotoRandall);
+        RandallAchievementComponent achievements = RandallGame.Instance.AchievementManager;
+        Assert.True(RandallGame.Instance.Save.normalGameFinished);
+        Assert.True(achievements.GetAchievement(RandallAchievementComponent.AchievementThisIsTheEnd).IsUnlocked);
+        Assert.False(achievements.GetAchievement(RandallAchievementComponent.AchievementAllThisPower).IsUnlocked);
+        // The ending video is followed by the credits.
+        for (int i = 0; i < 300 && !CinematicController.Instance.IsCredits; i++) Engine.Step();
+        Assert.True(CinematicController.Instance.IsCredits);
+
+        // Only the last collectible used to decide.
+        Ending(RandallCharItems.FotoRandall);
+        achievements = RandallGame.Instance.AchievementManager;
+        Assert.True(RandallGame.Instance.Save.normalGameFinished);
+        Assert.True(achievements.GetAchievement(RandallAchievementComponent.AchievementAllThisPower).IsUnlocked);
+        Assert.False(achievements.GetAchievement(RandallAchievementComponent.AchievementThisIsTheEnd).IsUnlocked);
+        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+    }
+
+    [Fact]
+    public void M13_TeleportListRowsOfUnlockedTeleportsTravelLockedOnesAreIgnored()
+    {
+        World(() =>
+        {
+            LevelNavigationData nav = Host.Child(GameObject.Find("RandallLevelData"), "Level0").AddComponent<LevelNavigationData>();
+            RandallLevelTeleportData cell = new RandallLevelTeleportData();
+            cell.name = "Cell";
+            cell.teleportId = 1;
+            RandallLevelTeleportData yard = new RandallLevelTeleportData();
+            yard.name = "Yard";
+            yard.teleportId = 2;
+            yard.spawnId = 2;
+            RandallLevelTeleportData roof = new RandallLevelTeleportData();
+            roof.name = "Roof";
+            roof.teleportId = 3;
+            roof.spawnId = 3;
+            roof.isUnlocked = true;
+            Host.Set(nav, "teleportDataList", new System.Collections.Generic.List<RandallLevelTeleportData> { cell, yard, roof });
+            nav.isUnlocked = true;
+            GameObject spawn = new GameObject("SpawnRoof");
+            spawn.transform.position = new Vector3(25f, 0f, 0f);
+            spawn.AddComponent<RandallSpawnPoint>().SpawnPointID = 3;
+        });
+        RandallGame.Instance.CurrentLevel = 0;
+        GameObject station = new GameObject("Teleporter");
+        station.transform.position = new Vector3(0f, 1f, 0f);
+        station.AddComponent<BoxCollider>().isTrigger = true;
+        station.AddComponent<TriggerCheckpoint>();
+        Host.Set(station.AddComponent<TriggerTeleporterGlobal>(), "teleportId", 1);
+        Engine.Step(2);
+        GameMapController maps = GameMapController.Instance;
+        Host.Press(KeyCode.Space);
+        Engine.Step(10);
+        Assert.True(maps.IsShowingUI);
+        Assert.Same(maps, UIFrameManager.Instance.InputManager.Frame);
+        Assert.True(RandallGame.Instance.LevelData.GetLevelNavigationData(0).TeleportDataList[0].isUnlocked);
+        Host.Press(KeyCode.Return);
+        GameMapUITeleportList list = maps.GetComponentInChildren<GameMapUITeleportList>();
+        Assert.True(list.gameObject.activeSelf);
+
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
+        Assert.True(maps.IsShowingUI);
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
+        Assert.False(list.gameObject.activeSelf);
+        Engine.Step(100);
+        Assert.InRange(Rig.Cc.transform.position.x, 24f, 26f);
+        Assert.Equal(3, RandallGame.Instance.CurrentSpawnPoint);
+        Assert.Null(Engine.LastException);
+    }
+
+    static RandallCheatHelperItem CheatRow(GameObject page, string name, RandallCheatHelperAction action)
+    {
+        RandallCheatHelperItem item = Host.Child(page, name).AddComponent<RandallCheatHelperItem>();
+        item.itemAction = action;
+        item.itemText = item.gameObject.AddComponent<Text>();
+        return item;
+    }
+
+    [Fact]
+    public void M17_CheatsKeyOpensTheListAndRowsDoWhatTheySay()
+    {
+        World(() =>
+        {
+            GameObject cheats = new GameObject("Cheats");
+            RandallCheatFrame frame = cheats.AddComponent<RandallCheatFrame>();
+            frame.cheatListCanvas = Canvas(cheats, "List").AddComponent<RandallCheatList>();
+            frame.cheatListCanvas.contentPanel = Host.Child(frame.cheatListCanvas.gameObject, "Content");
+            frame.cheatListCanvas.scrollPanel = frame.cheatListCanvas.gameObject.AddComponent<ScrollRect>();
+            frame.cheatListCanvas.listItemPrefab = Engine.MakePrefab(new GameObject("CheatRow"));
+            frame.cheatListCanvas.listItemPrefab.AddComponent<RandallCheatListItem>();
+            RandallCheatHelper page = Canvas(cheats, "Player").AddComponent<RandallCheatHelper>();
+            page.cheatName = "Player";
+            CheatRow(page.gameObject, "Life", RandallCheatHelperAction.RecoverAllHP);
+            CheatRow(page.gameObject, "Walls", RandallCheatHelperAction.ToggleWalCollision);
+            CheatRow(page.gameObject, "Save", RandallCheatHelperAction.SaveGame);
+            frame.cheatCanvasList.Add(page);
+        });
+        Rig.Cc.LifeGauge.CurrentValue = 1f;
+        bool walls = Rig.Cc.hasWallCollision;
+
+        Host.Press(KeyCode.K);
+        Assert.Same(RandallCheatFrame.Instance, UIFrameManager.Instance.InputManager.Frame);
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.Return);
+        Assert.Equal(Rig.Cc.LifeGauge.CurrentMaxValue, Rig.Cc.LifeGauge.CurrentValue);
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
+        Assert.NotEqual(walls, Rig.Cc.hasWallCollision);
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
+        Engine.Step(20);
+        Assert.False(RandallGame.Instance.Save.isNew);
+
+        Host.Press(KeyCode.Backspace);
+        Host.Press(KeyCode.K);
+        Assert.IsType<RandallHUDSetup>(UIFrameManager.Instance.InputManager.Frame);
+        Assert.True(Rig.Cc.PLAYERCONTROLLED);
+        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+        Assert.Null(Engine.LastException);
+    }
+}

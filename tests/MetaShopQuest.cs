@@ -1,0 +1,646 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs M1-M8: shop, rewards, coins, NPC talk, quests, bubbles, hints and the in-engine cutscene.
+public class MetaShopQuestTests
+{
+    /// <summary>A UI object with a background holding a sized Text, as a bubble prefab holds it.</summary>
+    static GameObject Bubble(string name)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        GameObject text = Host.Child(Host.Child(go, "Fondo"), "Text");
+        text.AddComponent<Text>();
+        text.AddComponent<ReescaleTextArea>();
+        return go;
+    }
+
+    /// <summary>A collider box standing for the hero's body (named as the scene names it).</summary>
+    static GameObject Body(string name, Vector3 pos)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    static GameObject TriggerBox(string name, Vector3 pos)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go;
+    }
+
+    [Fact]
+    public void M3_CoinShowsItsPlusNPopUp()
+    {
+        Engine.Reset();
+        RemuneracionGUI gui = null;
+        Moneda coin = null;
+        Engine.LoadObjects(() =>
+        {
+            GameObject panel = Bubble("Remuneracion");
+            gui = panel.AddComponent<RemuneracionGUI>();
+            gui.thisObj = (RectTransform)panel.transform;
+            gui.puntosTxt = panel.GetComponentInChildren<Text>();
+            new GameObject("Remuneraciones").AddComponent<RemuneracionesEvent>().remuneracionGUI = gui;
+            GameObject c = TriggerBox("Moneda", new Vector3(5f, 0f, 0f));
+            coin = c.AddComponent<Moneda>();
+            coin.animThis = c.AddComponent<Animator>();
+            coin.valorRemuneracion = 50;
+        });
+        Engine.Step(2);
+        Assert.Equal(Vector3.zero, gui.thisObj.localScale);
+
+        GameObject hurt = Body("hurtBox_a", new Vector3(5f, 0f, 0f));
+        Engine.Step(30);
+        Assert.Equal("+50", gui.puntosTxt.text);
+        Assert.Equal(Vector3.one, gui.thisObj.localScale);
+        Assert.True(coin.animThis.GetBool("colision"));
+        Assert.False(coin.GetComponent<Collider>().enabled);
+
+        Engine.Step(150);
+        Assert.Equal(Vector3.zero, gui.thisObj.localScale);
+        Assert.Null(Engine.LastException);
+    }
+    /// <summary>The screen canvas and the main camera (its follow script holds the current room, id 3).</summary>
+    static void Screen2D()
+    {
+        new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+        cam.AddComponent<Camera>();
+        CameraSmoothFollow2D follow = cam.AddComponent<CameraSmoothFollow2D>();
+        follow.enabled = false;
+        follow.RoomActual = new GameObject("Room").AddComponent<Room>();
+        follow.RoomActual.enabled = false;
+        follow.RoomActual.ID = 3;
+    }
+
+    static ConveracionTrigger.Mensajes Line(GameObject bubble)
+    {
+        ConveracionTrigger.Mensajes m = new ConveracionTrigger.Mensajes();
+        m.GuiMsj = bubble;
+        return m;
+    }
+
+    [Fact]
+    public void M7_BannersHintsAndBubblesShowAndHide()
+    {
+        Engine.Reset();
+        GameObject hero = null, banner = null, bubble1 = null, bubble2 = null;
+        GUIText hint = null;
+        Engine.LoadObjects(() =>
+        {
+            Screen2D();
+            hero = Body("RandallCC", Vector3.zero);
+            MisionsManager missions = new GameObject("Misiones").AddComponent<MisionsManager>();
+            banner = missions.dialogueMision = Bubble("Mision");
+            TriggerBox("MisionTrigger", new Vector3(10f, 0f, 0f)).AddComponent<MisionsTrigger>().elMesneaje = "Find the key";
+            GameObject over = new GameObject("Hint");
+            hint = Host.Child(over, "Label").AddComponent<GUIText>();
+            over.AddComponent<GuiPuerta>();
+            TriggerBox("TutorialTrigger", new Vector3(20f, 0f, 0f)).AddComponent<TriggerTutorial>().gui_A_Mostrar_Over = over.transform;
+            bubble1 = Bubble("Randy_Conversa_A1");
+            bubble2 = Bubble("Randy_Conversa_A2");
+            TriggerBox("Platica", new Vector3(30f, 0f, 0f)).AddComponent<ConveracionTrigger>().mensajes = new[] { Line(bubble1), Line(bubble2) };
+        });
+        Engine.Step(30);
+        Assert.Equal(0f, hint.color.a);
+        Assert.Equal(Vector3.zero, bubble1.transform.localScale);
+
+        // Banner: grows with its text, holds 1.5 s, shrinks.
+        hero.transform.position = new Vector3(10f, 0f, 0f);
+        Engine.Step(20);
+        Assert.Equal("Find the key", banner.GetComponentInChildren<Text>().text);
+        Assert.InRange(banner.transform.localScale.x, 0.95f, 1.05f);
+        Engine.Step(100);
+        Assert.InRange(banner.transform.localScale.x, -0.05f, 0.05f);
+
+        // Hint: fades in while the hero stands in the trigger, out when he leaves.
+        hero.transform.position = new Vector3(20f, 0f, 0f);
+        Engine.Step(20);
+        Assert.Equal(0.75f, hint.color.a, 3);
+        hero.transform.position = new Vector3(25f, 0f, 0f);
+        Engine.Step(20);
+        Assert.Equal(0f, hint.color.a, 3);
+
+        // Speech bubbles: Jump moves to the next one; after the last, none shows.
+        hero.transform.position = new Vector3(30f, 0f, 0f);
+        Engine.Step(20);
+        Assert.InRange(bubble1.transform.localScale.x, 0.95f, 1.05f);
+        Host.Press(KeyCode.Space);
+        Engine.Step(20);
+        Assert.Equal(Vector3.zero, bubble1.transform.localScale);
+        Assert.InRange(bubble2.transform.localScale.x, 0.95f, 1.05f);
+        Host.Press(KeyCode.Space);
+        Engine.Step(5);
+        Assert.Equal(Vector3.zero, bubble2.transform.localScale);
+        Assert.Null(Engine.LastException);
+    }
+    /// <summary>Notes whether the watched object was hidden (scale zero) at some frame's Update.</summary>
+    class HiddenWatch : MonoBehaviour
+    {
+        public Transform target;
+        public bool sawHidden;
+        void Update() { if (target.localScale == Vector3.zero) sawHidden = true; }
+    }
+
+    [Fact]
+    public void M7_DialogBubbleReShownPopsAgainAndHidesByTimeAndRoom()
+    {
+        Engine.Reset();
+        DialogController bubble = null;
+        GameObject hero = null;
+        Engine.LoadObjects(() =>
+        {
+            Screen2D();
+            hero = Body("RandallCC", Vector3.zero);
+            GameObject go = new GameObject("Bubble", typeof(RectTransform));
+            Host.Child(go, "Text").AddComponent<Text>();
+            go.AddComponent<ConversationBubble>().rectTransform = (RectTransform)go.transform;
+            bubble = go.AddComponent<DialogController>();
+        });
+        HiddenWatch watch = new GameObject("Watch").AddComponent<HiddenWatch>();
+        watch.target = bubble.transform;
+        bubble.showDialog("One", hero.transform, 3);
+        Engine.Step(5);
+        Assert.True(bubble.IsDialogVisible());
+        watch.sawHidden = false;
+
+        // Showing another line on a visible bubble hides it first (showDialog.hideDialog), then pops it in again.
+        bubble.showDialog("Two", hero.transform, 3);
+        Engine.Step(5);
+        Assert.True(watch.sawHidden);
+        Assert.True(bubble.IsDialogVisible());
+        Assert.Equal("Two", bubble.DialogText);
+
+        bubble.showDialog("Three", hero.transform, 3, 1f);
+        Engine.Step(40);
+        Assert.True(bubble.IsDialogVisible());
+        Engine.Step(20);
+        Assert.False(bubble.IsDialogVisible());
+
+        // A timed bubble hides early once the camera is in another room.
+        bubble.showDialog("Four", hero.transform, 3, 10f);
+        Engine.Step(5);
+        Assert.True(bubble.IsDialogVisible());
+        Camera.main.GetComponent<CameraSmoothFollow2D>().RoomActual.ID = 4;
+        Engine.Step(5);
+        Assert.False(bubble.IsDialogVisible());
+        Assert.Null(Engine.LastException);
+    }
+    /// <summary>
+    /// What the shop, rewards, quests and NPCs read of the hero: his body "RandallCC" with its hurt box, his controller
+    /// (kept on an inactive object: nothing here moves him) with life and mental gauges, and the encounter and game
+    /// controllers that hold him and the credits (their level loading is not run).
+    /// </summary>
+    static randallCharacterController Hero(Vector3 pos)
+    {
+        GameObject body = Body("RandallCC", pos);
+        body.tag = "RandallCC";
+        GameObject hurt = TriggerBox("HurtBox", pos);
+        hurt.tag = "hurtBoxRandall";
+        hurt.transform.SetParent(body.transform, true);
+        GameObject holder = new GameObject("RandallController");
+        holder.SetActive(false);
+        randallCharacterController cc = holder.AddComponent<randallCharacterController>();
+        cc.myHurtBox = hurt;
+        cc.isGrounded = true;
+        cc.LifeGauge = holder.AddComponent<Barra>();
+        cc.MentalGauge = holder.AddComponent<Barra>();
+        EncounterController encounters = new GameObject("EncounterController").AddComponent<EncounterController>();
+        encounters.enabled = false;
+        encounters.SetPlayerController(cc);
+        encounters.remunerationManager = new RemunerationManager();
+        encounters.randallWallet = new Wallet(0f);
+        GameController game = new GameObject("GameController").AddComponent<GameController>();
+        game.enabled = false;
+        game.SetRandall(cc);
+        return cc;
+    }
+
+    /// <summary>Boots the game on a fresh (or the given) save folder; <paramref name="scene"/> adds to the start scene.</summary>
+    static string BootToMainMenu(string dir = null, Action scene = null)
+    {
+        dir = dir ?? Path.Combine(Path.GetTempPath(), "m-save-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+        PlayerPrefs.Reload();
+        Host.Boot();
+        if (scene != null) scene();
+        for (int i = 0; i < 1000 && SceneManager.GetActiveScene().name != Host.MainMenuScene; i++) Engine.Step();
+        Engine.Step(20);
+        return dir;
+    }
+
+    static ShopItemData Item(ShopItemType type, params float[] prices)
+    {
+        ShopItemData data = new ShopItemData { itemType = type, itemName = type.ToString(), itemPriceList = new System.Collections.Generic.List<ShopItemPriceData>() };
+        foreach (float p in prices) data.itemPriceList.Add(new ShopItemPriceData { price = p });
+        data.itemRequirement = new ShopItemRequirement { hasRequirements = true, needControllerRequirement = true };
+        return data;
+    }
+
+    /// <summary>The shop's items and the layout of its canvases, as the start scene holds them.</summary>
+    static void StockShop(params ShopItemData[] items)
+    {
+        ShopFrame shop = UnityEngine.Object.FindObjectOfType<ShopFrame>();
+        shop.ShopDataList.AddRange(items);
+        ShopMenu menu = UnityEngine.Object.FindObjectOfType<ShopMenu>();
+        Host.Wire(menu);
+        Host.Set(menu, "scrollPanel", menu.gameObject.AddComponent<ScrollRect>());
+        Host.Wire(UnityEngine.Object.FindObjectOfType<ShopConfirmDialog>());
+        GameObject row = new GameObject("ShopItem");
+        Host.Wire(row.AddComponent<ShopItem>());
+        Host.Set(shop, "shopItemPrefab", Engine.MakePrefab(row));
+    }
+
+    [Fact]
+    public void M1_ShopBuysWithCreditsRefusesWhatCannotBeBoughtAndSavesOnClose()
+    {
+        ShopItemData[] items = { Item(ShopItemType.EnduranceVial, 100), Item(ShopItemType.GrabRange, 500), Item(ShopItemType.SuperPound, 50) };
+        string dir = BootToMainMenu(null, () => StockShop(items));
+        randallCharacterController hero = Hero(Vector3.zero);
+        TriggerBox("Tienda", Vector3.zero).AddComponent<TriggerTienda>();
+        EncounterController.Instance.remunerationManager.setCredits(250);
+        ShopFrame shop = ShopFrame.Instance;
+        ShopMenu menu = shop.GetComponentInChildren<ShopMenu>(true);
+        ShopErrorDialog error = shop.GetComponentInChildren<ShopErrorDialog>(true);
+
+        Rig.Hold(3, KeyCode.UpArrow);
+        Assert.True(shop.IsShowingShop);
+        Assert.False(hero.PLAYERCONTROLLED);
+        Assert.Equal("EnduranceVial", menu.CurrentItem.ItemData.itemName);
+
+        Host.Press(KeyCode.Return);   // confirm dialog
+        Host.Press(KeyCode.Return);   // Continue: bought
+        Assert.Equal(150f, EncounterController.Instance.remunerationManager.Credits);
+        Assert.Equal(1, items[0].currentUpgrade);
+        Assert.Equal(0.25f, hero.LifeGauge.CurrentPortionFractionValue);
+        Assert.Equal("SOLD OUT!", menu.CurrentItem.transform.Find("itemName").GetComponent<Text>().text);
+        Host.Press(KeyCode.Return);   // sold out: ignored
+        Assert.True(menu.IsShowingCanvas);
+
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.Return);   // 500 > 150: error dialog, nothing taken
+        Assert.True(error.IsShowingCanvas);
+        Assert.Equal(150f, EncounterController.Instance.remunerationManager.Credits);
+        Assert.Equal(0, items[1].currentUpgrade);
+        Host.Press(KeyCode.Return);   // closes the error
+        Assert.True(menu.IsShowingCanvas);
+
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);   // SuperPound needs the specials: locked, ignored
+        Assert.True(menu.IsShowingCanvas);
+        Assert.Equal(0, items[2].currentUpgrade);
+
+        Host.Press(KeyCode.Backspace);
+        Assert.False(shop.IsShowingShop);
+        Engine.Step(20);
+        Assert.Null(Engine.LastException);
+
+        items = new[] { Item(ShopItemType.EnduranceVial, 100), Item(ShopItemType.GrabRange, 500), Item(ShopItemType.SuperPound, 50) };
+        BootToMainMenu(dir, () => StockShop(items));
+        Assert.Equal(1, items[0].currentUpgrade);
+        Assert.Equal(150f, RandallGame.Instance.CharData.Credits);
+    }
+    [Fact]
+    public void M1_GodModeOpensOnceDemiGodModeIsSoldOut()
+    {
+        ShopItemData[] items = { Item(ShopItemType.EnduranceVial, 10), Item(ShopItemType.DemiGodMode, 10), Item(ShopItemType.GodMode, 10) };
+        BootToMainMenu(null, () => StockShop(items));
+        Hero(Vector3.zero);
+        TriggerBox("Tienda", Vector3.zero).AddComponent<TriggerTienda>();
+        EncounterController.Instance.remunerationManager.setCredits(100);
+        Rig.Hold(3, KeyCode.UpArrow);
+        KeyCode[] keys = { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return,   // GodMode: locked
+                           KeyCode.UpArrow, KeyCode.Return, KeyCode.Return,                        // DemiGodMode: locked
+                           KeyCode.UpArrow, KeyCode.Return, KeyCode.Return,                        // vial: bought (the list starts over)
+                           KeyCode.DownArrow, KeyCode.Return, KeyCode.Return,                      // DemiGodMode: bought
+                           KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return }; // GodMode: bought
+        for (int i = 0; i < keys.Length; i++)
+        {
+            Host.Press(keys[i]);
+            if (i == 3) Assert.Equal(0, items[2].currentUpgrade);
+            if (i == 6) Assert.Equal(0, items[1].currentUpgrade);
+        }
+        Assert.Equal(new[] { 1, 1, 1 }, Array.ConvertAll(items, d => d.currentUpgrade));
+        Assert.Equal(70f, EncounterController.Instance.remunerationManager.Credits);
+        Assert.Null(Engine.LastException);
+    }
+    static RemunerationTrigger Pickup(float x, RemunerationType type)
+    {
+        RemunerationTrigger pickup = TriggerBox("Pickup" + type, new Vector3(x, 0f, 0f)).AddComponent<RemunerationTrigger>();
+        pickup.remunerationType = type;
+        return pickup;
+    }
+
+    [Fact]
+    public void M2_EachRewardPickupChangesWhatItNamesOnce()
+    {
+        BootToMainMenu();
+        randallCharacterController hero = Hero(Vector3.zero);
+        GameObject body = GameObject.Find("RandallCC");
+        new GameObject("Steam").AddComponent<AchievementManager>();   // collectibles unlock achievements
+        hero.LifeGauge.CurrentMaxValue = 4f;
+        float strength = hero.BuyedPhysicalStrengthBoost;
+        EncounterController.Instance.remunerationManager.setCredits(30);
+        RandallCharContainers container = RandallCharContainers.ContenedorVida_Ciudad;
+        Pickup(10f, RemunerationType.HeartContainer).remunerationContainerValue = container;
+        Pickup(20f, RemunerationType.MentalPiece);
+        Pickup(30f, RemunerationType.ForceBoost);
+        Pickup(40f, RemunerationType.EnableWallCollision);
+        Pickup(50f, RemunerationType.CollectableItem).gameObject.AddComponent<CollectiblesController>().tipo = RandallCharItems.Periodico;
+        Pickup(60f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Cincuenta;
+        Pickup(70f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Diez;
+        Engine.Step(5);
+
+        // Each pickup is walked into twice: only the first visit counts.
+        for (int x = 10; x <= 70; x += 10)
+            for (int visit = 0; visit < 2; visit++)
+            {
+                body.transform.position = new Vector3(x, 0f, 0f);
+                Engine.Step(3);
+                body.transform.position = new Vector3(x + 5, 0f, 0f);
+                Engine.Step(3);
+            }
+        Assert.Equal(5f, hero.LifeGauge.CurrentMaxValue);
+        Assert.Equal(5f, hero.LifeGauge.CurrentValue);
+        Assert.True(RandallGame.Instance.CharData.HasContainer(container));
+        Assert.Equal(0.25f, hero.MentalGauge.CurrentPortionFractionValue);
+        Assert.Equal(strength + 0.3f, hero.BuyedPhysicalStrengthBoost, 3);
+        Assert.True(hero.hasWallCollision);
+        Assert.True(RandallGame.Instance.CharData.HasItem(RandallCharItems.Periodico));
+        Assert.Equal(90f, EncounterController.Instance.remunerationManager.Credits);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void M5_QuestMovesInOrderPaysAndSurvivesASave()
+    {
+        RandallQuest quest = null;
+        string dir = BootToMainMenu(null, () => quest = AddQuest(7, RandallQuestResolution.Instant));
+        randallCharacterController hero = Hero(Vector3.zero);
+        GameObject body = GameObject.Find("RandallCC");
+        float life = hero.LifeGauge.CurrentMaxValue;
+        TriggerBox("Giver", new Vector3(10f, 0f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestGiver>();
+        TriggerBox("Finisher", new Vector3(20f, 0f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestFinisher>();
+        foreach (RandallQuestProcess p in UnityEngine.Object.FindObjectsOfType<RandallQuestProcess>()) Host.Set(p, "questID", 7);
+        Engine.Step(2);
+        Assert.Equal(RandallQuestState.Available, quest.QuestState);
+        Assert.Equal("Available", Dialoguer.GetGlobalString(3));
+
+        float[] order = { 20f, 10f, 10f, 20f };    // finisher before the start: ignored; giver twice: once
+        RandallQuestState[] after = { RandallQuestState.Available, RandallQuestState.Started, RandallQuestState.Started, RandallQuestState.Completed };
+        for (int i = 0; i < order.Length; i++)
+        {
+            body.transform.position = new Vector3(order[i], 0f, 0f);
+            Engine.Step(3);
+            body.transform.position = new Vector3(-10f, 0f, 0f);
+            Engine.Step(3);
+            Assert.Equal(after[i], quest.QuestState);
+        }
+        Assert.Equal("Completed", Dialoguer.GetGlobalString(3));
+        Assert.Equal(120f, EncounterController.Instance.remunerationManager.Credits);   // 20 on start, 100 on completion
+        Assert.Equal(life + 1f, hero.LifeGauge.CurrentMaxValue);                          // reward: a full life container
+        RandallGame.Instance.SaveGame();
+        Engine.Step(20);
+        Assert.Null(Engine.LastException);
+
+        BootToMainMenu(dir, () => quest = AddQuest(7, RandallQuestResolution.Instant));
+        Assert.Equal(RandallQuestState.Completed, quest.QuestState);
+        Assert.Equal(120f, RandallGame.Instance.CharData.Credits);
+    }
+
+    /// <summary>A quest held by the quest manager of the start scene (dialog state in Dialoguer's global string 3).</summary>
+    static RandallQuest AddQuest(int id, RandallQuestResolution resolution)
+    {
+        RandallQuestManager manager = RandallQuestManager.Instance;
+        RandallQuest quest = manager.gameObject.AddComponent<RandallQuest>();
+        Host.Set(quest, "questID", id);
+        Host.Set(quest, "questResolution", resolution);
+        Host.Set(quest, "questOnStartedCredits", 20);
+        Host.Set(quest, "questOnCompletedCredits", 100);
+        Host.Set(quest, "questDialogStateID", 3);
+        Host.Set(quest, "questDialogID", (int)DialoguerDialogues.quest_03);
+        Host.Set(quest, "OnCompletedRewards", new System.Collections.Generic.List<RandallQuestReward> { RandallQuestReward.FullLife });
+        manager.Quests.Add(quest);
+        manager.InitializeQuests();   // as RandallGame.Awake does with the quests the start scene holds
+        return quest;
+    }
+    /// <summary>Boots, then travels to level 0 as Continue does and waits for its start-up.</summary>
+    static void BootToLevel(Action scene = null)
+    {
+        BootToMainMenu(null, scene);
+        RandallGame.Instance.TravelToLevel(0, 0, 0);
+        for (int i = 0; i < 2000 && SceneManager.GetActiveScene().name != Host.LevelScenes[0]; i++) Engine.Step();
+        MainSceneController.SearchObjects();   // as the level's EncounterController does in Start
+        for (int i = 0; i < 2000 && !MainSceneController.HasFinishedStartup; i++) Engine.Step();
+        Engine.Step(60);
+    }
+
+    [Fact]
+    public void M4_TalkingToAnNpcRunsItsDialogueAndItsQuestMessages()
+    {
+        RandallQuest quest = null;
+        BootToLevel(() => quest = AddQuest(7, RandallQuestResolution.ReturnToGiver));
+        randallCharacterController hero = Hero(new Vector3(-10f, 0f, 0f));
+        GameObject body = GameObject.Find("RandallCC");
+        GameObject frame = new GameObject("QuestDialog");
+        Canvas info = Host.Child(frame, "Info").AddComponent<Canvas>();
+        info.gameObject.AddComponent<RandallQuestDialogInfo>();
+        GameObject menuObject = Host.Child(frame, "Dialog");
+        menuObject.AddComponent<Canvas>();
+        Host.Wire(menuObject.AddComponent<RandallQuestDialogMenu>());
+        frame.AddComponent<RandallQuestDialogFrame>();
+        GameObject npc = TriggerBox("Npc", Vector3.zero);
+        NPCActor actor = npc.AddComponent<NPCActor>();
+        Host.Set(actor, "npcQuestID", 7);
+        Host.Set(actor, "npcName", "Guard");
+        Host.Set(actor, "animator", npc.AddComponent<NPCAnimation>());
+        npc.AddComponent<Animator>();
+        Engine.Step(2);
+        Text line = menuObject.transform.Find("messageText").GetComponent<Text>();
+
+        body.transform.position = Vector3.zero;
+        Engine.Step(2);
+        Assert.True(info.GetComponent<RandallQuestDialogInfo>().IsShowingCanvas);
+        Host.Press(KeyCode.Space);                        // Jump: talk
+        Assert.True(actor.IsInDialog);
+        Assert.False(hero.PLAYERCONTROLLED);
+        Assert.Equal("[quest_03] There is a task for you.", line.text);
+        Host.Press(KeyCode.Return);                       // Accept: the dialogue sends quest_start and ends
+        Engine.Step(10);
+        Assert.Equal(RandallQuestState.Started, quest.QuestState);
+        Assert.False(actor.IsInDialog);
+
+        quest.CompleteObjectives();
+        Host.Press(KeyCode.Space);
+        Assert.Equal("[quest_03] The task is done. Thank you.", line.text);
+        Host.Press(KeyCode.Return);                       // quest_complete
+        Engine.Step(10);
+        Assert.Equal(RandallQuestState.Completed, quest.QuestState);
+        Assert.Equal(120f, EncounterController.Instance.remunerationManager.Credits);
+        Assert.Null(Engine.LastException);
+    }
+    [Fact]
+    public void M6_BubbleConversationAdvancesWithJumpAndTheChoiceReachesDialoguer()
+    {
+        BootToLevel();
+        randallCharacterController hero = Hero(new Vector3(-10f, 0f, 0f));
+        GameObject body = GameObject.Find("RandallCC");
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.AddComponent<Camera>();
+        GameObject box = Engine.MakePrefab(Bubble("Globo"));
+        GameObject choice = new GameObject("GloboPregunta", typeof(RectTransform));
+        NPCDialogueSeleccionable options = choice.AddComponent<NPCDialogueSeleccionable>();
+        foreach (string name in new[] { "opt1", "opt2" })
+        {
+            GameObject opt = Host.Child(choice, name);
+            opt.AddComponent<NPCButtons>().npcDS = options;
+            Text label = Host.Child(opt, "Text").AddComponent<Text>();
+            if (name == "opt1") { options.option1Obj = opt.transform; options.option1Txt = label; }
+            else { options.option2Obj = opt.transform; options.option2Txt = label; }
+        }
+        Host.Child(Host.Child(choice, "Fondo"), "Text").AddComponent<Text>().gameObject.AddComponent<ReescaleTextArea>();   // the question: its last branch
+        Engine.MakePrefab(choice);
+        GameObject content = new GameObject("Content", typeof(RectTransform));
+        NPCDialogue talk = TriggerBox("Platica", Vector3.zero).AddComponent<NPCDialogue>();
+        talk.idPlatica = (int)DialoguerDialogues.chica1_sc1;
+        talk.requireButtonPress = false;
+        talk.diologueBox = box;
+        talk.diologueSelectable = choice;
+        talk.contentDialogue = content.transform;
+        Engine.Step(2);
+
+        body.transform.position = Vector3.zero;   // walks in: the first bubble shows over the NPC
+        Engine.Step(20);
+        Assert.False(hero.PLAYERCONTROLLED);
+        Assert.Equal("[chica1_sc1] Hello.", content.GetComponentInChildren<Text>().text);
+        Host.Press(KeyCode.Space);
+        Engine.Step(20);
+        NPCDialogueSeleccionable shown = content.GetComponentInChildren<NPCDialogueSeleccionable>();
+        Assert.Equal("No", shown.option2Txt.text);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(shown.option2Obj.gameObject);   // the player moves to "No"
+        Host.Press(KeyCode.Space);
+        Engine.Step(20);
+        Assert.Equal("[chica1_sc1] Another time, then.", content.GetComponentInChildren<Text>().text);
+        Assert.Null(Engine.LastException);
+        UnityEngine.Object.Destroy(talk.gameObject);   // leaving the scene lets go of Dialoguer's events
+        Engine.Step();
+    }
+
+    /// <summary>A cutscene bar that slides between two marks, as the level's cutscene bars do.</summary>
+    static TranslateInLine Bar(GameObject parent, string name, float endY)
+    {
+        GameObject bar = Host.Child(parent, name);
+        TranslateInLine slide = bar.AddComponent<TranslateInLine>();
+        slide.objectToMove = bar.transform;
+        slide.startPosition = Host.Child(parent, name + "Start").transform;
+        slide.endPosition = Host.Child(parent, name + "End").transform;
+        slide.endPosition.localPosition = new Vector3(0f, endY, 0f);
+        slide.moveSpeed = 10f;
+        return slide;
+    }
+
+    /// <summary>A cutscene trigger at x (recorded in the save as Dialogo2_Academia).</summary>
+    static TriggerCinematic Cutscene(float x, params SerieAcciones2[] series)
+    {
+        GameObject zone = Rig.Box("Cinematica", new Vector3(x, 2f, 0f), new Vector3(1f, 4f, 4f));
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        TriggerCinematic cut = zone.AddComponent<TriggerCinematic>();
+        cut.SaveValue = RandallCharDialogs.Dialogo2_Academia;
+        cut.activateOnTrigger = true;
+        cut.DireccionInicial = HeadingState.HeadingRight;
+        cut.Acciones = new System.Collections.Generic.List<SerieAcciones2>(series);
+        cut.listaTriggerEnemigo = new System.Collections.Generic.List<TriggerControlEnemigo>();
+        cut.withZoom = true;
+        cut.zoomProperties = new ZoomProperties { offsetX = 4f, TimeTransitionZoom = 0.5f };
+        return cut;
+    }
+
+    static SerieAcciones2 Steps(params AccionMovimientoRandy2[] steps)
+    {
+        return new SerieAcciones2 { acciones = new System.Collections.Generic.List<AccionMovimientoRandy2>(steps) };
+    }
+
+    [Fact]
+    public void M8_CutscenePlaysItsStepsOncePerSaveAndGivesControlBack()
+    {
+        DialogController bubble = null;
+        TriggerCinematic cut = null;
+        TranslateInLine top = null;
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            GameObject bars = new GameObject("CinematicBars");
+            RealTimeEventBars rte = bars.AddComponent<RealTimeEventBars>();
+            top = Bar(bars, "Top", -1f);
+            rte.topBar = top;
+            rte.bottomBar = Bar(bars, "Bottom", 1f);
+            new GameObject("GUIS").AddComponent<GUISCollection>();
+            new GameObject("TargetComodin");
+            new GameObject("CameraEvents").AddComponent<CameraEvents>();
+            GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
+            new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            GameObject box = new GameObject("Bubble", typeof(RectTransform));
+            Host.Child(box, "Text").AddComponent<Text>();
+            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
+            bubble = box.AddComponent<DialogController>();
+            cut = Cutscene(3f,
+                Steps(new AccionMovimientoRandy2 { ActionType = InputAction.WalkRight, SecondsForAction = 0.5f },
+                      new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Who goes there?", dialog = bubble } }),
+                Steps(new AccionMovimientoRandy2 { ActionType = InputAction.WalkLeft, SecondsForAction = 0.5f }));
+            cut.Acciones[0].acciones[1].dialogBox.dialogPosition = cut.transform;
+        });
+        Camera cam = Camera.main;
+        psai.net.PsaiCore.Instance.TriggerMusicTheme(2, 0.5f);   // the level's music
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 60 && hero.PLAYERCONTROLLED; i++) Engine.Step();
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.False(hero.PLAYERCONTROLLED);
+        Assert.True(RandallGame.Instance.CharData.HasDialog(RandallCharDialogs.Dialogo2_Academia));
+        Engine.Step(50);   // bars in, the hero set on the trigger, the camera on its new target
+        Assert.True(GUISCollection.Instance.IsShowingDisplay);
+        Assert.Equal(-1f, top.transform.localPosition.y, 1);
+        Assert.Equal(3f, hero.transform.position.x, 1);
+        Transform focus = GameObject.Find("TargetComodin").transform;   // 4 ahead of where the hero came in
+        Assert.Equal(focus.position.x, cam.transform.position.x, 1);
+        Assert.True(focus.position.x > 5f, "focus x=" + focus.position.x);
+        Assert.Equal(5, psai.net.PsaiCore.Instance.GetCurrentThemeId());
+
+        for (int i = 0; i < 100 && !bubble.IsDialogVisible(); i++) Engine.Step();   // walks right, then speaks
+        Engine.Step(20);   // and waits for Jump
+        float walked = hero.transform.position.x;
+        Assert.True(walked > 4.5f, "x=" + walked);
+        Assert.Equal("Who goes there?", bubble.DialogText);
+        Assert.True(bubble.IsDialogVisible());
+        Assert.False(hero.PLAYERCONTROLLED);
+        Host.Press(KeyCode.Space);
+        Engine.Step(60);   // the bubble hides, the next group walks left
+        Assert.False(bubble.IsDialogVisible());
+        Assert.True(hero.transform.position.x < walked - 1f, "x=" + hero.transform.position.x);
+        for (int i = 0; i < 200 && !hero.PLAYERCONTROLLED; i++) Engine.Step();
+        Engine.Step(30);
+        Assert.True(hero.PLAYERCONTROLLED);
+        Assert.False(GUISCollection.Instance.IsShowingDisplay);
+        Assert.Equal(0f, top.transform.localPosition.y, 1);
+        Assert.False(cut.gameObject.activeSelf);
+        Assert.Equal(2, psai.net.PsaiCore.Instance.GetCurrentThemeId());
+        Assert.InRange(cam.transform.position.x - hero.transform.position.x, -1f, 1f);   // the camera is back on the hero
+
+        // Back in the level with the same save: the cutscene stays off and the hero walks through.
+        TriggerCinematic again = Cutscene(10f, Steps(new AccionMovimientoRandy2 { ActionType = InputAction.WalkLeft, SecondsForAction = 0.5f }));
+        Engine.Step();
+        Assert.False(again.gameObject.activeSelf);
+        Rig.Hold(100, KeyCode.RightArrow);
+        Assert.True(hero.transform.position.x > 10.5f, "x=" + hero.transform.position.x);
+        Assert.True(hero.PLAYERCONTROLLED);
+        Assert.Null(Engine.LastException);
+    }
+}
