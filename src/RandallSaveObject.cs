@@ -171,8 +171,7 @@ public class RandallSaveObject {
         InitializeShopData(isLoading);
         InitializeDialogData(isLoading);
         InitializeQuestData(isLoading);
-        if(CinematicFrame.Instance != null)
-            InitializeCinematicsData(isLoading);
+        InitializeCinematicsData(isLoading);
 	}
 
     public bool NewGameHardMode{

@@ -25,12 +25,11 @@ public class MetaMapCheatsTests
     static CinematicFrame BootWithCinematics()
     {
         Host.Boot();
-        CinematicFrame frame = new GameObject("Cinematics").AddComponent<CinematicFrame>();
+        CinematicFrame frame = CinematicFrame.Instance;
         CinematicItem item = new CinematicItem();
         item.type = CinematicType.NookHistory;
         item.LevelToLoad = 1;
         frame.cinematicsDataList.Add(item);
-        new GameObject("Steam").AddComponent<AchievementManager>();
         for (int i = 0; i < 1000 && SceneManager.GetActiveScene().name != Host.MainMenuScene; i++) Engine.Step();
         Engine.Step(20);
         return frame;
@@ -40,8 +39,8 @@ public class MetaMapCheatsTests
     public void M10_QuestCinematicPlaysItsVideoSavesTheUnlockAndTravels()
     {
         NewSaveFolder();
-        Resources.Add("Cinematics/Cinematic01_SFX_Audio", new MovieTexture());
         CinematicFrame frame = BootWithCinematics();
+        Resources.Add("Cinematics/Cinematic01_SFX_Audio", new MovieTexture());
         Assert.False(frame.IsCinematicUnlocked(CinematicType.NookHistory));
 
         frame.PlayCinematic(CinematicType.NookHistory);

@@ -586,7 +586,10 @@ public class MetaShopQuestTests
             new GameObject("GUIS").AddComponent<GUISCollection>();
             new GameObject("TargetComodin");
             new GameObject("CameraEvents").AddComponent<CameraEvents>();
-            GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
+            Room room = new GameObject("Room").AddComponent<Room>();
+            room.W_Room = 80f; room.H_Room = 40f;   // the level's room, framed at its zoom
+            Resolutions.currentCameraSize = room.zoomRoom;
+            GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = room;
             new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
             GameObject box = new GameObject("Bubble", typeof(RectTransform));
             Host.Child(box, "Text").AddComponent<Text>();

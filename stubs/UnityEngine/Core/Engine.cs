@@ -46,6 +46,7 @@ namespace UnityEngine
             Time.Reset();
             SceneManagement.SceneManager.Reset();
             Input.Reset();
+            Resources.Reset();
             Physics.Reset();
             InControl.InputManager.AttachDevice(null);
             Screen.SetResolution(1920, 1080, true);

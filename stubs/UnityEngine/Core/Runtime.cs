@@ -191,6 +191,8 @@ namespace UnityEngine
         /// <summary>The host hands in an asset under its path (the project's art and prefabs are not in the code).</summary>
         public static void Add(string path, Object asset) { assets[path] = asset; }
 
+        internal static void Reset() { assets.Clear(); }
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
