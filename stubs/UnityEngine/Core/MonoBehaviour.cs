@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public bool useGUILayout { get; set; }
-
         internal void Wake()
         {
             if (!awoken)
@@ -49,8 +47,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, r => r.root == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, r => r == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, r => r.methodName == methodName); }
@@ -60,7 +56,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

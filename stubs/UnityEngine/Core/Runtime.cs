@@ -114,7 +114,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -132,7 +131,6 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static HashSet<KeyCode> current = new HashSet<KeyCode>();
-        static HashSet<KeyCode> previous = new HashSet<KeyCode>();
 
         /// <summary>The host presses (true) or releases (false) a key; the game sees it from the next frame on.</summary>
         public static void SetKey(KeyCode key, bool down)
@@ -142,15 +140,12 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            previous = current;
             current = new HashSet<KeyCode>(held);
         }
 
-        internal static void Reset() { held.Clear(); current.Clear(); previous.Clear(); }
+        internal static void Reset() { held.Clear(); current.Clear(); }
 
         public static bool GetKey(KeyCode key) { return current.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return current.Contains(key) && !previous.Contains(key); }
-        public static bool anyKey { get { return current.Count > 0; } }
     }
 
     public enum KeyCode
