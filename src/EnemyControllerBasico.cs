@@ -148,6 +148,15 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 					this.BarraEscudo = null;
 				}
 			}
+			// A regenerated shield is up again once the enemy is out of its reaction, as on leaving one.
+			if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue > 0f && !this.bodyController.reactionActive)
+			{
+				this.EnemigoConEscudoMental = true;
+			}
+			if (this.BarraEscudo != null && this.BarraEscudo.CurrentValue > 0f && !this.bodyController.reactionActive)
+			{
+				this.EnemigoConEscudo = true;
+			}
 			// Life at or below zero, but not the -1000 marker, makes the body invincible until the
 			// reaction ends and Die runs.
 			if (this.LifeGauge.CurrentValue > -1000f && this.LifeGauge.CurrentValue <= 0f)

@@ -272,6 +272,88 @@ public class Enemies1Tests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>A shield bar of the enemy's prefab, under its signs; with a wait it grows back whole that long after it empties.</summary>
+    static Barra Shield(EnemyControllerBasico bot, string name, float max, float wait = 0f)
+    {
+        Barra bar = Host.Child(bot.transform.Find("SetLuz/Senialetica").gameObject, name).AddComponent<Barra>();
+        bar.MaxValue = max;
+        bar.ShowGraphicRepresentation = false;
+        bar.CanAutoReplenish = wait > 0f;
+        bar.ReplenishOnlyWhenIndicated = true;
+        bar.Full_AR_Pause = wait;
+        return bar;
+    }
+
+    static void Hit(KeyCode key)
+    {
+        Host.Press(key);
+        Engine.Step(20);
+    }
+
+    [Fact]
+    public void E8_ShieldTakesTheHitsUntilItBreaksGrowsBackAndTheMentalShieldYieldsOnlyToASpecial()
+    {
+        // A shield that grows back: the jabs (6 each) go to its bar, not to life, down to 0; a second
+        // later it is whole and takes the hits again.
+        Barra shield = null;
+        EnemyControllerBasico bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive, (b, wave) =>
+        {
+            shield = Shield(b, "ShieldBar", 10f, 1f);
+            b.RepresentacionEscudo = Host.Child(b.gameObject, "Escudo");
+        });
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(3f));
+        Hit(KeyCode.C);
+        Assert.Equal(4f, shield.CurrentValue);
+        Hit(KeyCode.C);
+        Assert.Equal(0f, shield.CurrentValue);
+        Assert.False(bot.EnemigoConEscudo);
+        Engine.Step(40);
+        Assert.Equal(10f, shield.CurrentValue);
+        Hit(KeyCode.C);
+        Assert.Equal(4f, shield.CurrentValue);
+        Assert.Equal(10f, bot.LifeGauge.CurrentValue);
+        Assert.Null(Engine.LastException);
+
+        // One that does not grow back breaks: it is thrown off behind the enemy and its look goes.
+        // The mental shield under it stops the jabs; only the mental special (D) gets through it,
+        // and then the jabs reach life until it has grown back.
+        Barra mental = null;
+        bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive, (b, wave) =>
+        {
+            ProjectileAsset(ProjectileClass.ProyectilConGravedad, 8f, 3f);
+            Shield(b, "ShieldBar", 6f);
+            mental = Shield(b, "MentalShieldBar", 3f, 1f);
+            b.RepresentacionEscudo = Child(b.gameObject, "Escudo", new Vector3(0f, 1.5f, 0f));
+            b.ProyectilEscudo = b.RepresentacionEscudo;
+            b.ClaseProyectilEscudo = ProjectileClass.ProyectilConGravedad;
+        });
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(3f));
+        PeleaReacciones.reactionObject special = Rig.Reaction(3f);
+        special.IsMentalSpecialAttack = true;
+        Rig.Move(Rig.Cc, "especialGround", 4, 4, 8, special);
+        Rig.Cc.hasMentalPunch = true;
+        Hit(KeyCode.C);
+        Assert.Null(bot.BarraEscudo);
+        Assert.False(bot.RepresentacionEscudo.activeSelf);
+        ProjectileController thrown = Assert.Single(Flying());
+        Assert.True(thrown.GetComponent<Rigidbody>().velocity.x > 0f);
+        Hit(KeyCode.C);
+        Assert.Equal(3f, mental.CurrentValue);
+        Assert.Equal(10f, bot.LifeGauge.CurrentValue);
+        Hit(KeyCode.D);
+        Assert.Equal(0f, mental.CurrentValue);
+        Assert.False(bot.EnemigoConEscudoMental);
+        Hit(KeyCode.C);
+        Assert.Equal(4f, bot.LifeGauge.CurrentValue);
+        // The mental shield grows back too, and stops the jabs again.
+        Engine.Step(60);
+        Assert.Equal(3f, mental.CurrentValue);
+        Hit(KeyCode.C);
+        Assert.Equal(3f, mental.CurrentValue);
+        Assert.Equal(4f, bot.LifeGauge.CurrentValue);
+        Assert.Null(Engine.LastException);
+    }
+
     [Fact]
     public void E9_MentalHitDazesTheEnemyForTheHeroToTakeThenItComesBack()
     {
