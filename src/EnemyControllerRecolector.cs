@@ -142,6 +142,15 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 				this.BarraEscudo = null;
 			}
 		}
+		// A regenerated shield is up again once the enemy is out of its reaction, as on leaving one.
+		if (this.BarraEscudoMental != null && this.BarraEscudoMental.CurrentValue > 0f && !this.bodyController.reactionActive)
+		{
+			this.EnemigoConEscudoMental = true;
+		}
+		if (this.BarraEscudo != null && this.BarraEscudo.CurrentValue > 0f && !this.bodyController.reactionActive)
+		{
+			this.EnemigoConEscudo = true;
+		}
 		if (this.generalState != AwarenessLevel.Reacting)
 		{
 			// On entering a reaction, hit FX are cleared and the shields stop their automatic
