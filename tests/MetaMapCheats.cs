@@ -86,6 +86,90 @@ public class MetaMapCheatsTests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>A cutscene of the tutorial at its trigger (no steps, no music): it takes control, gives it back and switches off.</summary>
+    static TriggerCinematic TutorialCutscene(string name, Vector3 at)
+    {
+        TriggerCinematic cut = new GameObject(name).AddComponent<TriggerCinematic>();
+        cut.transform.position = at;
+        cut.withMusic = false;
+        cut.DireccionInicial = HeadingState.HeadingRight;
+        cut.Acciones = new System.Collections.Generic.List<SerieAcciones2>();
+        cut.listaTriggerEnemigo = new System.Collections.Generic.List<TriggerControlEnemigo>();
+        return cut;
+    }
+
+    [Fact]
+    public void M11_FightTutorialCountsTriesAdvancesAtThreeAndEndsWithTheFinalCinematic()
+    {
+        TutorialManager tutorial = null;
+        DialogController bubble = null;
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            RealTimeEventBars bars = new GameObject("CinematicBars").AddComponent<RealTimeEventBars>();
+            bars.topBar = bars.bottomBar = bars.gameObject.AddComponent<InteractableObject>();
+            new GameObject("GUIS").AddComponent<GUISCollection>();
+            new GameObject("Cinematics").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
+            new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
+            GameObject box = new GameObject("Bubble", typeof(RectTransform));
+            Host.Child(box, "Text").AddComponent<Text>();
+            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
+            bubble = box.AddComponent<DialogController>();
+            Rig.Box("Pared", new Vector3(5.5f, 2f, 0f), new Vector3(1f, 4f, 4f));   // the room's wall behind the enemy
+            GameObject zone = Rig.Box("Tutorial", new Vector3(2f, 2f, 0f), new Vector3(1f, 4f, 4f));
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            tutorial = zone.AddComponent<TutorialManager>();
+            tutorial.encounterController = Host.Child(zone, "Encuentro").AddComponent<EncounterObject>();
+            tutorial.cinematicaInicial = TutorialCutscene("Inicial", zone.transform.position);
+            tutorial.cinematicaFinal = TutorialCutscene("Final", zone.transform.position);
+            tutorial.dialogoInstrucciones = new DialogoTutorial { dialogo = bubble, dialogPos = zone.transform, timeOnScreen = 4f, dialogCooldown = 2f };
+            tutorial.acciones = new[]
+            {
+                new AccionTutorial { dialogText = "Jab three times!", golpes = new[] { "jab", "jabFollowup", "jabEnder" } },
+                new AccionTutorial { dialogText = "Now twice.", golpes = new[] { "jab", "jabFollowup" } },
+            };
+            Rig.Enemy(4f);
+        });
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(hero, n, 3, 3, 6, Rig.Reaction(0f));
+        tutorial.encounterController.EncounterId = 0;   // numbered by the controller: the level's encounter, already running
+        EncounterController.Instance.currentEncounter = 0;
+
+        // He walks in: the opening cutscene takes control, then the instruction shows and he fights.
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 60 && !tutorial.isTutorialActive; i++) Engine.Step();
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.False(hero.PLAYERCONTROLLED);
+        for (int i = 0; i < 200 && !bubble.IsDialogVisible(); i++) Engine.Step();
+        Assert.Equal("Jab three times!", bubble.DialogText);
+        Assert.True(hero.PLAYERCONTROLLED);
+
+        // Each full combo on the reacting enemy counts a try; the third moves on to the next instruction.
+        for (int tries = 1; tries <= 3; tries++)
+        {
+            for (int k = 0; k < 3; k++) { Host.Press(KeyCode.C); Engine.Step(8); }
+            Engine.Step(10);
+            Assert.Equal(tries, tutorial.acciones[0].tries);
+            Assert.False(bubble.IsDialogVisible());
+            Engine.Step(120);
+        }
+        Assert.Same(tutorial.acciones[1], tutorial.CurrentAction);
+        Assert.True(bubble.IsDialogVisible());
+        Assert.Equal("Now twice.", bubble.DialogText);
+
+        // The last instruction ends the tutorial at its first try: the final cutscene plays and gives control back.
+        for (int k = 0; k < 2; k++) { Host.Press(KeyCode.C); Engine.Step(8); }
+        Engine.Step(10);
+        Assert.Equal(1, tutorial.acciones[1].tries);
+        for (int i = 0; i < 200 && hero.PLAYERCONTROLLED; i++) Engine.Step();
+        Assert.False(tutorial.isTutorialActive);
+        Assert.False(hero.PLAYERCONTROLLED);
+        for (int i = 0; i < 200 && !hero.PLAYERCONTROLLED; i++) Engine.Step();
+        Assert.False(tutorial.cinematicaFinal.gameObject.activeSelf);
+        Engine.Step(400);
+        Assert.False(bubble.IsDialogVisible());
+        Assert.Null(Engine.LastException);
+    }
+
     [Fact]
     public void M16_AchievementUnlocksOnceReachesSteamAndIsSaved()
     {
@@ -255,7 +339,7 @@ public class MetaMapCheatsTests
         Engine.Step(20);
         World(() => GameObject.Find("SpawnPoint").transform.position = new Vector3(-30f, 0f, 0f));
         map = GameMapController.Instance.MapList[0];
-        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+        File.Delete(Path.Combine(Rig.SaveFolder, "RandallData.dat"));
         Assert.Equal(Color.black, (Color)Tile(map, 45, 10));
         Assert.True(map.IconList[0].WasFound);
         Assert.Null(Engine.LastException);
@@ -338,7 +422,7 @@ public class MetaMapCheatsTests
         Assert.True(RandallGame.Instance.Save.normalGameFinished);
         Assert.True(achievements.GetAchievement(RandallAchievementComponent.AchievementAllThisPower).IsUnlocked);
         Assert.False(achievements.GetAchievement(RandallAchievementComponent.AchievementThisIsTheEnd).IsUnlocked);
-        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+        File.Delete(Path.Combine(Rig.SaveFolder, "RandallData.dat"));
     }
 
     [Fact]
@@ -442,7 +526,7 @@ public class MetaMapCheatsTests
         Host.Press(KeyCode.K);
         Assert.IsType<RandallHUDSetup>(UIFrameManager.Instance.InputManager.Frame);
         Assert.True(Rig.Cc.PLAYERCONTROLLED);
-        File.Delete(Path.Combine(Path.GetTempPath(), "rig-save", "RandallData.dat"));
+        File.Delete(Path.Combine(Rig.SaveFolder, "RandallData.dat"));
         Assert.Null(Engine.LastException);
     }
 }

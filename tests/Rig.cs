@@ -9,6 +9,9 @@ public static class Rig
     /// <summary>The hero (named "RandallCC"), made by the last <see cref="Hero"/>.</summary>
     public static randallCharacterController Cc;
 
+    /// <summary>Where the hero's level saves: one folder for this test run, shared by its tests.</summary>
+    public static readonly string SaveFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rig-save-" + System.Environment.ProcessId);
+
     /// <summary>
     /// A fresh world with the hero standing at (x, y) (the level's spawn point) and a floor box (top at y 0) from -40 to 40, the camera, the
     /// controllers around the hero, and startup finished. Extra scene objects can be made in <paramref name="scene"/>;
@@ -17,7 +20,7 @@ public static class Rig
     public static randallCharacterController Hero(float x = 0f, System.Action scene = null, float y = 0f)
     {
         Engine.Reset();
-        System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rig-save"));
+        System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
         PlayerPrefs.Reload();
         MainSceneController.RestartObject();
         // The project's physics settings: the pass-through layer ignores one-way platforms.
