@@ -9,8 +9,9 @@ public class AgitarCamara : MonoBehaviour
 {
 	private float _decay;
 	private float _intensity;
-	private Vector3 _offset = Vector3.zero;
+	private Vector3 _restPosition;
 	private Vector3 _shakenPosition;
+	private bool _shaken;
 
 	public void Shake(float decay, float intensity)
 	{
@@ -20,18 +21,19 @@ public class AgitarCamara : MonoBehaviour
 
 	void LateUpdate()
 	{
-		// The offset is taken back only if nothing else has placed the camera since.
-		if (transform.position == _shakenPosition)
+		// The camera goes back to where it was only if nothing else has placed it since.
+		if (_shaken && transform.position == _shakenPosition)
 		{
-			transform.position -= _offset;
+			transform.position = _restPosition;
 		}
-		_offset = Vector3.zero;
+		_shaken = false;
 		// A decay of zero or less would never end, so the shake stops after this frame.
 		if (_intensity > 0)
 		{
-			_offset = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0) * _intensity;
-			transform.position += _offset;
+			_restPosition = transform.position;
+			transform.position += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0) * _intensity;
 			_shakenPosition = transform.position;
+			_shaken = true;
 			_intensity = _decay > 0 ? _intensity - _decay : 0;
 		}
 	}

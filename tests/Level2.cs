@@ -474,9 +474,13 @@ public class Level2Tests
     public void L21_ElevatorOfTheDamnedSinksDuringTheFightAndRisesAfter()
     {
         Engine.Reset();
-        EncounterObject fight = new GameObject("Encuentro") { tag = "EncounterObject" }.AddComponent<EncounterObject>();
-        fight.Persistance = EncounterPersistance.OnceInLevel;
-        fight.EncounterIsHostile = false;
+        EncounterObject fight = null;
+        Engine.LoadObjects(() =>
+        {
+            fight = new GameObject("Encuentro") { tag = "EncounterObject" }.AddComponent<EncounterObject>();
+            fight.Persistance = EncounterPersistance.OnceInLevel;
+            fight.EncounterIsHostile = false;
+        });
         GameObject go = new GameObject("Elevador");
         go.SetActive(false);
         go.transform.position = new Vector3(0, 3, 0);

@@ -47,6 +47,7 @@ public static class Rig
             new GameObject("Arte").AddComponent<SortingLayersEnum>();
             new GameObject("MainSceneController").AddComponent<MainSceneController>();
             new GameObject("RandallGame").AddComponent<RandallGame>().enabled = false; // kept from the start scene: no save load here
+            new GameObject("Cinematics").AddComponent<CinematicFrame>(); // kept from the start scene: the save reads it
             new GameObject("Rooms").AddComponent<RoomsSystem>();
             GameController game = new GameObject("GameController").AddComponent<GameController>();
             foreach (DeathType death in System.Enum.GetValues(typeof(DeathType)))

@@ -1,4 +1,4 @@
-// Stand-in for the InControl input library: InputDevice (the keyboard, or a gamepad that the host attaches and moves).
+// Stand-in for the InControl input library: InputDevice (the null device "None" when no gamepad is attached, or a gamepad that the host attaches and moves).
 using System.Collections.Generic;
 
 namespace InControl

@@ -6,14 +6,14 @@ namespace InControl
 {
 	public static class InputManager
 	{
-		static readonly InputDevice keyboard = new InputDevice("Keyboard");
+		static readonly InputDevice none = new InputDevice("None");
 		static readonly List<PlayerActionSet> actionSets = new List<PlayerActionSet>();
 		static InputDevice gamepad;
 
-		/// <summary>The attached gamepad, else the keyboard.</summary>
+		/// <summary>The attached gamepad, else the null device ("None": keys are not a device).</summary>
 		public static InputDevice ActiveDevice
 		{
-			get { return gamepad ?? keyboard; }
+			get { return gamepad ?? none; }
 		}
 
 		/// <summary>The host plugs a gamepad in (null unplugs it).</summary>
