@@ -14,13 +14,6 @@ public class MetaMapCheatsTests
         PlayerPrefs.Reload();
     }
 
-    static GameObject Canvas(GameObject parent, string name)
-    {
-        GameObject go = Host.Child(parent, name);
-        go.AddComponent<Canvas>();
-        return go;
-    }
-
     /// <summary>Boots to the main menu with the start scene's persistent cinematics frame and Steam's achievement manager.</summary>
     static CinematicFrame BootWithCinematics()
     {
@@ -65,7 +58,7 @@ public class MetaMapCheatsTests
         Engine.LoadObjects(() =>
         {
             GameObject go = new GameObject("Tutorials");
-            panel = Canvas(go, "DashPanel").AddComponent<TutorialMenu>();
+            panel = Host.Canvas(go, "DashPanel").AddComponent<TutorialMenu>();
             Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();
             Host.Set(panel, "_TutorialType", TutorialType.Tutorial_Dash);
             tutorials = go.AddComponent<TutorialFrame>();
@@ -221,14 +214,7 @@ public class MetaMapCheatsTests
             Host.Set(ui.AddComponent<UIFrameManager>(), "_InputManager", ui.AddComponent<UIInputManager>());
             GameObject.Find("HUD").AddComponent<RandallHUDSetup>();
             new GameObject("Steam").AddComponent<AchievementManager>();
-            new GameObject("Quests").AddComponent<RandallQuestManager>();
-            GameObject shop = new GameObject("Shop");
-            Canvas(shop, "ShopMenu").AddComponent<ShopMenu>();
-            Canvas(shop, "ShopConfirm").AddComponent<ShopConfirmDialog>();
-            Canvas(shop, "ShopError").AddComponent<ShopErrorDialog>();
-            GameObject shopItem = Engine.MakePrefab(new GameObject("ShopItem"));
-            shopItem.AddComponent<ShopItem>();
-            Host.Set(shop.AddComponent<ShopFrame>(), "shopItemPrefab", shopItem);
+            Host.ShopAndQuests();
 
             GameObject area = new GameObject("AreaMap");
             area.AddComponent<tk2dTileMap>();
@@ -239,7 +225,7 @@ public class MetaMapCheatsTests
             Engine.MakePrefab(area);
             GameObject map = GameObject.Find("GameMap");
             Host.Set(map.GetComponent<GameMapController>(), "sceneMapPrefabList", new System.Collections.Generic.List<GameSceneMap> { area.GetComponent<GameSceneMap>() });
-            Canvas(GameObject.Find("GlobalMap"), "Level0").AddComponent<GameMapUIGlobalIcon>().mapName = "Prison";
+            Host.Canvas(GameObject.Find("GlobalMap"), "Level0").AddComponent<GameMapUIGlobalIcon>().mapName = "Prison";
             GameObject level = new GameObject("MapData");
             GameMapTransform mt = level.AddComponent<GameMapTransform>();
             mt.minWorldLocation = new Vector3(-40f, -10f, 0f);
@@ -256,7 +242,7 @@ public class MetaMapCheatsTests
             screen.SkipButton = Host.Child(video, "Skip");
             screen.audio = video.AddComponent<AudioSource>();
             GameObject tutorials = new GameObject("Tutorials");
-            TutorialMenu panel = Canvas(tutorials, "MapPanel").AddComponent<TutorialMenu>();
+            TutorialMenu panel = Host.Canvas(tutorials, "MapPanel").AddComponent<TutorialMenu>();
             Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();
             panel.youAreHereImage = Host.Child(panel.gameObject, "YouAreHere").AddComponent<Image>();
             Host.Set(panel, "_TutorialType", TutorialType.Mapa_Prision_Seccion1);
@@ -493,12 +479,12 @@ public class MetaMapCheatsTests
         {
             GameObject cheats = new GameObject("Cheats");
             RandallCheatFrame frame = cheats.AddComponent<RandallCheatFrame>();
-            frame.cheatListCanvas = Canvas(cheats, "List").AddComponent<RandallCheatList>();
+            frame.cheatListCanvas = Host.Canvas(cheats, "List").AddComponent<RandallCheatList>();
             frame.cheatListCanvas.contentPanel = Host.Child(frame.cheatListCanvas.gameObject, "Content");
             frame.cheatListCanvas.scrollPanel = frame.cheatListCanvas.gameObject.AddComponent<ScrollRect>();
             frame.cheatListCanvas.listItemPrefab = Engine.MakePrefab(new GameObject("CheatRow"));
             frame.cheatListCanvas.listItemPrefab.AddComponent<RandallCheatListItem>();
-            RandallCheatHelper page = Canvas(cheats, "Player").AddComponent<RandallCheatHelper>();
+            RandallCheatHelper page = Host.Canvas(cheats, "Player").AddComponent<RandallCheatHelper>();
             page.cheatName = "Player";
             CheatRow(page.gameObject, "Life", RandallCheatHelperAction.RecoverAllHP);
             CheatRow(page.gameObject, "Walls", RandallCheatHelperAction.ToggleWalCollision);

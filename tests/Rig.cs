@@ -196,7 +196,7 @@ public static class Rig
     static void Hud()
     {
         GameObject hud = new GameObject("HUD");
-        RandallCharBarMenu bars = Canvas(hud, "CharBars").AddComponent<RandallCharBarMenu>();
+        RandallCharBarMenu bars = Host.Canvas(hud, "CharBars").AddComponent<RandallCharBarMenu>();
         bars.hitCounter = Host.Child(hud, "HitCounter").AddComponent<RandallHitCounter>();
         Host.Wire(bars.hitCounter);
         bars.hitCounter.num0 = Host.Child(bars.hitCounter.gameObject, "num0").AddComponent<RandallHitCounterNumber>();
@@ -222,22 +222,15 @@ public static class Rig
         mapCamera.AddComponent<GameMapCamera>();
         Host.Child(map, "RandallIcon").AddComponent<GameMapRandallIcon>();
         GameMapController controller = map.AddComponent<GameMapController>();
-        Host.Set(controller, "simpleMapCanvas", Canvas(map, "SimpleMap").AddComponent<GameMapUISimple>());
-        Host.Set(controller, "globalMapCanvas", Canvas(map, "GlobalMap").AddComponent<GameMapUIGlobal>());
-        GameMapUITeleportList teleports = Canvas(map, "TeleportList").AddComponent<GameMapUITeleportList>();
+        Host.Set(controller, "simpleMapCanvas", Host.Canvas(map, "SimpleMap").AddComponent<GameMapUISimple>());
+        Host.Set(controller, "globalMapCanvas", Host.Canvas(map, "GlobalMap").AddComponent<GameMapUIGlobal>());
+        GameMapUITeleportList teleports = Host.Canvas(map, "TeleportList").AddComponent<GameMapUITeleportList>();
         Host.Set(controller, "teleportListCanvas", teleports);
         Host.Set(teleports, "contentPanel", Host.Child(teleports.gameObject, "Content"));
         Host.Set(teleports, "scrollPanel", teleports.gameObject.AddComponent<UnityEngine.UI.ScrollRect>());
         GameObject teleportItem = Engine.MakePrefab(new GameObject("TeleportItem"));
         teleportItem.AddComponent<GameMapUITeleportItem>();
         Host.Set(teleports, "teleportItemPrefab", teleportItem);
-    }
-
-    static GameObject Canvas(GameObject parent, string name)
-    {
-        GameObject go = Host.Child(parent, name);
-        go.AddComponent<Canvas>();
-        return go;
     }
 
     /// <summary>
