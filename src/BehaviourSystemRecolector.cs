@@ -1691,7 +1691,7 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
     /// is what callers poll. A null profile or action list ends at once with the flag cleared. A
     /// HeadingState of 0 means no forced direction.
     /// </summary>
-    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = HeadingState.HeadingZero)
+    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = 0)
     {
         secondsTotal = 0;
         if (currentActionProfile == null || currentActionProfile.AccionesEnPerfil == null)

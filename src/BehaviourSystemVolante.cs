@@ -1316,7 +1316,7 @@ public class BehaviourSystemVolante : BehaviourSystemBase
 
 
     
-    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = HeadingState.HeadingZero)
+    private IEnumerator rutinaProcesamientoPerfil(HeadingState DireccionObligada = 0)
     {
         float secondsTotal = 0f;
 

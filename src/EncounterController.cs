@@ -1744,7 +1744,7 @@ public class EncounterController : MonoBehaviour
 				shakeTime = 0.35f;
 			break;
 		}
-		_cameraShakeController.Shake(shakeTime, shakeMagnitude);
+		_cameraShakeController.Shake(shakeMagnitude, shakeTime);
 	}
 
 	public bool CanBuyShopItem(ShopItemType ItemType)

@@ -536,7 +536,13 @@ public class EncounterObject : MonoBehaviour{
                     StartCoroutine("EncounterLoop");
                     break;
                 case EncounterPersistance.OnceInGame:
+                    break;
                 case EncounterPersistance.OnceInLevel:
+                    if (_allEnemyDead == false)
+                    {
+                        ResetEncounter();
+                        StartCoroutine("EncounterLoop");
+                    }
                     break;
             }
         }else

@@ -126,7 +126,7 @@ public abstract class EnemyStateControllerBase : MonoBehaviour {
 
   public abstract bool SetDirectControl(bool state, bool setEnemyActive = false);
   public abstract void SetGeneralState(AwarenessLevel state);
-  public abstract void SensorResponse(sensorTypeEnumeration sense, TriggerState state, HeadingState targetHeading = HeadingState.HeadingZero);
+  public abstract void SensorResponse(sensorTypeEnumeration sense, TriggerState state, HeadingState targetHeading = 0);
   public abstract void setAnimationVisibility(bool visible);
   public abstract void SetInvertedHeading();
   public abstract bool MindControlEnemy(bool Activate);

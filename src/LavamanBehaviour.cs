@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Lava boss. It plays the dizzy animations and the platform special attack, and ties invincibility

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Switches behaviour profiles and attack sensors as life falls to each phase's

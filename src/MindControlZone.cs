@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DarkTonic.MasterAudio;
+using InControl;
 
 /// <summary>
 /// Runs in the editor so that Update can resize the collider and place the inhibitors while

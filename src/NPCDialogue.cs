@@ -59,12 +59,6 @@ public class NPCDialogue : MonoBehaviour {
 
 	}
 
-	void OnDestroy(){
-		Dialoguer.events.onStarted -= onStarted;
-		Dialoguer.events.onEnded -= onEnded;
-		Dialoguer.events.onTextPhase -= onTextPhase;
-	}
-
 	// Update is called once per frame
 	void Update ()
 	{

@@ -55,8 +55,6 @@ public class RandallSaveComponent : MonoBehaviour
 			RandallSaveObject newData = CreateNewGameData();
 
 			RandallGame.Instance.InitializeSaveObject(newData);
-
-			SaveGameData(newData);
 		}
 	}
 

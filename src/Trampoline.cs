@@ -46,7 +46,8 @@ public class Trampoline : MonoBehaviour {
 	void OnTriggerStay(Collider other){
 		if (other.transform.name == "Area" && puedeBrincar == true) {
 			// Strength grows with squash depth. Original scale 1 and current scale 0.55 give
-			// 90*0.45=40.5, kept within 10..90. Bajar launches with these values.
+			// 90*0.45=40.5, kept within 10..90. Bajar replaces these values with the Fail values
+			// before it launches.
 			velMaxJump=Mathf.Clamp(_velMaxJump*(scaleYOriginal-transform.localScale.y),10f,_velMaxJump);
 			timeMaxJump=Mathf.Clamp(_timeMaxJump*(scaleYOriginal-transform.localScale.y),0.1f,_timeMaxJump);
 			Debug.Log("trazo2");
@@ -92,10 +93,12 @@ public class Trampoline : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(esperaFail);
 		// OnTriggerExit clears this flag and stops this coroutine, so leaving during the squash or
-		// the wait means no launch.
+		// the wait means no launch. The launch always uses the Fail values.
 		if (puedeBrincar) {
 			puedeBrincar=false;
 			Debug.Log("trazo1");
+			velMaxJump=_velMaxJumpFail;
+			timeMaxJump=_timeMaxJumpFail;
 			randallCC.jumpEfective(true, timeMaxJump, velMaxJump);
 			Debug.Log("trazo3");
 		}

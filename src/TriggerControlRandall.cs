@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using InControl;
 
 /// <summary>
 /// Plays a list of scripted input series on the player, while the linked enemy trigger groups run

@@ -112,8 +112,9 @@ public class BossesTests
         Rig.Move(Rig.Cc, "especialGround", 3, 3, 6, new PeleaReacciones.reactionObject { reaccionAnima = Reacciones.reaccionName.Mental, Stun = 0.2f, HitStopTime = 0.05f, AudioHitEfectivo = "" });
         foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(2f));
 
-        // He walks out of the start trigger: the arena wakes the lava sensor.
-        Rig.Hold(15, KeyCode.RightArrow);
+        // He walks out of the start trigger, near enough that his hits reach the body's switched-off hurt box as well as the
+        // lava sensor: the arena wakes the sensor.
+        Rig.Hold(20, KeyCode.RightArrow);
         Engine.Step(20);
         Assert.True(sensor.gameObject.activeSelf);
 

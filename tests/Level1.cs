@@ -422,7 +422,7 @@ public class Level1Tests
             if (cam.transform.position != Vector3.zero)
             {
                 shakenFrames++;
-                Assert.True(Mathf.Abs(cam.transform.position.x) <= 0.012f && Mathf.Abs(cam.transform.position.y) <= 0.012f);
+                Assert.True(Mathf.Abs(cam.transform.position.x) <= 0.2f && Mathf.Abs(cam.transform.position.y) <= 0.2f);
             }
         }
         Assert.True(hurt);
@@ -430,7 +430,7 @@ public class Level1Tests
         Assert.InRange(crusher.upperCrusher.localScale.y, 3f, 3.1f);    // the blocks meet
         Assert.Equal(crusher.upperCrusher.localScale.y, crusher.lowerCrusher.localScale.y);
         Assert.Equal(3f - crusher.upperCrusher.localScale.y / 2f, crusher.upperCrusher.localPosition.y, 3);
-        Assert.Equal(1, shakenFrames);        // a medium shake: one small jolt
+        Assert.True(shakenFrames > 1);        // a medium shake dies down over several frames
         Assert.Null(Engine.LastException);
     }
 

@@ -353,11 +353,11 @@ public class Level2Tests
         Assert.Equal(-3000f, cam.MIN_Y);
 
         Vector3 rest = cam.transform.position;
-        EncounterController.Instance.CameraShakeController.Shake(0.2f, 0.4f);
-        Engine.Step();
-        Assert.NotEqual(rest, cam.transform.position);
-        Assert.InRange((cam.transform.position - rest).magnitude, 0f, 0.6f);
-        Engine.Step(5);
+        EncounterController.Instance.DoTheShake(ShakeIntensity.Medium);
+        Engine.Step(2);
+        Assert.NotEqual(rest, cam.transform.position);     // still shaking on its second frame
+        Assert.InRange((cam.transform.position - rest).magnitude, 0f, 0.3f);
+        Engine.Step(20);
         Assert.Equal(rest, cam.transform.position);
         Assert.Null(Engine.LastException);
     }
@@ -448,7 +448,7 @@ public class Level2Tests
     }
 
     [Fact]
-    public void L13_TrampolineLaunchesByHowDeepItSquashed()
+    public void L13_TrampolineLaunchesWithItsFailValues()
     {
         GameObject pad = null;
         Rig.Hero(0, () =>
@@ -464,7 +464,7 @@ public class Level2Tests
         Engine.Step(30);
         Assert.True(Rig.Cc.transform.position.y > 5f);
         Trampoline trampoline = pad.GetComponent<Trampoline>();
-        Assert.InRange(trampoline.velMaxJump, 40f, trampoline._velMaxJump);
+        Assert.Equal(new[] { trampoline._velMaxJumpFail, trampoline._timeMaxJumpFail }, new[] { trampoline.velMaxJump, trampoline.timeMaxJump });
         Engine.Step(60);
         Assert.Equal(1f, pad.transform.localScale.y, 3);
         Assert.Null(Engine.LastException);

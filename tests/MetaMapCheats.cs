@@ -337,7 +337,7 @@ public class MetaMapCheatsTests
     }
 
     [Fact]
-    public void M09_VideoCinematicEndsOrIsSkippedWithJabTwice()
+    public void M9_VideoCinematicEndsOrIsSkippedWithJabTwice()
     {
         World();
         Resources.Add("Cinematics/Cinematic_Long", new MovieTexture { duration = 60f });

@@ -8,6 +8,13 @@ using Xunit;
 // Jobs M1-M8: shop, rewards, coins, NPC talk, quests, bubbles, hints and the in-engine cutscene.
 public class MetaShopQuestTests
 {
+    /// <summary>Dialoguer's events outlive the scenes: each test starts with none of an earlier test's listeners.</summary>
+    public MetaShopQuestTests()
+    {
+        foreach (System.Reflection.FieldInfo f in typeof(DialoguerEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            f.SetValue(Dialoguer.events, null);
+    }
+
     /// <summary>A UI object with a background holding a sized Text, as a bubble prefab holds it.</summary>
     static GameObject Bubble(string name)
     {
@@ -532,8 +539,6 @@ public class MetaShopQuestTests
         Engine.Step(20);
         Assert.Equal("[chica1_sc1] Another time, then.", content.GetComponentInChildren<Text>().text);
         Assert.Null(Engine.LastException);
-        UnityEngine.Object.Destroy(talk.gameObject);   // leaving the scene lets go of Dialoguer's events
-        Engine.Step();
     }
 
     /// <summary>A cutscene bar that slides between two marks, as the level's cutscene bars do.</summary>

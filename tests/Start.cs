@@ -27,20 +27,25 @@ public class StartTests
     }
 
     [Fact]
-    public void S1_BootCreatesTheSaveThenLoadsIt()
+    public void S1_FirstBootWritesNoSaveNewGameWritesItTheNextBootLoadsIt()
     {
-        string dir = NewSaveFolder();
+        string file = Path.Combine(NewSaveFolder(), "RandallData.dat");
         BootToMainMenu();
-        Assert.True(File.Exists(Path.Combine(dir, "RandallData.dat")));
+        Assert.False(File.Exists(file));
         Assert.True(RandallGame.Instance.Save.isNew);
-
+        Host.Press(KeyCode.Return);
+        Assert.True(Menu.MainMenuCanvas.continueButton.Disabled);
         RandallGame.Instance.Save.musicVolume = 40;
-        RandallGame.Instance.SaveGame();
-        Engine.Step(20);
+        Host.Press(KeyCode.Return);             // NEW GAME: no save yet, so it does not ask
+        StepUntil(() => SceneManager.GetActiveScene().name == Host.LevelScenes[0]);
+        Assert.True(File.Exists(file));
 
         BootToMainMenu();
         Assert.False(RandallGame.Instance.Save.isNew);
         Assert.Equal(40, RandallGame.Instance.Save.musicVolume);
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.DownArrow);
+        Assert.True(Menu.MainMenuCanvas.continueButton.Selected);
     }
 
     static void StepUntil(Func<bool> done)
@@ -208,8 +213,7 @@ public class StartTests
     [Fact]
     public void S15_EraseRemovesTheSaveFile()
     {
-        string dir = NewSaveFolder();
-        BootToMainMenu();
+        string dir = BootWithSave(g => { });
         RandallSaveComponent save = RandallGame.Instance.GetComponent<RandallSaveComponent>();
         Assert.True(save.SaveDataFound);
         save.DeleteSaveData();

@@ -10,6 +10,5 @@ namespace UnityStandardAssets.ImageEffects
 
 	public class MotionBlur : MonoBehaviour
 	{
-		public float blurAmount = 0.8f;
 	}
 }

@@ -24,14 +24,6 @@ namespace tk2dRuntime.TileMap
 		{
 			return x < 0 || y < 0 || x >= width || y >= height ? -1 : tiles[y * width + x];
 		}
-
-		public void SetTile(int x, int y, int tile)
-		{
-			if (x >= 0 && y >= 0 && x < width && y < height)
-			{
-				tiles[y * width + x] = tile;
-			}
-		}
 	}
 
 	/// <summary>The colours of one partition: empty until a colour is set in it.</summary>

@@ -6,16 +6,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
         readonly int instanceId = ++nextId;
         internal bool destroyed;
         string objectName = "";
-
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 

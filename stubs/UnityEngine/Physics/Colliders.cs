@@ -18,6 +18,8 @@ namespace UnityEngine
 		{
 			get
 			{
+				// A disabled collider, or one on an inactive object, has an empty box (centre and size zero).
+				if (!enabled || !gameObject.activeInHierarchy) return new Bounds();
 				float[] b = WorldBox();
 				Bounds r = new Bounds();
 				r.SetMinMax(new Vector3(b[0], b[1], b[2]), new Vector3(b[3], b[4], b[5]));

@@ -26,12 +26,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			string n;
-			return names.TryGetValue(layer, out n) ? n : "";
-		}
-
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator (keeps its parameters and the state last played; nothing is animated).
+// Stand-in for the Unity engine: Animator (keeps its parameters; nothing is animated).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,9 +17,6 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private readonly string state;
-        internal AnimatorStateInfo(string state) { this.state = state; }
-        public bool IsName(string name) { return state != null && state == name; }
     }
 
     public class Animator : Behaviour
@@ -27,8 +24,6 @@ namespace UnityEngine
         // Every parameter set so far with its kind and value (bools and triggers as 0/1), in the order first set.
         private readonly Dictionary<string, AnimatorControllerParameterType> types = new Dictionary<string, AnimatorControllerParameterType>();
         private readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        private readonly float[] layerWeights = new float[8];
-        private string state;
 
         public AnimatorCullingMode cullingMode;
 
@@ -53,23 +48,18 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Set(name, AnimatorControllerParameterType.Float, value); }
         public float GetFloat(string name) { return Get(name); }
         public void SetInteger(string name, int value) { Set(name, AnimatorControllerParameterType.Int, value); }
-        public int GetInteger(string name) { return (int)Get(name); }
         public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f); }
         public bool GetBool(string name) { return Get(name) != 0f; }
         public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 1f); }
-        public void ResetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, 0f); }
 
-        public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
-        public float GetLayerWeight(int layer) { return layerWeights[layer]; }
+        // Layers and states have no effect here.
+        public void SetLayerWeight(int layer, float weight) { }
+        public void Play(string stateName) { }
 
-        public void Play(string stateName) { state = stateName; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state); }
-
-        // Back to the start: every parameter to its default and no state played.
+        // Back to the start: every parameter to its default.
         public void Rebind()
         {
             foreach (string name in types.Keys) values[name] = 0f;
-            state = null;
         }
 
         // Inverse kinematics has no effect here.

@@ -92,9 +92,6 @@ namespace UnityEngine
 
     public class CanvasRenderer : Component
     {
-        private float alpha = 1f;
-
-        public void SetAlpha(float value) { alpha = value; }
-        public float GetAlpha() { return alpha; }
+        public void SetAlpha(float value) { }
     }
 }
