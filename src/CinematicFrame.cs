@@ -120,8 +120,11 @@ public class CinematicFrame : MonoBehaviour
 
 	IEnumerator PlayVideo()
 	{
-		currentVideo.Play();
-		while( currentVideo.isPlaying )
+		// The level's video player shows it (screen, sound, skip, control off) from the same folder.
+		CinematicController.Instance.Play( currentVideo.name );
+		while( !CinematicController.Instance.IsPlaying )
+			yield return null;
+		while( CinematicController.Instance.IsPlaying )
 			yield return null;
 		LoadNextLevel();
 	}

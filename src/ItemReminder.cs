@@ -37,9 +37,11 @@ public class ItemReminder : MonoBehaviour {
 
 	public void ActivateDialog()
 	{
-		// The text is set before activating, so the dialog never shows the old text.
-		dialog.setText(text);
+		// Activated first: an inactive bubble's Awake finds its text and hides it (scale zero), so the text and the
+		// scale are set after it.
 		dialog.gameObject.SetActive(true);
+		dialog.setText(text);
+		dialog.ShowDialogNow();
 	}
 
 }

@@ -35,7 +35,28 @@ public class MenuControllerBase : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
     {
-        
+        // One step per press: an axis acts again only once it is back at rest.
+        float vertical = RandallInputManager.Instance.CharacterActions.Vertical.RawValue;
+        float horizontal = RandallInputManager.Instance.CharacterActions.Horozontal.RawValue;
+        if (ActiveAxis && vertical != 0)
+        {
+            DeSelectButtons();
+            if (vertical > 0)
+                SelectNextButton();
+            else
+                SelectPreviousButton();
+        }
+        ActiveAxis = vertical == 0;
+        if (ActiveHAxis && horizontal != 0)
+        {
+            if (horizontal > 0)
+                SelectNextHorizontal();
+            else
+                SelectPrevioustHorizontal();
+        }
+        ActiveHAxis = horizontal == 0;
+        if (RandallInputManager.Instance.UIActions.Accept.WasPressed)
+            AcceptButton(SelectedButton);
     }
 
     public virtual void SelectNextHorizontal()

@@ -143,11 +143,15 @@ public class TeletransportadorLocal : ConversationBase
 					break;
 				}else{
 					// A successful unlockKey shows nothing here and the loop keeps polling. The
-					// closed-door sprite only shows on failure.
+					// closed-door sprite and the item reminder only show on failure.
 					if(GetComponent<LockController>().unlockKey()){
 					}else{
 						spriteCloosedDoor.SetActive(true);
 						StartCoroutine(CloseDialog(spriteCloosedDoor));
+						ItemReminder reminder = GetComponent<ItemReminder>();
+						if(reminder != null){
+							reminder.StartCoroutine(reminder.showDialog());
+						}
 					}
 				}
 			}

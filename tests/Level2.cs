@@ -505,7 +505,7 @@ public class Level2Tests
         Assert.Null(Engine.LastException);
     }
 
-    static TeletransportadorLocal NewDoor(string name, float x)
+    internal static TeletransportadorLocal NewDoor(string name, float x)
     {
         TeletransportadorLocal door = Box(name, new Vector3(x, 1, 0), new Vector3(2, 2, 1), true).AddComponent<TeletransportadorLocal>();
         Host.Wire(door);

@@ -28,25 +28,59 @@ public class MetaMapCheatsTests
         return frame;
     }
 
-    [Fact]
-    public void M10_QuestCinematicPlaysItsVideoSavesTheUnlockAndTravels()
+    /// <summary>
+    /// A quest that its finisher (a trigger at x) completes at once, with the NookHistory cinematic (to level 1) on
+    /// completion, and what travel needs: the level list, the loading image and the loading scene's notifier.
+    /// </summary>
+    static RandallQuest QuestWithCinematic(float x)
     {
-        NewSaveFolder();
-        CinematicFrame frame = BootWithCinematics();
-        Resources.Add("Cinematics/Cinematic01_SFX_Audio", new MovieTexture());
-        Assert.False(frame.IsCinematicUnlocked(CinematicType.NookHistory));
+        Host.LevelList(GameObject.Find("RandallLevelData"));
+        Host.Canvas(GameObject.Find("UI"), "LoadingImage").AddComponent<UILoadingImage>();
+        Engine.SceneBuilder = scene => { if (scene == Host.LoadingScene) new GameObject("LoadingNotifier").AddComponent<RandallLevelLoaderNotifier>(); };
+        CinematicItem item = new CinematicItem();
+        item.type = CinematicType.NookHistory;
+        item.LevelToLoad = 1;
+        UnityEngine.Object.FindObjectOfType<CinematicFrame>().cinematicsDataList.Add(item);
+        RandallQuestManager manager = UnityEngine.Object.FindObjectOfType<RandallQuestManager>();
+        RandallQuest quest = manager.gameObject.AddComponent<RandallQuest>();
+        Host.Set(quest, "questID", 9);
+        Host.Set(quest, "questResolution", RandallQuestResolution.Instant);
+        Host.Set(quest, "canBeCompletedWithoutBeingStarted", true);
+        Host.Set(quest, "showCompletedCinematic", true);
+        Host.Set(quest, "onCompletedCinematic", CinematicType.NookHistory);
+        manager.Quests.Add(quest);
+        GameObject finisher = Rig.Box("Finisher", new Vector3(x, 1f, 0f), new Vector3(1f, 2f, 4f));
+        finisher.AddComponent<TestRandallQuestTrigger>();
+        Host.Set(finisher.AddComponent<RandallQuestFinisher>(), "questID", 9);
+        return quest;
+    }
 
-        frame.PlayCinematic(CinematicType.NookHistory);
+    [Fact]
+    public void M10_QuestCinematicShowsItsVideoWithControlOffSavesTheUnlockAndTravels()
+    {
+        RandallQuest quest = null;
+        World(() => quest = QuestWithCinematic(3f));
+        Resources.Add("Cinematics/Cinematic01_SFX_Audio", new MovieTexture { name = "Cinematic01_SFX_Audio", duration = 3f });
+        Rig.Hold(30, KeyCode.RightArrow);                // he walks into the finisher: the quest completes
+        Engine.Step(30);
+        Assert.Equal(RandallQuestState.Completed, quest.QuestState);
+        Assert.Contains(RandallGame.Instance.Save.cinematicDataList, c => c.type == CinematicType.NookHistory && c.unlocked);
+        CinematicScreenControllerPC screen = CinematicScreenControllerPC.Instance;
+        Assert.True(screen.Screen.activeSelf);
+        Assert.True(screen.IsPlaying);
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+        float x = Rig.Cc.transform.position.x;
+        Rig.Hold(20, KeyCode.LeftArrow);
+        Assert.Equal(x, Rig.Cc.transform.position.x);
+
+        // When the video ends, the cinematic's level loads; unlocked, a second play travels straight there.
         for (int i = 0; i < 1000 && SceneManager.GetActiveScene().name != Host.LevelScenes[1]; i++) Engine.Step();
         Assert.Equal(Host.LevelScenes[1], SceneManager.GetActiveScene().name);
         Assert.Equal(1, RandallGame.Instance.Save.currentLevel);
-
-        // The unlock came back from the save: the second time it travels straight there.
-        frame = BootWithCinematics();
-        Assert.True(frame.IsCinematicUnlocked(CinematicType.NookHistory));
-        frame.PlayCinematic(CinematicType.NookHistory);
-        Assert.Equal(1, RandallGame.Instance.CurrentLevel);
+        CinematicFrame.Instance.PlayCinematic(CinematicType.NookHistory);
+        Assert.True(RandallGame.Instance.IsLoadingLevel);
         Assert.Null(Engine.LastException);
+        File.Delete(Path.Combine(Rig.SaveFolder, "RandallData.dat"));
     }
 
     [Fact]
@@ -199,6 +233,19 @@ public class MetaMapCheatsTests
         finally { SteamManager.Stop(); }
     }
 
+    /// <summary>The level's player for story videos, as a level scene holds it: the black screen, the CinematicController and its screen.</summary>
+    static void VideoPlayer()
+    {
+        new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>().CleanScreenTime = 0.2f;
+        new GameObject("Cinematics").AddComponent<CinematicController>();
+        GameObject video = new GameObject("VideoScreen");
+        CinematicScreenControllerPC screen = video.AddComponent<CinematicScreenControllerPC>();
+        screen.Screen = Host.Child(video, "Screen");
+        screen.Screen.AddComponent<RawImage>();
+        screen.SkipButton = Host.Child(video, "Skip");
+        screen.audio = video.AddComponent<AudioSource>();
+    }
+
     /// <summary>
     /// The hero's level with what the start scene keeps: the save, the frame manager and the HUD frame, the quests and
     /// the shop the save reads, and the map with one area map (an icon 12 tiles right of the hero).
@@ -233,14 +280,7 @@ public class MetaMapCheatsTests
             mt.maxMapLocation = new Vector2(80f, 20f);
             level.AddComponent<GameMapGlobalData>().mapId = 0;
 
-            new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>().CleanScreenTime = 0.2f;
-            new GameObject("Cinematics").AddComponent<CinematicController>();
-            GameObject video = new GameObject("VideoScreen");
-            CinematicScreenControllerPC screen = video.AddComponent<CinematicScreenControllerPC>();
-            screen.Screen = Host.Child(video, "Screen");
-            screen.Screen.AddComponent<RawImage>();
-            screen.SkipButton = Host.Child(video, "Skip");
-            screen.audio = video.AddComponent<AudioSource>();
+            VideoPlayer();
             GameObject tutorials = new GameObject("Tutorials");
             TutorialMenu panel = Host.Canvas(tutorials, "MapPanel").AddComponent<TutorialMenu>();
             Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();

@@ -194,6 +194,54 @@ public class MetaShopQuestTests
         Assert.False(bubble.IsDialogVisible());
         Assert.Null(Engine.LastException);
     }
+    [Fact]
+    public void M7_JabAtALockedDoorRemindsOfItsKeyForAWhileAndNotOnceHeHasIt()
+    {
+        TeletransportadorLocal door = null;
+        ItemReminder reminder = null;
+        Rig.Hero(0, () =>
+        {
+            new GameObject("Cinematic").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
+            new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>();
+            door = Level2Tests.NewDoor("PuertaA", 3);
+            door.target = Level2Tests.NewDoor("PuertaB", 36);
+            door.target.target = door;
+            door.activo = door.target.activo = false;
+            foreach (TeletransportadorLocal d in new[] { door, door.target })
+            {
+                LockController lockc = d.gameObject.AddComponent<LockController>();
+                lockc.key = RandallCharItems.LlavePrision1;
+                lockc.locked = true;
+            }
+            GameObject bubble = new GameObject("Reminder", typeof(RectTransform));
+            Host.Child(bubble, "Text").AddComponent<Text>();
+            bubble.AddComponent<ConversationBubble>().rectTransform = (RectTransform)bubble.transform;
+            bubble.SetActive(false);
+            reminder = door.gameObject.AddComponent<ItemReminder>();
+            reminder.ItemToRemind = RandallCharItems.LlavePrision1;
+            reminder.dialog = bubble.AddComponent<DialogController>();
+            reminder.text = "The cell key opens this door.";
+            reminder.duration = 1f;
+        });
+        Rig.Hold(20, KeyCode.RightArrow);
+        Engine.Step(10);
+        Assert.True(door.inputSprite.activeSelf);
+        Host.Press(KeyCode.C);
+        Assert.True(reminder.dialog.IsDialogVisible());
+        Assert.Equal("The cell key opens this door.", reminder.dialog.DialogText);
+        Engine.Step(40);
+        Assert.True(reminder.dialog.gameObject.activeSelf);
+        Engine.Step(20);
+        Assert.False(reminder.dialog.gameObject.activeSelf);
+
+        // With the key the door opens and nothing reminds.
+        RandallGame.Instance.CharData.AddItem(RandallCharItems.LlavePrision1);
+        Host.Press(KeyCode.C);
+        Engine.Step(5);
+        Assert.True(door.activo);
+        Assert.False(reminder.dialog.gameObject.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
     /// <summary>
     /// What the shop, rewards, quests and NPCs read of the hero: his body "RandallCC" with its hurt box, his controller
     /// (kept on an inactive object: nothing here moves him) with life and mental gauges, and the encounter and game

@@ -286,26 +286,25 @@ public class StartTests
         data.SaveCheckPoint(new Vector3(4, 5, 0), 3);
         Assert.Equal(new[] { 100, 75, 3 }, new[] { data.GetSlotData(-1).RandallHealth, data.GetSlotData(-1).PlayTime, data.GetLastCheckPointNumber() });
 
-        // Volumes: the bars' steppers, then BACK saves them.
+        // Volumes: the arrow keys move the bars one step a press (held or not), then BACK on Accept saves them.
         Click(main, 1);
         Click(options, 0);
         Assert.True(audio.gameObject.activeSelf);
         audio.MusicBar.localScale = new Vector3(1, 1, 1);
         audio.FxBar.localScale = new Vector3(0.5f, 1, 1);
-        audio.SelectPrevioustHorizontal();
-        audio.SelectPrevioustHorizontal();
-        audio.ButtonList[1].SendMessage("OnMouseEnter");
-        for (int i = 0; i < 8; i++) audio.SelectNextHorizontal();
-        Click(audio, 2);
+        Rig.Hold(5, KeyCode.LeftArrow);
+        Engine.Step();
+        Host.Press(KeyCode.LeftArrow);
+        Host.Press(KeyCode.DownArrow);
+        for (int i = 0; i < 8; i++) Host.Press(KeyCode.RightArrow);
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);
         Assert.Equal(0.8f, data.GetMusicVolume(), 3);
         Assert.Equal(1f, data.GetFxVolume(), 3);
 
-        // Video: next resolution, next quality, APPLY.
+        // Video: next resolution, next quality, APPLY, by keys.
         Click(options, 1);
-        video.SelectNextHorizontal();
-        video.ButtonList[1].SendMessage("OnMouseEnter");
-        video.SelectNextHorizontal();
-        Click(video, 2);
+        foreach (KeyCode key in new[] { KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return }) Host.Press(key);
         Assert.Equal(new[] { 1600, 900, 1 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
         Assert.True(options.gameObject.activeSelf);
 
