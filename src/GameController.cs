@@ -410,6 +410,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     IEnumerator TimeToRespawn(Vector3 newPosition, HeadingState direccion, Room newRoom, ObjectStateController triggerActivacion) {
 		EncounterController.Instance.ThePlayerController.CAN_PAUSE = false;
+		respawning = true;
 		
 		//=============================================================================
         StartCoroutine( _randallController.StartResetRandall() );
@@ -569,6 +570,7 @@ public class GameController : MonoBehaviour
 		RandallWasKilledByEnvironment = false;
 		EncounterController.Instance.ThePlayerController.CAN_PAUSE = true;
 		_randallController.PLAYERCONTROLLED = true;
+		respawning = false;
     }
 
 	/// <summary>

@@ -42,15 +42,16 @@ public class LightsTrigger : MonoBehaviour {
 		float tiempoX = diferencia*tiempoLuz;
 		float tStart = 0f;
 		float tFinal = tiempoX;
-		// Lerp clamps t at 1, so once tStart reaches tFinal the colour equals colorFin exactly and
-		// the loop ends.
-		while(Vector4.Distance(colorFin, colorCurrent)>0f){
+		// Ends on its time and lands on colorFin exactly: a lerp at t = 1 can stop a float step
+		// short of it.
+		while(tStart < tFinal){
 			float _time = tStart / tFinal;
 			colorCurrent= Vector4.Lerp (colorInit, colorFin, _time);
 			luz.color = colorCurrent;
 			tStart += Time.fixedDeltaTime;				
 			yield return new WaitForFixedUpdate ();;
 		}
+		luz.color = colorFin;
 		cambiando [i] = false;
 	}
 	IEnumerator cambiaIntensidad(int i){
@@ -60,21 +61,18 @@ public class LightsTrigger : MonoBehaviour {
 		float lightInit= luz.intensity;
 		float lightFin = luzProps.intensidad;
 		float lightCurrent=lightInit;
-		Vector2 lightFinV = new Vector2 (lightFin, 0);
-		Vector2 lightCurrentV = new Vector2 (lightCurrent, 0);
 		float diferencia = (1 - 0f);
 		float tiempoX = diferencia*tiempoInten;
 		float tStart = 0f;
 		float tFinal = tiempoX;
-		// Only the x component changes, so this is the gap between current and target intensity.
-		while(Vector2.Distance(lightFinV, lightCurrentV)>0f){
+		while(tStart < tFinal){
 			float _time = tStart / tFinal;
 			lightCurrent= Mathf.Lerp (lightInit, lightFin, _time);
 			luz.intensity = lightCurrent;
-			lightCurrentV.x=lightCurrent;
 			tStart += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate ();;
 		}
+		luz.intensity = lightFin;
 	}
 	IEnumerator cambiaColorAmbient(int i){
 		cambiando [i] = true;
@@ -87,13 +85,14 @@ public class LightsTrigger : MonoBehaviour {
 		float tiempoX = diferencia*tiempoLuz;
 		float tStart = 0f;
 		float tFinal = tiempoX;
-		while(Vector4.Distance(colorFin, colorCurrent)>0f){
+		while(tStart < tFinal){
 			float _time = tStart / tFinal;
 			colorCurrent= Vector4.Lerp (colorInit, colorFin, _time);
 			RenderSettings.ambientLight = colorCurrent;
 			tStart += Time.fixedDeltaTime;				
 			yield return new WaitForFixedUpdate ();;
 		}
+		RenderSettings.ambientLight = colorFin;
 		cambiando [i] = false;
 	}
 	public void ActivateTrigger(){

@@ -193,6 +193,7 @@ public class MovingPlatform : MonoBehaviour {
 		}
 		transform.position = StartPoint.position;
 		t = 0;
+		BeforePoint = StartPoint;
 		GetStationData();
 		yield return new WaitForSeconds(0);
 		encendido = encendidoInicial;
@@ -203,6 +204,10 @@ public class MovingPlatform : MonoBehaviour {
     		if(es!=null) {
 		        es.encendido = es.encendidoInicial;
 		        es.reseteoPlataformaX(indicePlataforma);
+    		}
+    		if(psgolpe!=null) {
+		        psgolpe.encendido = psgolpe.encendidoInicial;
+		        psgolpe.reseteoPlataformaX(indicePlataforma);
     		}
     		
     		

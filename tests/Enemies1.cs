@@ -357,14 +357,15 @@ public class Enemies1Tests
     [Fact]
     public void E9_MentalHitDazesTheEnemyForTheHeroToTakeThenItComesBack()
     {
-        EnemyControllerBasico bot = Spawn(0f, 3f, AwarenessLevel.EnemyActive, (b, wave) => wave.ColeccionPerfiles.Add(JabSensor(b, 1f)));
-        // What a mental hit does to an enemy without a shield.
-        bot.StartTimerForControl();
-        Engine.Step(3);
+        EnemyControllerBasico bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive, (b, wave) => wave.ColeccionPerfiles.Add(JabSensor(b, 1f)));
+        // The hero's mental hit on an enemy without a shield.
+        PeleaReacciones.reactionObject mental = Rig.Reaction(1f);
+        mental.reaccionAnima = Reacciones.reaccionName.Mental;
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, mental);
+        Hit(KeyCode.C);
         Assert.True(bot.CanBeControlled && bot.BehaviourComponent.EnemigoMareado);
         Assert.Contains(bot.gameObject, EncounterController.Instance.ControlledEnemyCollection);
         Assert.True(bot.SenialeticaMareo.activeSelf);
-        Assert.False(bot.ProximitySensorCollection[0].gameObject.activeSelf);
         float bar = bot.BarraControlMental.CurrentValue;
         Engine.Step(10);
         Assert.Equal(bar - 10f, bot.BarraControlMental.CurrentValue);

@@ -606,26 +606,48 @@ public class Level1Tests
         Assert.Null(Engine.LastException);
     }
     [Fact]
-    public void L5_HazardKillsTheHeroAndStartsTheRespawn()
+    public void L5_ACrusherKillsTheHeroAndIsOpenAgainWhenHeRespawns()
     {
+        CrusherHazzard crusher = null;
+        BoxCollider damage = null;
         randallCharacterController hero = Rig.Hero(0f, () =>
         {
-            Rig.Cc.gameObject.AddComponent<audiosLista>();
-            GameObject death = Engine.MakePrefab(new GameObject("MuerteAnim"));
-            Object.FindObjectOfType<GameController>().DeathRespawnCollection.Add(new RandallDeathRespawnAnimObject { DeathAnimation = death, RespawnAnimation = death });
-            // An acid pool at x = 6: its "danio" box kills what it touches.
-            Box(Obj("danio", new Vector3(6, 0.5f, 0)), new Vector3(1, 1, 1), true).gameObject.AddComponent<KillAndRespawn>();
+            // A crusher around x 6 that closes when the hero's hurt box reaches its sensor; its closing gap kills.
+            GameObject root = Obj("Crusher", new Vector3(6, 1.5f, 0));
+            crusher = root.AddComponent<CrusherHazzard>();
+            crusher.upperPosition = Obj("Arriba", new Vector3(0, 3, 0), root).transform;
+            crusher.lowerPosition = Obj("Abajo", new Vector3(0, -3, 0), root).transform;
+            crusher.upperCrusher = Obj("BloqueArriba", Vector3.zero, root).transform;
+            crusher.lowerCrusher = Obj("BloqueAbajo", Vector3.zero, root).transform;
+            GameObject damager = Obj("Danio", Vector3.zero, root);
+            damage = Box(damager, new Vector3(4, 1, 4), true);
+            damager.AddComponent<KillAndRespawn>();
+            crusher.damager = damager.transform;
+            crusher.minSize = 0.5f;
+            crusher.moveSpeed = 5f;
+            crusher.maxDamageSize = 1f;
+            crusher.startOpen = true;
+            Box(Obj("Sensor", new Vector3(-1, 0, 0), root), new Vector3(1, 6, 4), true).gameObject.AddComponent<RandallDetection>().hazzard = crusher;
         });
-        for (int i = 0; i < 200 && !GameController.Instance.RandallWasKilledByEnvironment; i++)
-        {
-            Input.SetKey(KeyCode.RightArrow, true);
-            Engine.Step();
-        }
+        for (int i = 0; i < 200 && !crusher.IsRunning; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
         Input.SetKey(KeyCode.RightArrow, false);
+        for (int i = 0; i < 100 && !GameController.Instance.RandallWasKilledByEnvironment; i++) Engine.Step();
         Assert.True(GameController.Instance.RandallWasKilledByEnvironment);
-        Assert.InRange(hero.transform.position.x, 4.5f, 6.5f);
         Assert.False(hero.PLAYERCONTROLLED);
         Assert.Equal(1f, hero.anim.GetFloat("TypeDeadRespawn"));   // the death animation plays
+        Assert.InRange(crusher.upperCrusher.localScale.y, 2.5f, 3.1f); // closed on him
+
+        Object.FindObjectOfType<RespawnAnimatorControl>().EndAnimation(); // the death animation's last frame
+        for (int i = 0; i < 300 && GameController.Instance.randallController == hero; i++) Engine.Step();
+        randallCharacterController fresh = GameController.Instance.randallController; // the hero made anew at the spawn point
+        Engine.Step(100);                       // its respawn animation plays out and control comes back
+        Assert.True(fresh.PLAYERCONTROLLED);
+        Assert.Equal(0f, fresh.transform.position.x, 1);
+        Assert.Equal(0.5f, crusher.upperCrusher.localScale.y);      // open again, as at the start
+        Assert.Equal(0.5f, crusher.lowerCrusher.localScale.y);
+        Assert.False(damage.enabled);
+        Rig.Hold(20, KeyCode.RightArrow);
+        Assert.True(fresh.transform.position.x > 1f, "x=" + fresh.transform.position.x);
         Assert.Null(Engine.LastException);
     }
 }

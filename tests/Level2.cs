@@ -56,51 +56,64 @@ public class Level2Tests
         return hero;
     }
 
-    [Fact]
-    public void L12_SteppingOnASwitchRunsTheElevatorAndReArmsOnItsReturn()
+    /// <summary>A switch the hero's jab hits (a "HurtBoxAlone" box in reach of it), and jabs whose reaction table holds the entry for world objects.</summary>
+    static PlatformSwitchGolpe NewHitSwitch(randallCharacterController hero, float x)
     {
-        Engine.Reset();
-        MovingPlatform platform = NewElevator(0);
-        PlatformSwitch button = Box("Switch", new Vector3(20, 0, 0), new Vector3(2, 1, 1), true).AddComponent<PlatformSwitch>();
-        button.pltaformas = new[] { platform.transform };
-        platform.ps = button;
-        GameObject hero = NewHero(new Vector3(30, 0, 0));
-        Engine.Step(5);
-        Assert.Equal(0f, platform.transform.position.y);
+        PeleaReacciones.reactionObject hits = Rig.Reaction();
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(hero, n, 3, 3, 6, hits);
+        hits.TypeGolpe = PeleaReacciones.reactionObject.GolpeType.Nulo;
+        return Box("HurtBoxAlone", new Vector3(x, 1.5f, 0), new Vector3(1, 3, 4), true).AddComponent<PlatformSwitchGolpe>();
+    }
 
-        hero.transform.position = new Vector3(20, 0, 0);
-        Engine.Step(2);
-        Assert.False(button.plataformaActiva);
-        Assert.True(platform.encendido);
-        Engine.Step(25);
-        Assert.InRange(platform.transform.position.y, 4f, 6f);
-        Engine.Step(100);
-        Assert.Equal(0f, platform.transform.position.y);
-        Assert.True(button.plataformaActiva);
+    [Fact]
+    public void L12_AJabOnTheSwitchRunsTheElevatorUpAndBackTwice()
+    {
+        MovingPlatform platform = null;
+        PlatformSwitchGolpe button = null;
+        Rig.Hero(0, () =>
+        {
+            platform = NewElevator(10);
+            button = NewHitSwitch(Rig.Cc, 1.8f);
+            button.pltaformas = new[] { platform.transform };
+            platform.psgolpe = button;
+        });
+        Engine.Step(5);
+        for (int ride = 0; ride < 2; ride++)
+        {
+            Assert.Equal(0f, platform.transform.position.y);
+            Host.Press(KeyCode.C);
+            Engine.Step(30);
+            Assert.False(button.plataformaActiva);
+            Assert.InRange(platform.transform.position.y, 4f, 7f);
+            Engine.Step(100);                   // up, then back to the bottom station
+            Assert.Equal(0f, platform.transform.position.y);
+            Assert.True(button.plataformaActiva);
+        }
         Assert.Null(Engine.LastException);
     }
 
     [Fact]
     public void L12_SwitchResetLoopsNumberTheirPlatforms()
     {
-        Engine.Reset();
-        MovingPlatform[] stepped = { NewElevator(0), NewElevator(10) };
-        MovingPlatform[] hit = { NewElevator(20), NewElevator(30) };
-        MovingPlatform[] held = { NewElevator(40), NewElevator(50) };
-        PlatformSwitch button = Box("Switch", new Vector3(-20, 0, 0), new Vector3(2, 1, 1), true).AddComponent<PlatformSwitch>();
-        PlatformSwitchGolpe golpe = new GameObject("SwitchGolpe").AddComponent<PlatformSwitchGolpe>();
-        PlatformSwitchDown_Release release = Box("SwitchRelease", new Vector3(-40, 0, 0), new Vector3(2, 1, 1), true).AddComponent<PlatformSwitchDown_Release>();
-        button.resetPlataform = golpe.resetPlataform = true;
-        button.pltaformas = new[] { stepped[0].transform, stepped[1].transform };
-        golpe.pltaformas = new[] { hit[0].transform, hit[1].transform };
-        release.pltaformas = new[] { held[0].transform, held[1].transform };
-        GameObject hero = NewHero(new Vector3(-30, 20, 0));
-        Engine.Step(2);
-
-        hero.transform.position = new Vector3(-20, 0, 0);
-        golpe.Activa();
-        Engine.Step(2);
-        hero.transform.position = new Vector3(-40, 0, 0);
+        MovingPlatform[] stepped = null, hit = null, held = null;
+        Rig.Hero(0, () =>
+        {
+            stepped = new[] { NewElevator(20), NewElevator(25) };
+            hit = new[] { NewElevator(30), NewElevator(35) };
+            held = new[] { NewElevator(40), NewElevator(45) };
+            PlatformSwitchGolpe golpe = NewHitSwitch(Rig.Cc, 1.8f);
+            PlatformSwitch button = Box("Switch", new Vector3(5, 0.5f, 0), new Vector3(2, 1, 1), true).AddComponent<PlatformSwitch>();
+            PlatformSwitchDown_Release release = Box("SwitchRelease", new Vector3(9, 0.5f, 0), new Vector3(2, 1, 1), true).AddComponent<PlatformSwitchDown_Release>();
+            button.resetPlataform = golpe.resetPlataform = true;
+            button.pltaformas = new[] { stepped[0].transform, stepped[1].transform };
+            golpe.pltaformas = new[] { hit[0].transform, hit[1].transform };
+            release.pltaformas = new[] { held[0].transform, held[1].transform };
+        });
+        Engine.Step(5);
+        Host.Press(KeyCode.C);                  // hits the switch in reach
+        Engine.Step(20);
+        for (int i = 0; i < 200 && Rig.Cc.transform.position.x < 9f; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
+        Input.SetKey(KeyCode.RightArrow, false);
         Engine.Step(2);
         Assert.Equal(new[] { 0, 1 }, new[] { stepped[0].indicePlataforma, stepped[1].indicePlataforma });
         Assert.Equal(new[] { 0, 1 }, new[] { hit[0].indicePlataforma, hit[1].indicePlataforma });
@@ -162,35 +175,40 @@ public class Level2Tests
         Assert.Null(hero.transform.parent);
     }
 
-    [Fact]
-    public void L19_LightsTriggerFadesTheRoomLightsAndTheAmbience()
+    static LightsTrigger NewLightsTrigger(LightsActivateSystem system, float x, Color light, Color ambient)
     {
-        Engine.Reset();
-        LightsActivateSystem system = new GameObject("Lights Activate System").AddComponent<LightsActivateSystem>();
-        system.LucesList = new GameObject[6];
         LightsPropiedades[] props = new LightsPropiedades[6];
-        for (int i = 0; i < 6; i++)
-        {
-            system.LucesList[i] = new GameObject("Luz" + i);
-            system.LucesList[i].AddComponent<Light>().color = Color.white;
-            props[i] = new LightsPropiedades { on_off = i == 0 || i == 5, color = i == 0 ? Color.red : Color.blue, intensidad = 2 };
-        }
-        LightsTrigger trigger = Box("LightsTrigger", Vector3.zero, new Vector3(2, 2, 1), true).AddComponent<LightsTrigger>();
+        for (int i = 0; i < 6; i++) props[i] = new LightsPropiedades { on_off = i == 0 || i == 5, color = i == 0 ? light : ambient, intensidad = 2 };
+        LightsTrigger trigger = Box("LightsTrigger", new Vector3(x, 2, 0), new Vector3(1, 4, 1), true).AddComponent<LightsTrigger>();
         trigger.LAS = system;
         trigger.lightProps = props;
         trigger.cambiando = new bool[6];
-        GameObject hero = NewHero(new Vector3(-20, 0, 0));
-        Engine.Step(2);
+        return trigger;
+    }
 
-        hero.transform.position = Vector3.zero;
-        Engine.Step(15);
-        Light first = system.LucesList[0].GetComponent<Light>();
-        Assert.InRange(first.color.g, 0.1f, 0.9f);
-        Engine.Step(20);
-        Assert.Equal(Color.red, first.color);
-        Assert.Equal(2f, first.intensity);
+    [Fact]
+    public void L19_TwoLightsTriggersFadeTheRoomLightGreenThenAmberAndTheAmbience()
+    {
+        LightsActivateSystem system = null;
+        Color green = new Color(0.2f, 0.8f, 0.3f), amber = new Color(1f, 0.75f, 0.25f), dusk = new Color(0.1f, 0.2f, 0.4f);
+        Rig.Hero(0, () =>
+        {
+            system = new GameObject("Lights Activate System").AddComponent<LightsActivateSystem>();
+            system.LucesList = new GameObject[6];
+            for (int i = 0; i < 6; i++) (system.LucesList[i] = new GameObject("Luz" + i)).AddComponent<Light>().color = Color.white;
+            NewLightsTrigger(system, 2, green, dusk);
+            NewLightsTrigger(system, 12, amber, dusk);
+        });
+        Light room = system.LucesList[0].GetComponent<Light>();
+        Rig.Hold(20, KeyCode.RightArrow);       // through the first trigger: fading to green
+        Assert.InRange(room.color.r, 0.21f, 0.99f);
+        Rig.Hold(60, KeyCode.RightArrow);       // through the second
+        Engine.Step(40);
+        Assert.True(Rig.Cc.transform.position.x > 13f, "x=" + Rig.Cc.transform.position.x);
+        Assert.Equal(amber, room.color);
+        Assert.Equal(2f, room.intensity);
         Assert.Equal(Color.white, system.LucesList[1].GetComponent<Light>().color);
-        Assert.Equal(Color.blue, RenderSettings.ambientLight);
+        Assert.Equal(dusk, RenderSettings.ambientLight);
         Assert.Null(Engine.LastException);
     }
 
