@@ -279,6 +279,13 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 			this.generalState = AwarenessLevel.EnemyActive;
 			this.BehaviourComponent.enabled = true;
 			break;
+		case AwarenessLevel.Controlled:
+			// Mind control marks the enemy and keeps it active, so its behaviour runs the
+			// mind-control branches.
+			this.EnemyUnderMindControl = true;
+			this.generalState = AwarenessLevel.EnemyActive;
+			this.BehaviourComponent.enabled = true;
+			break;
 		case AwarenessLevel.Idle:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);

@@ -259,6 +259,13 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 			this.generalState = AwarenessLevel.EnemyActive;
 			this.BehaviourComponent.enabled = true;
 			break;
+		case AwarenessLevel.Controlled:
+			// Mind control marks the enemy and keeps it active, so its behaviour runs the
+			// mind-control branches.
+			this.EnemyUnderMindControl = true;
+			this.generalState = AwarenessLevel.EnemyActive;
+			this.BehaviourComponent.enabled = true;
+			break;
 		case AwarenessLevel.Idle:
 			this.generalState = state;
 			this.bodyController.IObj.SetAxisValue(HeadingState.HeadingZero);

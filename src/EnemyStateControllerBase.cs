@@ -1001,6 +1001,7 @@ public abstract class EnemyStateControllerBase : MonoBehaviour {
     SenialeticaMareo.SetActive(false);
     RandallHUDFrame.Instance.ObjetoBarras.HidePosesionBar();
     WonkieDespuesDeMareo();
+    _enemyUnderMindControl = false;
     EncounterController.Instance.MoveEnemyToNormalList(gameObject);
   }
 
