@@ -7,8 +7,8 @@ public class BossesTests
 {
     /// <summary>
     /// The hero at heroX and a boss of the given class at x, built on Rig's enemy body by <paramref name="dress"/> the
-    /// way its prefab holds it (the names under the hero are the ones his prefab has), waiting in the level's pool
-    /// with others in <paramref name="pool"/>; an encounter is current and summons the boss active, as its wave does.
+    /// way its prefab holds it, waiting in the level's pool with others in <paramref name="pool"/>; an encounter is
+    /// current and summons the boss active, as its wave does.
     /// </summary>
     static EnemyControllerBasico Boss(float heroX, float x, EnemyClass kind, float life, System.Action<EnemyControllerBasico, randallCharacterController> dress,
         List<EnemyStateControllerBase> pool = null, System.Action scene = null)
@@ -16,10 +16,6 @@ public class BossesTests
         EnemyControllerBasico bot = null;
         Rig.Hero(heroX, () =>
         {
-            GameObject boxes = Rig.Cc.transform.parent.GetComponent<randallObjectCollection>().myHurtBox.transform.parent.gameObject;
-            boxes.name = "hurtBoxes";
-            boxes.transform.Find("HurtBox").name = "hurtBox_a";
-            boxes.transform.Find("HitBox").name = "hitBox_a";
             bot = Rig.Enemy(x, kind.ToString(), life);
             bot.MyClass = kind;
             randallCharacterController body = bot.GetComponentInChildren<randallCharacterController>();
@@ -39,9 +35,6 @@ public class BossesTests
         ec.EnemyControllerCollection.Clear();
         ec.EnemyPoolCollection = pool ?? new List<EnemyStateControllerBase>();
         ec.EnemyPoolCollection.Insert(0, bot);
-        ec.ProjectilePoolCollection = new List<ProjectileController>();
-        ec.ActiveEnemyAnchor = new GameObject("EnemigosActivos");
-        Host.Set(ec, "poolAnchor_Enemies", new GameObject("PoolEnemigos").transform);
         foreach (EnemyStateControllerBase e in ec.EnemyPoolCollection) e.gameObject.SetActive(false);
         EncounterObject enc = Object.FindObjectOfType<EncounterObject>();
         enc.InitEncounterObject();

@@ -33,10 +33,6 @@ public class Enemies1Tests
         EnemyInWaveObject wave = new EnemyInWaveObject { MyClass = EnemyClass.EnemigoChango, StartingState = state, StartingHeading = HeadingState.HeadingLeft, StartingHealth = 10f, ColeccionPerfiles = new List<ObjetoPerfilAtaque>() };
         Rig.Hero(heroX, () =>
         {
-            // The HUD's possession and mental bars.
-            RandallCharBarMenu bars = Object.FindObjectOfType<RandallCharBarMenu>();
-            if (bars.posesionBar == null) bars.posesionBar = Host.Child(bars.gameObject, "PosesionBar").AddComponent<RandallBaseBar>();
-            if (bars.mentalBar == null) bars.mentalBar = Host.Child(bars.gameObject, "MentalBar").AddComponent<RandallBaseBar>();
             bot = Rig.Enemy(x);
             bot.MyClass = EnemyClass.EnemigoChango;
             // Its visual, which the encounter names after the class, holds the sensor anchor.
@@ -52,8 +48,6 @@ public class Enemies1Tests
         ec.enemyCollection.Clear();
         ec.EnemyControllerCollection.Clear();
         ec.EnemyPoolCollection = new List<EnemyStateControllerBase>();
-        ec.ProjectilePoolCollection = new List<ProjectileController>();
-        ec.ActiveEnemyAnchor = new GameObject("EnemigosActivos");
         ec._currentEncounterObject = enc;
         ec.currentEncounter = 0;
         Summon(bot, wave);
@@ -301,7 +295,7 @@ public class Enemies1Tests
             shield = Shield(b, "ShieldBar", 10f, 1f);
             b.RepresentacionEscudo = Host.Child(b.gameObject, "Escudo");
         });
-        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(3f));
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(6f));
         Hit(KeyCode.C);
         Assert.Equal(4f, shield.CurrentValue);
         Hit(KeyCode.C);
@@ -327,8 +321,8 @@ public class Enemies1Tests
             b.ProyectilEscudo = b.RepresentacionEscudo;
             b.ClaseProyectilEscudo = ProjectileClass.ProyectilConGravedad;
         });
-        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(3f));
-        PeleaReacciones.reactionObject special = Rig.Reaction(3f);
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(6f));
+        PeleaReacciones.reactionObject special = Rig.Reaction(6f);
         special.IsMentalSpecialAttack = true;
         Rig.Move(Rig.Cc, "especialGround", 4, 4, 8, special);
         Rig.Cc.hasMentalPunch = true;

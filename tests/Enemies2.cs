@@ -36,7 +36,6 @@ public class Enemies2Tests
         pc.MaxFallSpeed = 20f;
         pc.myHitBox = Host.Child(p, "HitBox").AddComponent<ReactionAlone>();
         Resources.Add(cls.ToString(), p);
-        EncounterController.Instance.ProjectilePoolCollection = new List<ProjectileController>();
         return p;
     }
 
@@ -197,8 +196,6 @@ public class Enemies2Tests
         ec.enemyCollection.Clear();
         ec.EnemyControllerCollection.Clear();
         ec.EnemyPoolCollection = new List<EnemyStateControllerBase> { bot };
-        ec.ProjectilePoolCollection = new List<ProjectileController>();
-        ec.ActiveEnemyAnchor = new GameObject("EnemigosActivos");
         bot.gameObject.SetActive(false);
         ec._currentEncounterObject = enc;
         ec.currentEncounter = 0;
@@ -286,7 +283,6 @@ public class Enemies2Tests
         });
         BehaviourSystemEscudo shield = Object.FindObjectOfType<BehaviourSystemEscudo>();
         shield.DanioEstaticoHostil = ProjectilePrefab(ProjectileClass.GotaAcido01);
-        Host.Set(EncounterController.Instance, "easeTypes", EncounterController.Instance.gameObject.AddComponent<easeEquations>()); // as its Start adds it
         randallCharacterController body = shield.myBodyController;
         bool slowed = false, cut = false;
         ProjectileController shock = null;
@@ -445,7 +441,6 @@ public class Enemies2Tests
         Assert.Equal(Rig.Cc.transform.position.x, bomb.Target.x, 1);
 
         // Its helper dies (and goes back to the pool): the warden can be hit again and walks back down into the fight.
-        Host.Set(EncounterController.Instance, "poolAnchor_Enemies", new GameObject("PoolEnemigos").transform); // as its Start makes it
         helper.Die();
         for (int i = 0; i < 200 && !body.myHurtBox.activeSelf; i++) Engine.Step();
         Assert.True(body.myHurtBox.activeSelf);

@@ -31,24 +31,15 @@ public class Level1Tests
     }
 
     /// <summary>
-    /// The level with one encounter, the way the level scene holds it: the HUD's bars, an "EnemigoChango" enemy prefab
-    /// for the pool, and the encounter "Encuentro" (tag "EncounterObject") with its spawn points and, under
-    /// "OtherObjects", the start trigger (x 2), the doors (x 4 and 20) and the trigger that shuts them (x 6). Waves: one
-    /// enemy, then two. The game instance holds 30 life of 40 before the controller, switched on, boots.
+    /// The level with one encounter, the way the level scene holds it: an "EnemigoChango" enemy prefab for the pool, and
+    /// the encounter "Encuentro" (tag "EncounterObject") with its spawn points and, under "OtherObjects", the start
+    /// trigger (x 2), the doors (x 4 and 20) and the trigger that shuts them (x 6). Waves: one enemy, then two.
     /// </summary>
     static EncounterObject Encounter(EncounterPersistance persistance, System.Action scene = null)
     {
         EncounterObject enc = null;
         Rig.Hero(0f, () =>
         {
-            RandallCharBarMenu bars = Object.FindObjectOfType<RandallCharBarMenu>();
-            bars.lifeBar = Obj("LifeBar", Vector3.zero, bars.gameObject).AddComponent<RandallBaseBar>();
-            bars.mentalBar = Obj("MentalBar", Vector3.zero, bars.gameObject).AddComponent<RandallBaseBar>();
-            bars.posesionBar = Obj("PosesionBar", Vector3.zero, bars.gameObject).AddComponent<RandallBaseBar>();
-            bars.enemyBar = Obj("EnemyBars", Vector3.zero, bars.gameObject).AddComponent<RandallEnemyBar>();
-            bars.enemyBar.mainEnemyBar = Obj("Main", Vector3.zero, bars.enemyBar.gameObject).AddComponent<RandallContinuousBarIcon>();
-            bars.enemyBar.secondaryEnemyBar = Obj("Second", Vector3.zero, bars.enemyBar.gameObject).AddComponent<RandallContinuousBarIcon>();
-
             EnemyControllerBasico proto = Rig.Enemy(0f, "EnemigoChango");
             proto.MyClass = EnemyClass.EnemigoChango;
             Obj("ProximitySensor", Vector3.zero, Obj("EnemigoChango", Vector3.zero, proto.gameObject));
@@ -101,10 +92,6 @@ public class Level1Tests
         });
         EncounterController.Instance.enemyCollection.Clear();
         EncounterController.Instance.EnemyControllerCollection.Clear();
-        RandallGame.Instance.CharData.FullLife = 40f;
-        RandallGame.Instance.CharData.CurrentLife = 30f;
-        EncounterController.Instance.enabled = true;
-        Engine.Step(20);
         return enc;
     }
 
@@ -135,8 +122,8 @@ public class Level1Tests
         Assert.Equal(enc.EncounterId, enc.EncounterTriggerCollection[0].EncounterId);
         Assert.Equal((enc.EncounterId + 1) * 10000, enc.EncounterWaveTree[0].WaveTreeID);
         Assert.False(GameObject.Find("EncuentroLuego") != null);     // switched off once numbered
-        Assert.Equal(30f, Rig.Cc.LifeGauge.CurrentValue);             // the hero's stats come from the game instance
-        Assert.Equal(40f, Rig.Cc.LifeGauge.CurrentMaxValue);
+        Assert.Equal(99f, Rig.Cc.LifeGauge.CurrentValue);             // the hero's stats come from the game instance:
+        Assert.Equal(99f, Rig.Cc.LifeGauge.CurrentMaxValue);          // a new game's, where his prefab holds 10
         Assert.Equal(-1, ec.currentEncounter);
         Assert.Null(Engine.LastException);
     }
@@ -385,15 +372,9 @@ public class Level1Tests
     [Fact]
     public void L8_CrusherClosesHurtsAndShakesTheCamera()
     {
-        World();
-        GameObject cam = Obj("Main Camera", Vector3.zero);
-        cam.tag = "MainCamera";
-        EncounterController ec = new GameObject("EncounterController").AddComponent<EncounterController>();
-        ec.enabled = false;
-        ec.CameraShakeController = cam.AddComponent<AgitarCamara>();
         CrusherHazzard crusher = null;
         BoxCollider damage = null;
-        Engine.LoadObjects(() =>
+        Rig.Hero(-20f, () =>
         {
             GameObject root = Obj("Crusher", Vector3.zero);
             crusher = root.AddComponent<CrusherHazzard>();
@@ -412,25 +393,30 @@ public class Level1Tests
             crusher.DoShakeOnClose = true;
         });
 
+        Transform cam = Camera.main.transform;   // on the hero, who stands still
+        Vector3 rest = cam.position;
         bool hurt = false;
-        int shakenFrames = 0;
+        int jolts = 0;
+        float away = 0f;
         for (int i = 0; i < 40; i++)
         {
             Engine.Step();
             float gap = 6f - crusher.upperCrusher.localScale.y - crusher.lowerCrusher.localScale.y;
             if (damage.enabled) { hurt = true; Assert.True(gap < 1f); }
-            if (cam.transform.position != Vector3.zero)
+            float now = Vector3.Distance(cam.position, rest);
+            if (now > away)
             {
-                shakenFrames++;
-                Assert.True(Mathf.Abs(cam.transform.position.x) <= 0.012f && Mathf.Abs(cam.transform.position.y) <= 0.012f);
+                jolts++;
+                Assert.True(Mathf.Abs(cam.position.x - rest.x) <= 0.012f && Mathf.Abs(cam.position.y - rest.y) <= 0.012f);
             }
+            away = now;
         }
         Assert.True(hurt);
         Assert.False(damage.enabled);
         Assert.InRange(crusher.upperCrusher.localScale.y, 3f, 3.1f);    // the blocks meet
         Assert.Equal(crusher.upperCrusher.localScale.y, crusher.lowerCrusher.localScale.y);
         Assert.Equal(3f - crusher.upperCrusher.localScale.y / 2f, crusher.upperCrusher.localPosition.y, 3);
-        Assert.Equal(1, shakenFrames);        // a medium shake: one small jolt
+        Assert.Equal(1, jolts);               // a medium shake: one small jolt, which the camera's follow eases back
         Assert.Null(Engine.LastException);
     }
 

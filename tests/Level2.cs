@@ -524,10 +524,6 @@ public class Level2Tests
         Room far = null;
         Rig.Hero(0, () =>
         {
-            new GameObject("Cinematic").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
-            GameObject screen = new GameObject("BlackScreen");
-            screen.AddComponent<UnityEngine.UI.Image>();
-            screen.AddComponent<BlackScreenController>();
             Room near = NewRoom("Cuarto1", -36, 20, -10, 30);
             far = NewRoom("Cuarto2", 20, 80, -10, 30);
             near.RoomRight = far.transform;

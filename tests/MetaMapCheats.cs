@@ -101,7 +101,6 @@ public class MetaMapCheatsTests
             RealTimeEventBars bars = new GameObject("CinematicBars").AddComponent<RealTimeEventBars>();
             bars.topBar = bars.bottomBar = bars.gameObject.AddComponent<InteractableObject>();
             new GameObject("GUIS").AddComponent<GUISCollection>();
-            new GameObject("Cinematics").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
             new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
             GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
             GameObject box = new GameObject("Bubble", typeof(RectTransform));
@@ -200,21 +199,17 @@ public class MetaMapCheatsTests
     }
 
     /// <summary>
-    /// The hero's level with what the start scene keeps: the save, the frame manager and the HUD frame, the quests and
-    /// the shop the save reads, and the map with one area map (an icon 12 tiles right of the hero).
+    /// The hero's level with what else the start scene keeps: the save (loaded), the frame manager, Steam's achievement
+    /// manager and the tutorial frame, and the map with one area map (an icon 12 tiles right of the hero).
     /// </summary>
     static randallCharacterController World(Action scene = null)
     {
         Rig.Hero(0f, () =>
         {
-            GameObject game = GameObject.Find("RandallGame");
-            game.GetComponent<RandallGame>().enabled = true;
-            game.AddComponent<TimeMeasure>();
+            GameObject.Find("RandallGame").GetComponent<RandallGame>().enabled = true;
             GameObject ui = new GameObject("UI");
             Host.Set(ui.AddComponent<UIFrameManager>(), "_InputManager", ui.AddComponent<UIInputManager>());
-            GameObject.Find("HUD").AddComponent<RandallHUDSetup>();
             new GameObject("Steam").AddComponent<AchievementManager>();
-            Host.ShopAndQuests();
 
             GameObject area = new GameObject("AreaMap");
             area.AddComponent<tk2dTileMap>();
@@ -233,14 +228,7 @@ public class MetaMapCheatsTests
             mt.maxMapLocation = new Vector2(80f, 20f);
             level.AddComponent<GameMapGlobalData>().mapId = 0;
 
-            new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>().CleanScreenTime = 0.2f;
-            new GameObject("Cinematics").AddComponent<CinematicController>();
-            GameObject video = new GameObject("VideoScreen");
-            CinematicScreenControllerPC screen = video.AddComponent<CinematicScreenControllerPC>();
-            screen.Screen = Host.Child(video, "Screen");
-            screen.Screen.AddComponent<RawImage>();
-            screen.SkipButton = Host.Child(video, "Skip");
-            screen.audio = video.AddComponent<AudioSource>();
+            GameObject.Find("BlackScreen").GetComponent<BlackScreenController>().CleanScreenTime = 0.2f;
             GameObject tutorials = new GameObject("Tutorials");
             TutorialMenu panel = Host.Canvas(tutorials, "MapPanel").AddComponent<TutorialMenu>();
             Host.Child(panel.gameObject, "Fondo").AddComponent<Image>();
@@ -250,8 +238,6 @@ public class MetaMapCheatsTests
             if (scene != null) scene();
         });
         GameObject.Find("CharBars").SetActive(false); // the gauges are not part of these jobs
-        // What the encounter controller's Start (off in the rig) makes.
-        EncounterController.Instance.remunerationManager = new RemunerationManager();
         return Rig.Cc;
     }
 
@@ -416,7 +402,7 @@ public class MetaMapCheatsTests
     {
         World(() =>
         {
-            LevelNavigationData nav = Host.Child(GameObject.Find("RandallLevelData"), "Level0").AddComponent<LevelNavigationData>();
+            LevelNavigationData nav = GameObject.Find("RandallLevelData").transform.Find("Level0").GetComponent<LevelNavigationData>();
             RandallLevelTeleportData cell = new RandallLevelTeleportData();
             cell.name = "Cell";
             cell.teleportId = 1;
@@ -431,9 +417,6 @@ public class MetaMapCheatsTests
             roof.isUnlocked = true;
             Host.Set(nav, "teleportDataList", new System.Collections.Generic.List<RandallLevelTeleportData> { cell, yard, roof });
             nav.isUnlocked = true;
-            GameObject spawn = new GameObject("SpawnRoof");
-            spawn.transform.position = new Vector3(25f, 0f, 0f);
-            spawn.AddComponent<RandallSpawnPoint>().SpawnPointID = 3;
         });
         RandallGame.Instance.CurrentLevel = 0;
         GameObject station = new GameObject("Teleporter");
@@ -459,7 +442,7 @@ public class MetaMapCheatsTests
         Host.Press(KeyCode.Return);
         Assert.False(list.gameObject.activeSelf);
         Engine.Step(100);
-        Assert.InRange(Rig.Cc.transform.position.x, 24f, 26f);
+        Assert.InRange(Rig.Cc.transform.position.x, 29f, 31f);   // the level's spawn point 3
         Assert.Equal(3, RandallGame.Instance.CurrentSpawnPoint);
         Assert.Null(Engine.LastException);
     }

@@ -38,25 +38,25 @@ public class MetaShopQuestTests
     [Fact]
     public void M3_CoinShowsItsPlusNPopUp()
     {
-        Engine.Reset();
         RemuneracionGUI gui = null;
         Moneda coin = null;
-        Engine.LoadObjects(() =>
+        Rig.Hero(0f, () =>
         {
             GameObject panel = Bubble("Remuneracion");
             gui = panel.AddComponent<RemuneracionGUI>();
             gui.thisObj = (RectTransform)panel.transform;
             gui.puntosTxt = panel.GetComponentInChildren<Text>();
             new GameObject("Remuneraciones").AddComponent<RemuneracionesEvent>().remuneracionGUI = gui;
-            GameObject c = TriggerBox("Moneda", new Vector3(5f, 0f, 0f));
+            GameObject c = TriggerBox("Moneda", new Vector3(5f, 1.5f, 0f));   // at the height of the hero's hurt box
             coin = c.AddComponent<Moneda>();
             coin.animThis = c.AddComponent<Animator>();
             coin.valorRemuneracion = 50;
         });
-        Engine.Step(2);
         Assert.Equal(Vector3.zero, gui.thisObj.localScale);
 
-        GameObject hurt = Body("hurtBox_a", new Vector3(5f, 0f, 0f));
+        Input.SetKey(KeyCode.RightArrow, true);   // the hero runs into it
+        for (int i = 0; i < 100 && coin.GetComponent<Collider>().enabled; i++) Engine.Step();
+        Input.SetKey(KeyCode.RightArrow, false);
         Engine.Step(30);
         Assert.Equal("+50", gui.puntosTxt.text);
         Assert.Equal(Vector3.one, gui.thisObj.localScale);
@@ -245,18 +245,10 @@ public class MetaShopQuestTests
         return data;
     }
 
-    /// <summary>The shop's items and the layout of its canvases, as the start scene holds them.</summary>
+    /// <summary>The shop's items, as the start scene's shop holds them.</summary>
     static void StockShop(params ShopItemData[] items)
     {
-        ShopFrame shop = UnityEngine.Object.FindObjectOfType<ShopFrame>();
-        shop.ShopDataList.AddRange(items);
-        ShopMenu menu = UnityEngine.Object.FindObjectOfType<ShopMenu>();
-        Host.Wire(menu);
-        Host.Set(menu, "scrollPanel", menu.gameObject.AddComponent<ScrollRect>());
-        Host.Wire(UnityEngine.Object.FindObjectOfType<ShopConfirmDialog>());
-        GameObject row = new GameObject("ShopItem");
-        Host.Wire(row.AddComponent<ShopItem>());
-        Host.Set(shop, "shopItemPrefab", Engine.MakePrefab(row));
+        UnityEngine.Object.FindObjectOfType<ShopFrame>().ShopDataList.AddRange(items);
     }
 
     [Fact]
@@ -433,24 +425,24 @@ public class MetaShopQuestTests
         manager.InitializeQuests();   // as RandallGame.Awake does with the quests the start scene holds
         return quest;
     }
-    /// <summary>Boots, then travels to level 0 as Continue does and waits for its start-up.</summary>
-    static void BootToLevel(Action scene = null)
+    /// <summary>Boots, then travels to level 0 as Continue does, waits for its start-up and returns the level's hero, moved to x.</summary>
+    static randallCharacterController BootToLevel(float x, Action scene = null)
     {
         BootToMainMenu(null, scene);
         RandallGame.Instance.TravelToLevel(0, 0, 0);
-        for (int i = 0; i < 2000 && SceneManager.GetActiveScene().name != Host.LevelScenes[0]; i++) Engine.Step();
-        MainSceneController.SearchObjects();   // as the level's EncounterController does in Start
-        for (int i = 0; i < 2000 && !MainSceneController.HasFinishedStartup; i++) Engine.Step();
+        for (int i = 0; i < 2000 && !(SceneManager.GetActiveScene().name == Host.LevelScenes[0] && MainSceneController.HasFinishedStartup); i++) Engine.Step();
         Engine.Step(60);
+        GameObject body = GameObject.Find("RandallCC");
+        body.transform.position = new Vector3(x, 0f, 0f);
+        return body.GetComponent<randallCharacterController>();
     }
 
     [Fact]
     public void M4_TalkingToAnNpcRunsItsDialogueAndItsQuestMessages()
     {
         RandallQuest quest = null;
-        BootToLevel(() => quest = AddQuest(7, RandallQuestResolution.ReturnToGiver));
-        randallCharacterController hero = Hero(new Vector3(-10f, 0f, 0f));
-        GameObject body = GameObject.Find("RandallCC");
+        randallCharacterController hero = BootToLevel(-10f, () => quest = AddQuest(7, RandallQuestResolution.ReturnToGiver));
+        GameObject body = hero.gameObject;
         GameObject frame = new GameObject("QuestDialog");
         Canvas info = Host.Child(frame, "Info").AddComponent<Canvas>();
         info.gameObject.AddComponent<RandallQuestDialogInfo>();
@@ -480,6 +472,7 @@ public class MetaShopQuestTests
         Assert.False(actor.IsInDialog);
 
         quest.CompleteObjectives();
+        for (int i = 0; i < 200 && !hero.isGrounded; i++) Engine.Step();   // the Jump that started the talk jumped too
         Host.Press(KeyCode.Space);
         Assert.Equal("[quest_03] The task is done. Thank you.", line.text);
         Host.Press(KeyCode.Return);                       // quest_complete
@@ -491,12 +484,9 @@ public class MetaShopQuestTests
     [Fact]
     public void M6_BubbleConversationAdvancesWithJumpAndTheChoiceReachesDialoguer()
     {
-        BootToLevel();
-        randallCharacterController hero = Hero(new Vector3(-10f, 0f, 0f));
-        GameObject body = GameObject.Find("RandallCC");
+        randallCharacterController hero = BootToLevel(-10f);
+        GameObject body = hero.gameObject;
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.AddComponent<Camera>();
         GameObject box = Engine.MakePrefab(Bubble("Globo"));
         GameObject choice = new GameObject("GloboPregunta", typeof(RectTransform));
         NPCDialogueSeleccionable options = choice.AddComponent<NPCDialogueSeleccionable>();

@@ -130,6 +130,7 @@ public class PlayerTests
     public void P6_DashesForward()
     {
         randallCharacterController hero = Rig.Hero();
+        hero.IObj.DontUse_dash = false; // a new game's hero gets the dash from a cutscene (OnDeactivateGrantDash)
         Rig.Move(hero, "dash", 2, 20, 6);
         Host.Press(KeyCode.X);
         Engine.Step(3);
@@ -169,6 +170,7 @@ public class PlayerTests
     public void P13_ADashIntoAnEnemyHitParries()
     {
         randallCharacterController hero = Rig.Hero(4f);
+        hero.IObj.DontUse_dash = false;
         PeleaReacciones.ClassGolpe dash = Rig.Move(hero, "dash", 2, 20, 6);
         dash.WHIFF_CANCEL = false; // a dash gives way to a queued parry only without whiff cancel (fight.framesFight)
         dash.reacciones = new PeleaReacciones.reactionObject[0];

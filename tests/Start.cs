@@ -43,6 +43,31 @@ public class StartTests
         Assert.Equal(40, RandallGame.Instance.Save.musicVolume);
     }
 
+    [Fact]
+    public void S1_NewGameReachesALevelWhoseHeroAnswersTheKeys()
+    {
+        NewSaveFolder();
+        BootToMainMenu();
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.Return);             // NEW GAME
+        StepUntil(() => SceneManager.GetActiveScene().name == Host.LevelScenes[0] && !UILoadingImage.Instance.gameObject.activeSelf);
+        Assert.True(MainSceneController.HasFinishedStartup);
+        randallCharacterController hero = GameObject.Find("RandallCC").GetComponent<randallCharacterController>();
+        Assert.Equal(GameObject.Find("SpawnPoint").transform.position, hero.transform.position);   // the one the save names (0)
+        Rig.Hold(20, KeyCode.RightArrow);
+        Assert.True(hero.transform.position.x > 1f, "x=" + hero.transform.position.x);
+        Host.Press(KeyCode.P);
+        Assert.True(RandallHUDFrame.Instance.IsPaused);
+        Assert.False(hero.PLAYERCONTROLLED);
+        Host.Press(KeyCode.P);                  // resumes: the level's cinematics are not playing, so he has control again
+        Assert.True(hero.PLAYERCONTROLLED);
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step(10);
+        Input.SetKey(KeyCode.Space, false);
+        Assert.True(hero.transform.position.y > 1f, "y=" + hero.transform.position.y);
+        Assert.Null(Engine.LastException);
+    }
+
     static void StepUntil(Func<bool> done)
     {
         for (int i = 0; i < 2000 && !done(); i++) Engine.Step();
@@ -146,10 +171,9 @@ public class StartTests
         Assert.True(RandallGame.Instance.IsLoadingLevel);
         RandallGame.Instance.StartNewGame();
         StepUntil(() => SceneManager.GetActiveScene().name == Host.LevelScenes[1]);
-        Engine.Step(100);
-        Assert.True(UILoadingImage.Instance.gameObject.activeSelf);     // until the level reports its start-up
-        MainSceneController.SearchObjects();                            // as the level's EncounterController does in Start
-        StepUntil(() => MainSceneController.HasFinishedStartup && !UILoadingImage.Instance.gameObject.activeSelf);
+        StepUntil(() => MainSceneController.HasFinishedStartup);         // the level's EncounterController reports it
+        Assert.True(UILoadingImage.Instance.gameObject.activeSelf);     // shown until then
+        StepUntil(() => !UILoadingImage.Instance.gameObject.activeSelf);
         Assert.Equal(new[] { Host.LoadingScene, Host.LevelScenes[1] }, scenes);
         Assert.False(RandallGame.Instance.IsLoadingLevel);
         Assert.Equal(1, RandallGame.Instance.CurrentLevel);
@@ -320,8 +344,8 @@ public class StartTests
     }
 
     /// <summary>
-    /// A gameplay level with the hero (Rig), the UI kept from the start scene, the level's HUD frame with its pause
-    /// menu, options and controls picture, and the game instance loading the save from a fresh folder.
+    /// A gameplay level with the hero (Rig), the UI kept from the start scene, and the game instance loading the save
+    /// from a fresh folder.
     /// </summary>
     static string Level(Action scene = null)
     {
@@ -329,37 +353,14 @@ public class StartTests
         {
             GameObject ui = new GameObject("UI");
             Host.Set(ui.AddComponent<UIFrameManager>(), "_InputManager", ui.AddComponent<UIInputManager>());
-            Host.ShopAndQuests();
-            Host.LevelList(GameObject.Find("RandallLevelData"));
             Host.Canvas(ui, "SavingIcon").AddComponent<UISavingIcon>();
             Host.Canvas(ui, "LoadingImage").AddComponent<UILoadingImage>();
-            new GameObject("HUDSetup").AddComponent<RandallHUDSetup>();
-            GameObject hud = GameObject.Find("HUD");
-            RandallCharBarMenu bars = hud.GetComponentInChildren<RandallCharBarMenu>();
-            bars.lifeBar = Bar<RandallContinuousBar>(bars.gameObject, "LifeBar");
-            bars.mentalBar = Bar<RandallContinuousBar>(bars.gameObject, "MentalBar");
-            bars.posesionBar = Bar<RandallContinuousBar>(bars.gameObject, "PosesionBar");
-            bars.enemyBar = Host.Child(bars.gameObject, "EnemyBar").AddComponent<RandallEnemyBar>();
-            bars.enemyBar.mainEnemyBar = Bar<RandallContinuousBarIcon>(bars.enemyBar.gameObject, "Main");
-            bars.enemyBar.secondaryEnemyBar = Bar<RandallContinuousBarIcon>(bars.enemyBar.gameObject, "Secondary");
-            Host.Wire(Host.Canvas(hud, "Pause").AddComponent<RandallPauseMenu>());
-            Host.Wire(Host.Canvas(hud, "Options").AddComponent<RandallOptions>());
-            Host.Wire(Host.Canvas(hud, "Controls").AddComponent<RandallControlMenu>());
             if (scene != null) scene();
         });
-        Host.Set(EncounterController.Instance, "remunerationManager", new RemunerationManager()); // as its Start does
         string dir = NewSaveFolder();
-        RandallGame.Instance.gameObject.AddComponent<TimeMeasure>();
         RandallGame.Instance.enabled = true;    // loads the save, as in the start scene
         Engine.Step(10);
         return dir;
-    }
-
-    static T Bar<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = Host.Child(parent, name);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
     }
 
     [Fact]
@@ -386,10 +387,11 @@ public class StartTests
     [Fact]
     public void S12_QuitToTheMainMenuFromALevelSavesFirst()
     {
-        string file = Path.Combine(Level(), "RandallData.dat");
-        RandallGame.Instance.CurrentLoadedLevel = 4;   // the level's build index, as TimeMeasure records it on load
-        RandallGame.Instance.CurrentLevel = 1;
-        RandallGame.Instance.CurrentSpawnPoint = 2;
+        string file = Path.Combine(BootWithSave(g => { }, 1, 2, 0), "RandallData.dat");
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.DownArrow);
+        Host.Press(KeyCode.Return);             // CONTINUE
+        StepUntil(() => SceneManager.GetActiveScene().name == Host.LevelScenes[1] && !UILoadingImage.Instance.gameObject.activeSelf);
         DateTime before = File.GetLastWriteTimeUtc(file);
         System.Threading.Thread.Sleep(20);
         Host.Press(KeyCode.P);
@@ -464,7 +466,8 @@ public class StartTests
         Level();
         RandallCharBarMenu bars = RandallHUDFrame.Instance.ObjetoBarras;
         randallCharacterController enemy = Rig.Enemy(3f).GetComponentInChildren<randallCharacterController>();
-        Rig.Cc.LifeGauge.CurrentValue = 5f;
+        float life = Rig.Cc.LifeGauge.CurrentMaxValue / 2f;
+        Rig.Cc.LifeGauge.CurrentValue = life;
         Rig.Cc.MentalGauge.CurrentValue = 1.5f;
         Engine.Step();
         Assert.Equal(new[] { 0.5f, 0.5f }, new[] { ((RandallContinuousBar)bars.lifeBar).Progress, ((RandallContinuousBar)bars.mentalBar).Progress });
@@ -474,7 +477,7 @@ public class StartTests
             bars.StartComboHit("Jab");
             bars.VerifyComboHit("Jab");
             bars.EndComboHit("Jab");
-            Assert.Equal(hit < 5 ? 5f : 6f, Rig.Cc.LifeGauge.CurrentValue);
+            Assert.Equal(hit < 5 ? life : life * 1.2f, Rig.Cc.LifeGauge.CurrentValue, 3);   // a tenth of the full life
         }
 
         bars.ShowEnemyBar(enemy);
@@ -607,8 +610,6 @@ public class StartTests
                 message.mainMessage = message.gameObject.AddComponent<TMPro.TextMeshPro>();
                 Host.Set(controller, type, message);
             }
-            new GameObject("BlackScreen").AddComponent<UnityEngine.UI.Image>().gameObject.AddComponent<BlackScreenController>();
-            new GameObject("Cinematics").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
             GameObject go = new GameObject("Door");
             go.transform.position = new Vector3(6f, 1.5f, 0f);
             BoxCollider box = go.AddComponent<BoxCollider>();
