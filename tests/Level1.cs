@@ -35,7 +35,7 @@ public class Level1Tests
     /// the encounter "Encuentro" (tag "EncounterObject") with its spawn points and, under "OtherObjects", the start
     /// trigger (x 2), the doors (x 4 and 20) and the trigger that shuts them (x 6). Waves: one enemy, then two.
     /// </summary>
-    static EncounterObject Encounter(EncounterPersistance persistance, System.Action scene = null)
+    internal static EncounterObject Encounter(EncounterPersistance persistance, System.Action scene = null)
     {
         EncounterObject enc = null;
         Rig.Hero(0f, () =>
@@ -129,7 +129,7 @@ public class Level1Tests
     }
 
     /// <summary>Walks the hero right until he passes x (or 200 frames go by).</summary>
-    static void WalkRightTo(float x)
+    internal static void WalkRightTo(float x)
     {
         Input.SetKey(KeyCode.RightArrow, true);
         for (int i = 0; i < 200 && Rig.Cc.transform.position.x < x; i++) Engine.Step();
@@ -189,7 +189,7 @@ public class Level1Tests
     }
 
     /// <summary>Kills every enemy the encounter spawns until it ends.</summary>
-    static void ClearEncounter()
+    internal static void ClearEncounter()
     {
         EncounterController ec = EncounterController.Instance;
         for (int i = 0; i < 600 && ec.currentEncounter != -1; i++)
@@ -511,44 +511,45 @@ public class Level1Tests
     [Fact]
     public void L11_MovingPlatformCarriesTheHero()
     {
-        World();
         MovingPlatform platform = null;
-        GameObject hero = null;
-        Engine.LoadObjects(() =>
+        Rig.Hero(38f, () =>
         {
+            // Past the floor's end: a platform (its floor "ParedPlataforma" with the sensor, two levels down) that waits
+            // 1.5 s at A (x 42), then shuttles to B (x 52) and back, waiting 1 s at each.
             GameObject system = Obj("Sistema", Vector3.zero);
-            Station a = Obj("A", Vector3.zero, system).AddComponent<Station>();
-            Station b = Obj("B", new Vector3(10, 0, 0), system).AddComponent<Station>();
+            Station a = Obj("A", new Vector3(42, 0, 0), system).AddComponent<Station>();
+            Station b = Obj("B", new Vector3(52, 0, 0), system).AddComponent<Station>();
             a.NextPoint = b.transform;
             b.NextPoint = a.transform;
             foreach (Station s in new[] { a, b })
             {
                 s.ActiveConnection = new PlatformConnectionObject(s.NextPoint);
-                s.ActiveConnection.ConfigList.Add(new PlatformConnectionConfigData { Active = true, Traveltime = 1f, easeType = MovementPlatformEaseOptionsEnum.linearTween, WaitTime = 0.5f });
+                s.ActiveConnection.ConfigList.Add(new PlatformConnectionConfigData { Active = true, Traveltime = 1f, easeType = MovementPlatformEaseOptionsEnum.linearTween, WaitTime = 1f });
             }
-            GameObject plat = Obj("Plataforma", Vector3.zero, system);
-            GameObject floor = Obj("Piso", Vector3.zero, plat);
-            Box(floor, new Vector3(3, 0.5f, 1), false);
-            Box(Obj("Sensor", new Vector3(0, 0.5f, 0), floor), new Vector3(3, 0.5f, 1), true).gameObject.AddComponent<PlatformSensor>();
+            GameObject plat = Obj("Plataforma", a.transform.position, system);
+            Box(Obj("ParedPlataforma", new Vector3(0, -0.25f, 0), Obj("Container", Vector3.zero, plat)), new Vector3(4, 0.5f, 1), false).gameObject.AddComponent<PlatformSensor>();
             platform = plat.AddComponent<MovingPlatform>();
             platform.CurrentStation = a;
-
-            // What the sensor reads of the hero: a "PlatCollider" two levels below the object it hangs on the platform.
-            hero = Obj("Randall", new Vector3(0, 0.75f, 0));
-            Box(Obj("PlatCollider", Vector3.zero, Obj("Cuerpo", Vector3.zero, hero)), new Vector3(0.5f, 0.5f, 0.5f), false);
+            platform.DelayTime = 1.5f;
         });
-
-        Engine.Step(26);                        // half way
-        Assert.Equal(5f, platform.transform.position.x, 1);
-        Assert.Equal(platform.transform, hero.transform.parent);
-        Assert.Equal(5f, hero.transform.position.x, 1);
-        Engine.Step(50);                        // at B, waiting
-        Assert.Equal(10f, platform.transform.position.x, 3);
-        Assert.Equal(10f, hero.transform.position.x, 3);
-        Engine.Step(75);                        // back at A
-        Assert.Equal(0f, hero.transform.position.x, 2);
+        Rig.Hold(30, KeyCode.RightArrow);       // onto the platform
+        Engine.Step(10);
+        float onBoard = Rig.Cc.transform.position.x - platform.transform.position.x;
+        Assert.Equal(platform.transform, Rig.Cc.transform.parent.parent);
+        Engine.Step(40);                        // half way
+        Assert.InRange(platform.transform.position.x, 45f, 49f);
+        Assert.Equal(platform.transform.position.x + onBoard, Rig.Cc.transform.position.x, 1);
+        Engine.Step(40);                        // at B, waiting
+        Assert.Equal(52f + onBoard, Rig.Cc.transform.position.x, 1);
+        Engine.Step(90);                        // back at A: he walks off onto the floor and is let go
+        Assert.Equal(42f + onBoard, Rig.Cc.transform.position.x, 1);
+        Rig.Hold(30, KeyCode.LeftArrow);
+        Engine.Step(10);
+        Assert.True(Rig.Cc.transform.position.x < 39f, "x=" + Rig.Cc.transform.position.x);
+        Assert.Null(Rig.Cc.transform.parent.parent);
         Assert.Null(Engine.LastException);
     }
+
     [Fact]
     public void L10_SwitchFiresTheGasTrapsForAWhile()
     {

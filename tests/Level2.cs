@@ -49,13 +49,6 @@ public class Level2Tests
         return platform;
     }
 
-    static GameObject NewHero(Vector3 pos)
-    {
-        GameObject hero = Box("RandallCC", pos, new Vector3(1, 2, 1), false);
-        hero.tag = "RandallCC";
-        return hero;
-    }
-
     /// <summary>A switch the hero's jab hits (a "HurtBoxAlone" box in reach of it), and jabs whose reaction table holds the entry for world objects.</summary>
     static PlatformSwitchGolpe NewHitSwitch(randallCharacterController hero, float x)
     {
@@ -120,36 +113,50 @@ public class Level2Tests
         Assert.Equal(new[] { 0, 1 }, new[] { held[0].indicePlataforma, held[1].indicePlataforma });
     }
 
+    /// <summary>
+    /// The hero's "PlatCollider", as his prefab holds it: a trigger box under RandallCC about his feet (the floor rays
+    /// start inside it), which platform sensors read; its grandparent, RandallContainer, is what rides.
+    /// </summary>
+    static void PlatCollider()
+    {
+        Box("PlatCollider", Rig.Cc.transform.position + new Vector3(0, 0.25f, 0), new Vector3(1.2f, 0.15f, 1), true, Rig.Cc.gameObject);
+    }
+
+    /// <summary>A platform past the floor's end (x 40 to 44, top at y 0): its floor "ParedPlataforma" two levels down and a thin trigger on it.</summary>
+    static GameObject NewPlatform(string name, out GameObject floor, out GameObject sensor)
+    {
+        GameObject platform = new GameObject(name);
+        floor = Box("ParedPlataforma", new Vector3(42, -0.25f, 0), new Vector3(4, 0.5f, 1), false, Host.Child(platform, "Container"));
+        sensor = Box("Sensor", new Vector3(42, 0.15f, 0), new Vector3(3, 0.3f, 1), true, Host.Child(platform, "Sensores"));
+        return platform;
+    }
+
     [Fact]
     public void L13_PlatformsCrumbleAfterTheirStepsAndRotateOnTheirTrigger()
     {
-        Engine.Reset();
-        GameObject crumbling = new GameObject("PlataformaFragil");
-        GameObject container = Host.Child(crumbling, "RandallContainer");
-        PlatformStepCounter counter = Box("Sensor", new Vector3(0, 1, 0), new Vector3(4, 1, 1), true, crumbling).AddComponent<PlatformStepCounter>();
-        counter.TouchTodestroy = 2;
-        RotatingPlatform wheel = new GameObject("PlataformaGiratoria").AddComponent<RotatingPlatform>();
-        PlatformRotationTrigger turn = Box("TriggerGiro", new Vector3(20, 0, 0), new Vector3(2, 2, 1), true).AddComponent<PlatformRotationTrigger>();
-        turn.RotationsEnterList = new List<PlatformRotation> { new PlatformRotation { Platform = wheel, GrandsToAdd = 90, RotatingTime = 1 } };
-        turn.RotationsExitList = new List<PlatformRotation>();
-        GameObject hero = NewHero(new Vector3(-20, 0, 0));
-        Box("PlatCollider", new Vector3(-20, -1, 0), new Vector3(1, 0.2f, 1), true, hero);
-        Engine.Step(2);
-
-        for (int i = 0; i < 2; i++)
+        GameObject crumbling = null, floor, sensor;
+        RotatingPlatform wheel = null;
+        Rig.Hero(34, () =>
         {
-            hero.transform.position = new Vector3(0, 2, 0);
-            Engine.Step(2);
-            Assert.Equal(i == 0, (bool)crumbling);
-            hero.transform.position = new Vector3(-20, 2, 0);
-            Engine.Step(2);
-        }
-        Assert.True(container && container.transform.parent == null);
-
-        hero.transform.position = new Vector3(20, 0, 0);
-        Engine.Step(26);
-        Assert.InRange(wheel.transform.rotation.eulerAngles.z, 40f, 50f);
-        Engine.Step(40);
+            PlatCollider();
+            crumbling = NewPlatform("PlataformaFragil", out floor, out sensor);
+            floor.AddComponent<PlatformSensor>();
+            sensor.transform.SetParent(crumbling.transform, true);
+            sensor.AddComponent<PlatformStepCounter>().TouchTodestroy = 2;
+            wheel = new GameObject("PlataformaGiratoria").AddComponent<RotatingPlatform>();
+            PlatformRotationTrigger turn = Box("TriggerGiro", new Vector3(37, 2, 0), new Vector3(1, 4, 1), true).AddComponent<PlatformRotationTrigger>();
+            turn.RotationsEnterList = new List<PlatformRotation> { new PlatformRotation { Platform = wheel, GrandsToAdd = 90, RotatingTime = 1 } };
+            turn.RotationsExitList = new List<PlatformRotation>();
+        });
+        Rig.Hold(40, KeyCode.RightArrow);       // through the rotation trigger and onto the platform: one step
+        Engine.Step(20);
+        Assert.InRange(wheel.transform.rotation.eulerAngles.z, 20f, 70f);
+        Assert.True(crumbling);
+        Host.Press(KeyCode.Space);              // up and down again: the second step
+        Engine.Step(110);
+        Assert.False(crumbling);
+        Assert.Null(Rig.Cc.transform.parent.parent);
+        Assert.True(Rig.Cc.transform.position.y < -1f, "y=" + Rig.Cc.transform.position.y);
         Assert.InRange(wheel.transform.rotation.eulerAngles.z, 89.8f, 90.2f);
         Assert.False(wheel.DoRotation);
         Assert.Null(Engine.LastException);
@@ -158,21 +165,23 @@ public class Level2Tests
     [Fact]
     public void L13_PlatformSensorCarriesTheHeroByItsPlatCollider()
     {
-        Engine.Reset();
-        GameObject platform = new GameObject("PlataformaActivable");
-        GameObject sensor = Box("Sensor", new Vector3(0, 1, 0), new Vector3(4, 1, 1), true, Host.Child(platform, "Sensores"));
-        sensor.AddComponent<PlatformSensor>();
-        GameObject hero = new GameObject("Randall");
-        hero.transform.position = new Vector3(20, 0, 0);
-        Transform feet = Box("PlatCollider", new Vector3(20, 0, 0), new Vector3(1, 0.2f, 1), true, Host.Child(hero, "Colliders")).transform;
-        Engine.Step(2);
-
-        hero.transform.position = new Vector3(0, 1, 0);
-        Engine.Step(2);
-        Assert.Equal(platform.transform, hero.transform.parent);
-        hero.transform.position = new Vector3(20, 1, 0);
-        Engine.Step(2);
-        Assert.Null(hero.transform.parent);
+        GameObject platform = null, floor, sensor;
+        Rig.Hero(42, () =>
+        {
+            PlatCollider();
+            platform = NewPlatform("PlataformaActivable", out floor, out sensor);
+            sensor.AddComponent<PlatformSensor>();
+        });
+        Transform container = Rig.Cc.transform.parent;
+        Assert.Equal(platform.transform, container.parent);
+        Host.Press(KeyCode.Space);
+        Engine.Step(8);                         // in the air, off the sensor
+        Assert.True(Rig.Cc.transform.position.y > 0.5f, "y=" + Rig.Cc.transform.position.y);
+        Assert.Null(container.parent);
+        Engine.Step(100);                       // landed on it again
+        Assert.Equal(0f, Rig.Cc.transform.position.y, 1);
+        Assert.Equal(platform.transform, container.parent);
+        Assert.Null(Engine.LastException);
     }
 
     static LightsTrigger NewLightsTrigger(LightsActivateSystem system, float x, Color light, Color ambient)
@@ -223,25 +232,25 @@ public class Level2Tests
     [Fact]
     public void L20_ActivationZoneWakesItsObjectsAndTheEventBarsSlideIn()
     {
-        Engine.Reset();
-        GameObject laser = new GameObject("Trampa");
-        ObjectStateController zone = null;
-        Engine.LoadObjects(() =>
+        GameObject laser = null;
+        Rig.Hero(-4, () =>
         {
+            laser = new GameObject("Trampa");
             GameObject go = new GameObject("ObjectStateController");
-            foreach (string side in new[] { "Left", "Right", "Up", "Down" }) NewZoneSide(go, side, new Vector3(side == "Left" ? 0 : 100, 0, 0));
-            zone = go.AddComponent<ObjectStateController>();
+            foreach (string side in new[] { "Left", "Right", "Up", "Down" }) NewZoneSide(go, side, new Vector3(side == "Left" ? 2 : 100, 2, 0));
+            ObjectStateController zone = go.AddComponent<ObjectStateController>();
             zone.objects = new[] { laser };
             zone.activeLeft = true;
         });
-        GameObject hero = NewHero(new Vector3(4, 0, 0));
-        Engine.Step(2);
         Assert.False(laser.activeSelf);
         Assert.False(GameObject.Find("Right"));
-
-        foreach (float x in new[] { 0f, -4f }) { hero.transform.position = new Vector3(x, 0, 0); Engine.Step(2); }
+        Rig.Hold(50, KeyCode.RightArrow);       // into the zone, through its outer and then its inner trigger
+        Engine.Step(10);
+        Assert.True(Rig.Cc.transform.position.x > 3f, "x=" + Rig.Cc.transform.position.x);
         Assert.True(laser.activeSelf);
-        foreach (float x in new[] { -2f, 4f }) { hero.transform.position = new Vector3(x, 0, 0); Engine.Step(2); }
+        Rig.Hold(50, KeyCode.LeftArrow);        // out again
+        Engine.Step(10);
+        Assert.True(Rig.Cc.transform.position.x < -1f, "x=" + Rig.Cc.transform.position.x);
         Assert.False(laser.activeSelf);
 
         RealTimeEventBars bars = new GameObject("Bars").AddComponent<RealTimeEventBars>();
@@ -491,33 +500,23 @@ public class Level2Tests
     [Fact]
     public void L21_ElevatorOfTheDamnedSinksDuringTheFightAndRisesAfter()
     {
-        Engine.Reset();
-        EncounterObject fight = null;
-        Engine.LoadObjects(() =>
+        GameObject go = null;
+        Level1Tests.Encounter(EncounterPersistance.OnceInLevel, () =>
         {
-            fight = new GameObject("Encuentro") { tag = "EncounterObject" }.AddComponent<EncounterObject>();
-            fight.Persistance = EncounterPersistance.OnceInLevel;
-            fight.EncounterIsHostile = false;
+            // The elevator of the fight's room (its encounter hostile, as the inspector leaves it): it sinks once enabled.
+            go = new GameObject("Elevador");
+            go.transform.position = new Vector3(30, 7, 0);
+            SpecialRoomElevatorOfTheDamned elevator = go.AddComponent<SpecialRoomElevatorOfTheDamned>();
+            elevator.encounter = Object.FindObjectOfType<EncounterObject>();
+            elevator.start = new GameObject("Inicio").transform;
+            elevator.start.position = new Vector3(30, 3, 0);
+            elevator.fightTime = 2;
         });
-        GameObject go = new GameObject("Elevador");
-        go.SetActive(false);
-        go.transform.position = new Vector3(0, 3, 0);
-        SpecialRoomElevatorOfTheDamned elevator = go.AddComponent<SpecialRoomElevatorOfTheDamned>();
-        elevator.encounter = fight;
-        elevator.start = Host.Child(go, "Inicio").transform;
-        elevator.fightTime = 2;
-        elevator.start.SetParent(null, true);
-        go.transform.position = new Vector3(0, 7, 0);
-        go.SetActive(true);
-        Engine.Step(10);
-        Assert.Equal(3f, go.transform.position.y);
-
-        fight.EncounterIsHostile = true;
-        Engine.Step(30);
-        Assert.InRange(go.transform.position.y, -11.9f, 0f);
-        Engine.Step(80);
+        Assert.InRange(go.transform.position.y, -11.9f, 2.9f);
+        Level1Tests.WalkRightTo(8f);            // the fight starts
+        Engine.Step(150);
         Assert.Equal(-12f, go.transform.position.y, 2);
-        Host.Set(fight, "_allEnemyDead", true);
+        Level1Tests.ClearEncounter();           // its waves die: it rises again
         Engine.Step(300);
         Assert.Equal(3f, go.transform.position.y, 2);
         Assert.Null(Engine.LastException);
@@ -565,6 +564,8 @@ public class Level2Tests
         Assert.Equal(7, psai.net.PsaiCore.Instance.GetCurrentThemeId());
         Assert.False(door.Teleporting);
         Assert.True(Rig.Cc.PLAYERCONTROLLED);
+        Rig.Hold(20, KeyCode.LeftArrow);        // he walks again
+        Assert.True(Rig.Cc.transform.position.x < 35f, "x=" + Rig.Cc.transform.position.x);
         Assert.Null(Engine.LastException);
     }
 }
