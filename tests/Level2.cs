@@ -113,15 +113,6 @@ public class Level2Tests
         Assert.Equal(new[] { 0, 1 }, new[] { held[0].indicePlataforma, held[1].indicePlataforma });
     }
 
-    /// <summary>
-    /// The hero's "PlatCollider", as his prefab holds it: a trigger box under RandallCC about his feet (the floor rays
-    /// start inside it), which platform sensors read; its grandparent, RandallContainer, is what rides.
-    /// </summary>
-    static void PlatCollider()
-    {
-        Box("PlatCollider", Rig.Cc.transform.position + new Vector3(0, 0.25f, 0), new Vector3(1.2f, 0.15f, 1), true, Rig.Cc.gameObject);
-    }
-
     /// <summary>A platform past the floor's end (x 40 to 44, top at y 0): its floor "ParedPlataforma" two levels down and a thin trigger on it.</summary>
     static GameObject NewPlatform(string name, out GameObject floor, out GameObject sensor)
     {
@@ -138,7 +129,6 @@ public class Level2Tests
         RotatingPlatform wheel = null;
         Rig.Hero(34, () =>
         {
-            PlatCollider();
             crumbling = NewPlatform("PlataformaFragil", out floor, out sensor);
             floor.AddComponent<PlatformSensor>();
             sensor.transform.SetParent(crumbling.transform, true);
@@ -168,7 +158,6 @@ public class Level2Tests
         GameObject platform = null, floor, sensor;
         Rig.Hero(42, () =>
         {
-            PlatCollider();
             platform = NewPlatform("PlataformaActivable", out floor, out sensor);
             sensor.AddComponent<PlatformSensor>();
         });
