@@ -96,49 +96,50 @@ public class MetaShopQuestTests
     }
 
     [Fact]
-    public void M7_BannersHintsAndBubblesShowAndHide()
+    public void M7_BannersHintsAndAConversationShowHideAndGiveControlBack()
     {
-        Engine.Reset();
-        GameObject hero = null, banner = null, bubble1 = null, bubble2 = null;
+        GameObject banner = null, bubble1 = null, bubble2 = null;
         GUIText hint = null;
-        Engine.LoadObjects(() =>
+        randallCharacterController hero = Rig.Hero(0f, () =>
         {
-            Screen2D();
-            hero = Body("RandallCC", Vector3.zero);
+            Bars();
             MisionsManager missions = new GameObject("Misiones").AddComponent<MisionsManager>();
             banner = missions.dialogueMision = Bubble("Mision");
-            TriggerBox("MisionTrigger", new Vector3(10f, 0f, 0f)).AddComponent<MisionsTrigger>().elMesneaje = "Find the key";
+            TriggerBox("MisionTrigger", new Vector3(4f, 1.5f, 0f)).AddComponent<MisionsTrigger>().elMesneaje = "Find the key";
             GameObject over = new GameObject("Hint");
             hint = Host.Child(over, "Label").AddComponent<GUIText>();
             over.AddComponent<GuiPuerta>();
-            TriggerBox("TutorialTrigger", new Vector3(20f, 0f, 0f)).AddComponent<TriggerTutorial>().gui_A_Mostrar_Over = over.transform;
+            GameObject tutorial = TriggerBox("TutorialTrigger", new Vector3(10f, 1.5f, 0f));
+            tutorial.GetComponent<BoxCollider>().size = new Vector3(4f, 1f, 1f);
+            tutorial.AddComponent<TriggerTutorial>().gui_A_Mostrar_Over = over.transform;
             bubble1 = Bubble("Randy_Conversa_A1");
             bubble2 = Bubble("Randy_Conversa_A2");
-            TriggerBox("Platica", new Vector3(30f, 0f, 0f)).AddComponent<ConveracionTrigger>().mensajes = new[] { Line(bubble1), Line(bubble2) };
+            GameObject talk = TriggerBox("Platica", new Vector3(20f, 1.5f, 0f));
+            talk.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
+            ConveracionTrigger conversation = talk.AddComponent<ConveracionTrigger>();
+            conversation.mensajes = new[] { Line(bubble1), Line(bubble2) };
+            conversation.ponerDisplay = true;           // the hero stops while it lasts
         });
-        Engine.Step(30);
         Assert.Equal(0f, hint.color.a);
         Assert.Equal(Vector3.zero, bubble1.transform.localScale);
 
         // Banner: grows with its text, holds 1.5 s, shrinks.
-        hero.transform.position = new Vector3(10f, 0f, 0f);
-        Engine.Step(20);
+        WalkTo(hero, 4f);
         Assert.Equal("Find the key", banner.GetComponentInChildren<Text>().text);
         Assert.InRange(banner.transform.localScale.x, 0.95f, 1.05f);
         Engine.Step(100);
         Assert.InRange(banner.transform.localScale.x, -0.05f, 0.05f);
 
         // Hint: fades in while the hero stands in the trigger, out when he leaves.
-        hero.transform.position = new Vector3(20f, 0f, 0f);
-        Engine.Step(20);
+        WalkTo(hero, 10f);
         Assert.Equal(0.75f, hint.color.a, 3);
-        hero.transform.position = new Vector3(25f, 0f, 0f);
-        Engine.Step(20);
+        WalkTo(hero, 15f);
         Assert.Equal(0f, hint.color.a, 3);
 
-        // Speech bubbles: Jump moves to the next one; after the last, none shows.
-        hero.transform.position = new Vector3(30f, 0f, 0f);
-        Engine.Step(20);
+        // Speech bubbles: Jump moves to the next one; after the last, none shows and control comes back.
+        WalkTo(hero, 19f);
+        Engine.Step(40);
+        Assert.False(hero.PLAYERCONTROLLED);
         Assert.InRange(bubble1.transform.localScale.x, 0.95f, 1.05f);
         Host.Press(KeyCode.Space);
         Engine.Step(20);
@@ -147,6 +148,8 @@ public class MetaShopQuestTests
         Host.Press(KeyCode.Space);
         Engine.Step(5);
         Assert.Equal(Vector3.zero, bubble2.transform.localScale);
+        Engine.Step(100);
+        StartTests.AnswersRight(hero);
         Assert.Null(Engine.LastException);
     }
     /// <summary>Notes whether the watched object was hidden (scale zero) at some frame's Update.</summary>
@@ -249,41 +252,28 @@ public class MetaShopQuestTests
         Assert.False(reminder.dialog.gameObject.activeSelf);
         Assert.Null(Engine.LastException);
     }
-    /// <summary>
-    /// What the shop, rewards, quests and NPCs read of the hero: his body "RandallCC" with its hurt box, his controller
-    /// (kept on an inactive object: nothing here moves him) with life and mental gauges, and the encounter and game
-    /// controllers that hold him and the credits (their level loading is not run).
-    /// </summary>
-    static randallCharacterController Hero(Vector3 pos)
+    /// <summary>Holds Right (or Left) until the hero passes x, then lets him stop.</summary>
+    static void WalkTo(randallCharacterController hero, float x)
     {
-        GameObject body = Body("RandallCC", pos);
-        body.tag = "RandallCC";
-        GameObject hurt = TriggerBox("HurtBox", pos);
-        hurt.tag = "hurtBoxRandall";
-        hurt.transform.SetParent(body.transform, true);
-        GameObject holder = new GameObject("RandallController");
-        holder.SetActive(false);
-        randallCharacterController cc = holder.AddComponent<randallCharacterController>();
-        cc.myHurtBox = hurt;
-        cc.isGrounded = true;
-        cc.LifeGauge = holder.AddComponent<Barra>();
-        cc.MentalGauge = holder.AddComponent<Barra>();
-        EncounterController encounters = new GameObject("EncounterController").AddComponent<EncounterController>();
-        encounters.enabled = false;
-        encounters.SetPlayerController(cc);
-        encounters.remunerationManager = new RemunerationManager();
-        encounters.randallWallet = new Wallet(0f);
-        GameController game = new GameObject("GameController").AddComponent<GameController>();
-        game.enabled = false;
-        game.SetRandall(cc);
-        return cc;
+        KeyCode key = x > hero.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow;
+        Input.SetKey(key, true);
+        for (int i = 0; i < 300 && (key == KeyCode.RightArrow) == (hero.transform.position.x < x); i++) Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step(20);
+    }
+
+    static string NewSaveFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "m-save-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+        return dir;
     }
 
     /// <summary>Boots the game on a fresh (or the given) save folder; <paramref name="scene"/> adds to the start scene.</summary>
     static string BootToMainMenu(string dir = null, Action scene = null)
     {
-        dir = dir ?? Path.Combine(Path.GetTempPath(), "m-save-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+        if (dir == null) dir = NewSaveFolder();
+        else Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
         PlayerPrefs.Reload();
         Host.Boot();
         if (scene != null) scene();
@@ -307,13 +297,11 @@ public class MetaShopQuestTests
     }
 
     [Fact]
-    public void M1_ShopBuysWithCreditsRefusesWhatCannotBeBoughtAndSavesOnClose()
+    public void M1_ShopBuysWithCreditsRefusesWhatCannotBeBoughtSavesOnCloseAndGivesControlBack()
     {
         ShopItemData[] items = { Item(ShopItemType.EnduranceVial, 100), Item(ShopItemType.GrabRange, 500), Item(ShopItemType.SuperPound, 50) };
-        string dir = BootToMainMenu(null, () => StockShop(items));
-        randallCharacterController hero = Hero(Vector3.zero);
-        TriggerBox("Tienda", Vector3.zero).AddComponent<TriggerTienda>();
-        EncounterController.Instance.remunerationManager.setCredits(250);
+        randallCharacterController hero = Shop(items, 250);
+        string dir = NewSaveFolder();
         ShopFrame shop = ShopFrame.Instance;
         ShopMenu menu = shop.GetComponentInChildren<ShopMenu>(true);
         ShopErrorDialog error = shop.GetComponentInChildren<ShopErrorDialog>(true);
@@ -348,7 +336,7 @@ public class MetaShopQuestTests
 
         Host.Press(KeyCode.Backspace);
         Assert.False(shop.IsShowingShop);
-        Engine.Step(20);
+        StartTests.AnswersRight(hero);
         Assert.Null(Engine.LastException);
 
         items = new[] { Item(ShopItemType.EnduranceVial, 100), Item(ShopItemType.GrabRange, 500), Item(ShopItemType.SuperPound, 50) };
@@ -356,14 +344,25 @@ public class MetaShopQuestTests
         Assert.Equal(1, items[0].currentUpgrade);
         Assert.Equal(150f, RandallGame.Instance.CharData.Credits);
     }
+    /// <summary>The hero's level with the given items in the shop, its counter where he stands and his credits.</summary>
+    static randallCharacterController Shop(ShopItemData[] items, float credits)
+    {
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            StockShop(items);
+            GameObject ui = new GameObject("UI");   // the frames kept from the start scene
+            Host.Set(ui.AddComponent<UIFrameManager>(), "_InputManager", ui.AddComponent<UIInputManager>());
+            TriggerBox("Tienda", new Vector3(0f, 1.5f, 0f)).AddComponent<TriggerTienda>();
+        });
+        EncounterController.Instance.remunerationManager.setCredits(credits);
+        return hero;
+    }
+
     [Fact]
     public void M1_GodModeOpensOnceDemiGodModeIsSoldOut()
     {
         ShopItemData[] items = { Item(ShopItemType.EnduranceVial, 10), Item(ShopItemType.DemiGodMode, 10), Item(ShopItemType.GodMode, 10) };
-        BootToMainMenu(null, () => StockShop(items));
-        Hero(Vector3.zero);
-        TriggerBox("Tienda", Vector3.zero).AddComponent<TriggerTienda>();
-        EncounterController.Instance.remunerationManager.setCredits(100);
+        Shop(items, 100);
         Rig.Hold(3, KeyCode.UpArrow);
         KeyCode[] keys = { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return,   // GodMode: locked
                            KeyCode.UpArrow, KeyCode.Return, KeyCode.Return,                        // DemiGodMode: locked
@@ -382,7 +381,7 @@ public class MetaShopQuestTests
     }
     static RemunerationTrigger Pickup(float x, RemunerationType type)
     {
-        RemunerationTrigger pickup = TriggerBox("Pickup" + type, new Vector3(x, 0f, 0f)).AddComponent<RemunerationTrigger>();
+        RemunerationTrigger pickup = TriggerBox("Pickup" + type, new Vector3(x, 1.5f, 0f)).AddComponent<RemunerationTrigger>();
         pickup.remunerationType = type;
         return pickup;
     }
@@ -390,32 +389,25 @@ public class MetaShopQuestTests
     [Fact]
     public void M2_EachRewardPickupChangesWhatItNamesOnce()
     {
-        BootToMainMenu();
-        randallCharacterController hero = Hero(Vector3.zero);
-        GameObject body = GameObject.Find("RandallCC");
-        new GameObject("Steam").AddComponent<AchievementManager>();   // collectibles unlock achievements
+        RandallCharContainers container = RandallCharContainers.ContenedorVida_Ciudad;
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            new GameObject("Steam").AddComponent<AchievementManager>();   // collectibles unlock achievements
+            Pickup(3f, RemunerationType.HeartContainer).remunerationContainerValue = container;
+            Pickup(6f, RemunerationType.MentalPiece);
+            Pickup(9f, RemunerationType.ForceBoost);
+            Pickup(12f, RemunerationType.EnableWallCollision);
+            Pickup(15f, RemunerationType.CollectableItem).gameObject.AddComponent<CollectiblesController>().tipo = RandallCharItems.Periodico;
+            Pickup(18f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Cincuenta;
+            Pickup(21f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Diez;
+        });
         hero.LifeGauge.CurrentMaxValue = 4f;
         float strength = hero.BuyedPhysicalStrengthBoost;
         EncounterController.Instance.remunerationManager.setCredits(30);
-        RandallCharContainers container = RandallCharContainers.ContenedorVida_Ciudad;
-        Pickup(10f, RemunerationType.HeartContainer).remunerationContainerValue = container;
-        Pickup(20f, RemunerationType.MentalPiece);
-        Pickup(30f, RemunerationType.ForceBoost);
-        Pickup(40f, RemunerationType.EnableWallCollision);
-        Pickup(50f, RemunerationType.CollectableItem).gameObject.AddComponent<CollectiblesController>().tipo = RandallCharItems.Periodico;
-        Pickup(60f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Cincuenta;
-        Pickup(70f, RemunerationType.Credits).gameObject.AddComponent<CreditsController>().cantidad = CantidadCreditos.Diez;
-        Engine.Step(5);
 
-        // Each pickup is walked into twice: only the first visit counts.
-        for (int x = 10; x <= 70; x += 10)
-            for (int visit = 0; visit < 2; visit++)
-            {
-                body.transform.position = new Vector3(x, 0f, 0f);
-                Engine.Step(3);
-                body.transform.position = new Vector3(x + 5, 0f, 0f);
-                Engine.Step(3);
-            }
+        // The hero runs through the pickups and back: only the first visit counts.
+        WalkTo(hero, 24f);
+        WalkTo(hero, 0f);
         Assert.Equal(5f, hero.LifeGauge.CurrentMaxValue);
         Assert.Equal(5f, hero.LifeGauge.CurrentValue);
         Assert.True(RandallGame.Instance.CharData.HasContainer(container));
@@ -430,28 +422,20 @@ public class MetaShopQuestTests
     [Fact]
     public void M5_QuestMovesInOrderPaysAndSurvivesASave()
     {
-        RandallQuest quest = null;
-        string dir = BootToMainMenu(null, () => quest = AddQuest(7, RandallQuestResolution.Instant));
-        randallCharacterController hero = Hero(Vector3.zero);
-        GameObject body = GameObject.Find("RandallCC");
+        randallCharacterController hero = Rig.Hero();
+        string dir = NewSaveFolder();
+        RandallQuest quest = AddQuest(7, RandallQuestResolution.Instant);
         float life = hero.LifeGauge.CurrentMaxValue;
-        TriggerBox("Giver", new Vector3(10f, 0f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestGiver>();
-        TriggerBox("Finisher", new Vector3(20f, 0f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestFinisher>();
+        TriggerBox("Finisher", new Vector3(4f, 1.5f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestFinisher>();
+        TriggerBox("Giver", new Vector3(8f, 1.5f, 0f)).AddComponent<TestRandallQuestTrigger>().gameObject.AddComponent<RandallQuestGiver>();
         foreach (RandallQuestProcess p in UnityEngine.Object.FindObjectsOfType<RandallQuestProcess>()) Host.Set(p, "questID", 7);
         Engine.Step(2);
         Assert.Equal(RandallQuestState.Available, quest.QuestState);
         Assert.Equal("Available", Dialoguer.GetGlobalString(3));
 
-        float[] order = { 20f, 10f, 10f, 20f };    // finisher before the start: ignored; giver twice: once
-        RandallQuestState[] after = { RandallQuestState.Available, RandallQuestState.Started, RandallQuestState.Started, RandallQuestState.Completed };
-        for (int i = 0; i < order.Length; i++)
-        {
-            body.transform.position = new Vector3(order[i], 0f, 0f);
-            Engine.Step(3);
-            body.transform.position = new Vector3(-10f, 0f, 0f);
-            Engine.Step(3);
-            Assert.Equal(after[i], quest.QuestState);
-        }
+        WalkTo(hero, 10f);                         // the finisher before the start: ignored
+        Assert.Equal(RandallQuestState.Started, quest.QuestState);
+        WalkTo(hero, 0f);                          // the giver again: once only; then the finisher
         Assert.Equal("Completed", Dialoguer.GetGlobalString(3));
         Assert.Equal(120f, EncounterController.Instance.remunerationManager.Credits);   // 20 on start, 100 on completion
         Assert.Equal(life + 1f, hero.LifeGauge.CurrentMaxValue);                          // reward: a full life container
@@ -493,11 +477,10 @@ public class MetaShopQuestTests
     }
 
     [Fact]
-    public void M4_TalkingToAnNpcRunsItsDialogueAndItsQuestMessages()
+    public void M4_TalkingToAnNpcRunsItsDialogueAndItsQuestMessagesAndGivesControlBack()
     {
         RandallQuest quest = null;
         randallCharacterController hero = BootToLevel(-10f, () => quest = AddQuest(7, RandallQuestResolution.ReturnToGiver));
-        GameObject body = hero.gameObject;
         GameObject frame = new GameObject("QuestDialog");
         Canvas info = Host.Child(frame, "Info").AddComponent<Canvas>();
         info.gameObject.AddComponent<RandallQuestDialogInfo>();
@@ -505,7 +488,8 @@ public class MetaShopQuestTests
         menuObject.AddComponent<Canvas>();
         Host.Wire(menuObject.AddComponent<RandallQuestDialogMenu>());
         frame.AddComponent<RandallQuestDialogFrame>();
-        GameObject npc = TriggerBox("Npc", Vector3.zero);
+        GameObject npc = TriggerBox("Npc", new Vector3(0f, 1.5f, 0f));
+        npc.GetComponent<BoxCollider>().size = new Vector3(4f, 1f, 1f);
         NPCActor actor = npc.AddComponent<NPCActor>();
         Host.Set(actor, "npcQuestID", 7);
         Host.Set(actor, "npcName", "Guard");
@@ -514,8 +498,7 @@ public class MetaShopQuestTests
         Engine.Step(2);
         Text line = menuObject.transform.Find("messageText").GetComponent<Text>();
 
-        body.transform.position = Vector3.zero;
-        Engine.Step(2);
+        WalkTo(hero, 0f);
         Assert.True(info.GetComponent<RandallQuestDialogInfo>().IsShowingCanvas);
         Host.Press(KeyCode.Space);                        // Jump: talk
         Assert.True(actor.IsInDialog);
@@ -534,13 +517,14 @@ public class MetaShopQuestTests
         Engine.Step(10);
         Assert.Equal(RandallQuestState.Completed, quest.QuestState);
         Assert.Equal(120f, EncounterController.Instance.remunerationManager.Credits);
+        StartTests.AnswersRight(hero);
         Assert.Null(Engine.LastException);
     }
     [Fact]
-    public void M6_BubbleConversationAdvancesWithJumpAndTheChoiceReachesDialoguer()
+    public void M6_BubbleConversationAdvancesWithJumpTheChoiceReachesDialoguerAndControlComesBack()
     {
         randallCharacterController hero = BootToLevel(-10f);
-        GameObject body = hero.gameObject;
+        Bars();
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         GameObject box = Engine.MakePrefab(Bubble("Globo"));
         GameObject choice = new GameObject("GloboPregunta", typeof(RectTransform));
@@ -556,7 +540,7 @@ public class MetaShopQuestTests
         Host.Child(Host.Child(choice, "Fondo"), "Text").AddComponent<Text>().gameObject.AddComponent<ReescaleTextArea>();   // the question: its last branch
         Engine.MakePrefab(choice);
         GameObject content = new GameObject("Content", typeof(RectTransform));
-        NPCDialogue talk = TriggerBox("Platica", Vector3.zero).AddComponent<NPCDialogue>();
+        NPCDialogue talk = TriggerBox("Platica", new Vector3(0f, 1.5f, 0f)).AddComponent<NPCDialogue>();
         talk.idPlatica = (int)DialoguerDialogues.chica1_sc1;
         talk.requireButtonPress = false;
         talk.diologueBox = box;
@@ -564,8 +548,7 @@ public class MetaShopQuestTests
         talk.contentDialogue = content.transform;
         Engine.Step(2);
 
-        body.transform.position = Vector3.zero;   // walks in: the first bubble shows over the NPC
-        Engine.Step(20);
+        WalkTo(hero, 0f);                         // walks in: the first bubble shows over the NPC
         Assert.False(hero.PLAYERCONTROLLED);
         Assert.Equal("[chica1_sc1] Hello.", content.GetComponentInChildren<Text>().text);
         Host.Press(KeyCode.Space);
@@ -576,6 +559,9 @@ public class MetaShopQuestTests
         Host.Press(KeyCode.Space);
         Engine.Step(20);
         Assert.Equal("[chica1_sc1] Another time, then.", content.GetComponentInChildren<Text>().text);
+        Host.Press(KeyCode.Space);                // the end: the bars run, then control comes back
+        Engine.Step(60);
+        StartTests.AnswersRight(hero);
         Assert.Null(Engine.LastException);
     }
 
@@ -590,6 +576,18 @@ public class MetaShopQuestTests
         slide.endPosition.localPosition = new Vector3(0f, endY, 0f);
         slide.moveSpeed = 10f;
         return slide;
+    }
+
+    /// <summary>The level's cutscene bars and the GUIS frame that runs them (it takes control and gives it back). Returns the top bar.</summary>
+    static TranslateInLine Bars()
+    {
+        GameObject bars = new GameObject("CinematicBars");
+        RealTimeEventBars rte = bars.AddComponent<RealTimeEventBars>();
+        TranslateInLine top = Bar(bars, "Top", -1f);
+        rte.topBar = top;
+        rte.bottomBar = Bar(bars, "Bottom", 1f);
+        new GameObject("GUIS").AddComponent<GUISCollection>();
+        return top;
     }
 
     /// <summary>A cutscene trigger at x (recorded in the save as Dialogo2_Academia).</summary>
@@ -621,12 +619,7 @@ public class MetaShopQuestTests
         TranslateInLine top = null;
         randallCharacterController hero = Rig.Hero(0f, () =>
         {
-            GameObject bars = new GameObject("CinematicBars");
-            RealTimeEventBars rte = bars.AddComponent<RealTimeEventBars>();
-            top = Bar(bars, "Top", -1f);
-            rte.topBar = top;
-            rte.bottomBar = Bar(bars, "Bottom", 1f);
-            new GameObject("GUIS").AddComponent<GUISCollection>();
+            top = Bars();
             new GameObject("TargetComodin");
             new GameObject("CameraEvents").AddComponent<CameraEvents>();
             Room room = new GameObject("Room").AddComponent<Room>();

@@ -73,6 +73,15 @@ public class StartTests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>The hero has control: he moves right while Right is held.</summary>
+    internal static void AnswersRight(randallCharacterController hero)
+    {
+        float x = hero.transform.position.x;
+        Rig.Hold(20, KeyCode.RightArrow);
+        Assert.True(hero.PLAYERCONTROLLED);
+        Assert.True(hero.transform.position.x > x + 1f, "x=" + x + " -> " + hero.transform.position.x);
+    }
+
     static void StepUntil(Func<bool> done)
     {
         for (int i = 0; i < 2000 && !done(); i++) Engine.Step();
@@ -197,7 +206,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S8_VolumesMoveByTenWithinZeroToHundred()
+    public void S8_VolumesMoveByTenWithinZeroToHundredAndReachTheSaveFile()
     {
         NewSaveFolder();
         BootToMainMenu();
@@ -212,11 +221,21 @@ public class StartTests
         Host.Press(KeyCode.DownArrow);          // FX
         for (int i = 0; i < 12; i++) Host.Press(KeyCode.LeftArrow);
         Host.Press(KeyCode.RightArrow);
-        Assert.Equal(new[] { 90, 10, 100 }, new[] { RandallGame.Instance.Save.musicVolume, RandallGame.Instance.Save.fxVolume, RandallGame.Instance.Save.voiceVolume });
+        Host.Press(KeyCode.DownArrow);          // voice
+        Host.Press(KeyCode.LeftArrow);
+        Func<int[]> volumes = () => new[] { RandallGame.Instance.Save.musicVolume, RandallGame.Instance.Save.fxVolume, RandallGame.Instance.Save.voiceVolume };
+        Assert.Equal(new[] { 90, 10, 90 }, volumes());
         Assert.Equal(0.9f, PsaiCoreManager.Instance.volume, 3);
         Assert.Equal(0.1f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
         Host.Press(KeyCode.Return);
         Assert.True(Menu.MainMenuCanvas.IsShowingCanvas);
+
+        RandallGame.Instance.SaveGame();        // the next save (a checkpoint, the shop) writes them to the file
+        Engine.Step(20);
+        DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel = 1f;
+        BootToMainMenu();
+        Assert.Equal(new[] { 90, 10, 90 }, volumes());
+        Assert.Equal(0.1f, DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel, 3);
     }
 
     [Fact]
@@ -367,7 +386,7 @@ public class StartTests
     }
 
     [Fact]
-    public void S10_PauseStopsTimeAndShowsThePauseMenuAndResumeRestoresBoth()
+    public void S10_PauseStopsTimeAndShowsThePauseMenuAndResumeRestoresBothAndControl()
     {
         Level();
         RandallHUDFrame hud = RandallHUDFrame.Instance;
@@ -380,6 +399,7 @@ public class StartTests
         Host.Press(KeyCode.Return);             // CONTINUE
         Assert.False(hud.IsPaused || hud.PauseMenu.IsShowingCanvas);
         Assert.Equal(1f, Time.timeScale);
+        AnswersRight(Rig.Cc);
 
         Rig.Cc.CAN_PAUSE = false;               // e.g. while respawning
         Host.Press(KeyCode.P);
