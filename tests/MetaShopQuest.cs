@@ -211,8 +211,6 @@ public class MetaShopQuestTests
         ItemReminder reminder = null;
         Rig.Hero(0, () =>
         {
-            new GameObject("Cinematic").AddComponent<CinematicController>().gameObject.AddComponent<CinematicScreenControllerPC>();
-            new GameObject("BlackScreen").AddComponent<Image>().gameObject.AddComponent<BlackScreenController>();
             door = Level2Tests.NewDoor("PuertaA", 3);
             door.target = Level2Tests.NewDoor("PuertaB", 36);
             door.target.target = door;
