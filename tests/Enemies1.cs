@@ -227,38 +227,32 @@ public class Enemies1Tests
                 control = TriggerBox(new GameObject("Cinematica"), "ControlEnemigo", new Vector3(4f, 1f, 0f), new Vector3(2f, 4f, 1f)).AddComponent<TriggerControlEnemigo>();
                 AccionMovimientoRandy2 run = new AccionMovimientoRandy2 { ActionType = InputAction.AxisMovement, DireccionParaAccion = heading, SecondsForAction = 0.5f };
                 control.Acciones = new List<SerieAcciones2> { new SerieAcciones2 { acciones = new List<AccionMovimientoRandy2> { run }, segundosAccion = 0.6f } };
+                // The hero's trigger that runs it, with no series of its own.
+                TriggerControlRandall hero = PlayerTests.ControlTrigger(new Vector3(-2f, 2f, 0f));
+                hero.listaTriggerEnemigo.Add(control);
             });
-            // The cinematic starts the series once the enemy's hurt box has entered the trigger.
-            control.processNextSerie();
+            Rig.Hold(15, KeyCode.RightArrow); // into the hero's trigger; a second later the series starts
+            for (int i = 0; i < 100 && bot.bodyController.transform.position.x == 4f; i++) Engine.Step();
             Engine.Step(25);
             float x = bot.bodyController.transform.position.x;
-            Assert.True(heading == ActionHeading.HaciaRandall ? x < 3f : x > 5f);
+            Assert.True(heading == ActionHeading.HaciaRandall ? x < 3f : x > 5f, "x=" + x);
             Engine.Step(20);
             Assert.True(control.AccionesCompletadas);
+            Assert.True(Rig.Cc.PLAYERCONTROLLED);
         }
         Assert.Null(Engine.LastException);
     }
 
     [Fact]
-    public void E8_HeroJabsTheEnemyItReactsAndDiesWhenItsLifeRunsOut()
+    public void E8_TheHerosJabTakesTheEnemysLastLifeAndItDies()
     {
-        EnemyControllerBasico bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive);
+        // P7 runs a jab and the enemy's reaction; here the enemy starts on its last 4 points of life.
+        EnemyControllerBasico bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive, (b, wave) => wave.StartingHealth = 4f);
         foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(4f));
+        Assert.Equal(4f, bot.LifeGauge.CurrentValue);
         Host.Press(KeyCode.C);
         Engine.Step(4);
-        Assert.True(bot.bodyController.reactionActive);
-        Assert.Equal(AwarenessLevel.Reacting, bot.generalState);
-        Assert.True(bot.LifeGauge.CurrentValue < 10f);
-        for (int i = 0; i < 100 && bot.generalState == AwarenessLevel.Reacting; i++) Engine.Step();
-        Assert.Equal(AwarenessLevel.EnemyActive, bot.generalState);
-        Assert.True(bot.BehaviourComponent.enabled);
-
-        for (int i = 0; i < 20 && bot.LifeGauge.CurrentValue > 0f; i++)
-        {
-            Host.Press(KeyCode.C);
-            Engine.Step(20);
-        }
-        Assert.True(bot.LifeGauge.CurrentValue <= 0f);
+        Assert.Equal(0f, bot.LifeGauge.CurrentValue);
         for (int i = 0; i < 200 && bot.generalState != AwarenessLevel.Dying; i++) Engine.Step();
         Assert.Equal(AwarenessLevel.Dying, bot.generalState);
         Assert.True(bot.IsEnemeyDead && bot.bodyController.IsInvencible);

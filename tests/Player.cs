@@ -215,10 +215,12 @@ public class PlayerTests
         Jabs(hero, MentalReaction());
         Rig.Move(hero, "posesionGround", 3, 6, 6);
         randallCharacterController enemy = Rig.Enemy(2f).bodyController;
+        Jabs(enemy, Rig.Reaction(2f));
+        randallCharacterController other = Rig.Enemy(6f, "Otro").bodyController;
         Engine.Step(5);
         Host.Press(KeyCode.C); // dazes it
         Engine.Step(30);
-        Input.SetKey(KeyCode.S, true); // held while riding
+        Host.Press(KeyCode.S); // takes it
         Engine.Step(30);
         Assert.True(Time.timeScale < 0.05f);
         slowMo.SendMessage("SlowIn2End"); // the animation's last event
@@ -227,11 +229,15 @@ public class PlayerTests
         Assert.True(hero.randyInPosesion);
         Assert.True(enemy.PLAYERCONTROLLED);
         Assert.Equal(Vector3.zero, hero.anim.transform.localScale);
-        float x = enemy.transform.position.x;
-        Rig.Hold(20, KeyCode.RightArrow);
-        Assert.True(enemy.transform.position.x > x + 0.5f, "enemy x=" + enemy.transform.position.x);
+        for (int i = 0; i < 60 && enemy.transform.position.x < 4f; i++) Rig.Hold(1, KeyCode.RightArrow);
+        Assert.InRange(enemy.transform.position.x, 4f, 4.5f);
         Assert.InRange(hero.transform.position.x, enemy.transform.position.x - 0.2f, enemy.transform.position.x + 0.2f); // riding it
-        Input.SetKey(KeyCode.S, false);
+        float life = other.LifeGauge.CurrentValue;
+        Host.Press(KeyCode.C); // its jab
+        Engine.Step(10);
+        Assert.Equal(life - 2f, other.LifeGauge.CurrentValue);
+        Engine.Step(60);
+        Host.Press(KeyCode.S); // again: off it
         Engine.Step(2);
         Assert.False(hero.randyInPosesion);
         Assert.False(enemy.PLAYERCONTROLLED);
@@ -359,25 +365,9 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P15_AFatalHitStartsTheDeathAndRespawnSequence()
+    public void P15_P16_AFatalHitKillsTheHeroWhoRespawnsAtTheLastCheckpointWithFullLifeAndHisBoosts()
     {
-        randallCharacterController hero = Rig.Hero(2f);
-        randallCharacterController enemy = Rig.Enemy(0f).bodyController;
-        Jabs(enemy, Rig.Reaction(2f));
-        Engine.Step(5);
-        hero.LifeGauge.CurrentValue = 1f;
-        enemy.IObj.SetButtonDown(InputAction.JabButton);
-        for (int i = 0; i < 200 && Playing() == null; i++) Engine.Step();
-        Assert.False(hero.PLAYERCONTROLLED);
-        Assert.Equal(1f, hero.anim.GetFloat("TypeDeadRespawn"));
-        Assert.NotNull(Playing());
-        Assert.Null(Engine.LastException);
-    }
-
-    [Fact]
-    public void P16_RespawnsAtTheLastCheckpointWithItsBoughtBoosts()
-    {
-        randallCharacterController hero = Rig.Hero(0f, () =>
+        randallCharacterController hero = Rig.Hero(2f, () =>
         {
             GameObject point = new GameObject("Checkpoint");
             point.transform.position = new Vector3(6f, 0f, 0f);
@@ -386,15 +376,21 @@ public class PlayerTests
             trigger.transform.localScale = new Vector3(1f, 6f, 1f);
             trigger.AddComponent<RespawnObject>();
         });
-        Rig.Hold(40, KeyCode.RightArrow);
+        randallCharacterController enemy = Rig.Enemy(0f).bodyController;
+        Jabs(enemy, Rig.Reaction(500f));
+        for (int i = 0; i < 60 && hero.transform.position.x < 7f; i++) Rig.Hold(1, KeyCode.RightArrow);
         Assert.Equal(new Vector3(6f, 0f, 0f), GameController.Instance.LastRespawnPosition);
-        Rig.Hold(30, KeyCode.RightArrow);
+        for (int i = 0; i < 60 && hero.transform.position.x > 2f; i++) Rig.Hold(1, KeyCode.LeftArrow); // back to the enemy
+        Engine.Step(20);
         hero.BuyedAllyStrenghtBoost = 3f;
         hero.BuyedEnduranceBoost = 0.5f;
         hero.hasWallCollision = true;
-        GameController.Instance.MoveToRespawnPoint(DeathType.Normal);
-        Engine.Step(3);
-        Playing().EndAnimation(); // the death animation's last frame
+        enemy.IObj.SetButtonDown(InputAction.JabButton);
+        for (int i = 0; i < 200 && Playing() == null; i++) Engine.Step();
+        Assert.False(hero.PLAYERCONTROLLED);
+        Assert.True(hero.LifeGauge.CurrentValue <= 0f);
+        Assert.Equal(1f, hero.anim.GetFloat("TypeDeadRespawn"));
+        Playing().EndAnimation(); // the death animation's last event
         for (int i = 0; i < 300 && GameController.Instance.randallController == hero; i++) Engine.Step();
         randallCharacterController fresh = GameController.Instance.randallController;
         Assert.NotSame(hero, fresh);
@@ -403,14 +399,49 @@ public class PlayerTests
         Assert.Equal(3f, fresh.BuyedAllyStrenghtBoost);
         Assert.Equal(0.5f, fresh.BuyedEnduranceBoost);
         Assert.True(fresh.hasWallCollision);
-        for (int i = 0; i < 300 && !fresh.PLAYERCONTROLLED; i++) Engine.Step();
+        for (int i = 0; i < 300 && Playing() == null; i++) Engine.Step();
+        Playing().ContinueRespawn(); // the respawn animation's last event
+        Engine.Step(30);
         Assert.True(fresh.PLAYERCONTROLLED);
         Assert.Equal(fresh.LifeGauge.CurrentMaxValue, fresh.LifeGauge.CurrentValue);
+        Rig.Hold(20, KeyCode.RightArrow);
+        Assert.True(fresh.transform.position.x > 7f, "x=" + fresh.transform.position.x);
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>
+    /// The old boss at x 12 as its fight holds it: the boss (its shield, dizzy sign and stun ball), its teleport grid,
+    /// its bomb, and four more enemies in the fight, so that it attacks instead of summoning.
+    /// </summary>
+    static void OldBoss()
+    {
+        GameObject bomb = Engine.MakePrefab(new GameObject("CarceleroBomb"));
+        bomb.AddComponent<Rigidbody>();
+        bombaCarcelero b = bomb.AddComponent<bombaCarcelero>();
+        b._FactorTime = 10f;
+        b.HitBox = Host.Child(bomb, "HitBox");
+        b.grafico = Host.Child(bomb, "Grafico");
+        b.activador = Host.Child(bomb, "Activador");
+        Resources.Add(PoolFXManager.RUTA + "CarceleroBomb", bomb);
+        GameObject grid = new GameObject("EnemigoViejoGridTeleport");
+        grid.AddComponent<TeleportGrid>();
+        Host.Child(grid, "TeleportPos").transform.position = new Vector3(12f, 0f, 0f);
+        Host.Child(grid, "EnemyPos");
+        for (int i = 0; i < 4; i++) Rig.Enemy(-30f + 4f * i, "Enemigo" + i);
+        EnemyControllerBasico boss = Rig.Enemy(12f, "RandallViejo", 50f);
+        boss.MyClass = EnemyClass.EnemigoRandallViejo;
+        RandallViejoBehaviour old = boss.gameObject.AddComponent<RandallViejoBehaviour>();
+        old.senialeticaViejoMareado = Host.Child(boss.gameObject, "Mareado");
+        old.fxEscudoViejoRandall = Host.Child(boss.gameObject, "Escudo");
+        old.stunBall = Host.Child(boss.gameObject, "StunBall").AddComponent<StunBallRadius>();
+        old.stunBall.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        old.stunBall.gameObject.SetActive(false);
+        old.timeMovingBeforeAttack = 1f;
+        old.restingTime = 1f;
+    }
+
     [Fact]
-    public void P17_MashingJabBreaksTheOldBossMindLock()
+    public void P17_TheOldBossLocksTheHerosMindAndMashingJabBreaksIt()
     {
         UIMindControlBar bar = null;
         randallCharacterController hero = Rig.Hero(0f, () =>
@@ -420,11 +451,11 @@ public class PlayerTests
             bar.MaxValueAdded = 0.4f;
             bar.ReplenishValue = 0.1f;
             bar.ReplenishTime = 1f;
+            OldBoss();
         });
         hero.efectoRayosStun = new GameObject("EfectoRayosStun");
-        ReactionManager mindLock = hero.gameObject.AddComponent<ReactionManager>();
-        Engine.Step();
-        mindLock.BlockRandall(true); // the old boss's second attack
+        hero.gameObject.AddComponent<ReactionManager>();
+        for (int i = 0; i < 2000 && hero.PLAYERCONTROLLED; i++) Engine.Step(); // its first attack, then the second
         Rig.Hold(20, KeyCode.RightArrow);
         Assert.False(hero.PLAYERCONTROLLED);
         Assert.Equal(0f, hero.transform.position.x, 2);
@@ -440,20 +471,26 @@ public class PlayerTests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>A TriggerControlRandall zone at pos, with the cinematic bars and the GUIS it shows and hides around it.</summary>
+    internal static TriggerControlRandall ControlTrigger(Vector3 pos)
+    {
+        GameObject bars = new GameObject("CinematicBars");
+        RealTimeEventBars rte = bars.AddComponent<RealTimeEventBars>();
+        rte.topBar = Host.Child(bars, "Top").AddComponent<InteractableObject>();
+        rte.bottomBar = Host.Child(bars, "Bottom").AddComponent<InteractableObject>();
+        new GameObject("GUIS").AddComponent<GUISCollection>();
+        GameObject zone = Rig.Box("Tutorial", pos, new Vector3(1f, 4f, 4f));
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        return zone.AddComponent<TriggerControlRandall>();
+    }
+
     [Fact]
     public void P18_AControlTriggerWalksTheHeroByScript()
     {
         TriggerControlRandall script = null;
         randallCharacterController hero = Rig.Hero(0f, () =>
         {
-            GameObject bars = new GameObject("CinematicBars");
-            RealTimeEventBars rte = bars.AddComponent<RealTimeEventBars>();
-            rte.topBar = Host.Child(bars, "Top").AddComponent<InteractableObject>();
-            rte.bottomBar = Host.Child(bars, "Bottom").AddComponent<InteractableObject>();
-            new GameObject("GUIS").AddComponent<GUISCollection>();
-            GameObject zone = Rig.Box("Tutorial", new Vector3(3f, 2f, 0f), new Vector3(1f, 4f, 4f));
-            zone.GetComponent<BoxCollider>().isTrigger = true;
-            script = zone.AddComponent<TriggerControlRandall>();
+            script = ControlTrigger(new Vector3(3f, 2f, 0f));
             script.DireccionInicial = HeadingState.HeadingRight;
             script.Acciones.Add(new SerieAcciones { segundosAccion = 1f, acciones = new System.Collections.Generic.List<AccionMovimientoRandy>
             {
@@ -472,6 +509,10 @@ public class PlayerTests
         Assert.True(hero.transform.position.x > stopped + 1f, "x=" + hero.transform.position.x);
         Engine.Step(60);
         Assert.False(script.gameObject.activeSelf);
+        Assert.True(hero.PLAYERCONTROLLED); // handed back when the bars have gone
+        float x = hero.transform.position.x;
+        Rig.Hold(20, KeyCode.LeftArrow);
+        Assert.True(hero.transform.position.x < x - 1f, "x=" + hero.transform.position.x);
         Assert.Null(Engine.LastException);
     }
 
