@@ -369,6 +369,25 @@ public class Level1Tests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>A crusher at pos, open at the start, whose blocks meet 3 above and below it; its damage box has the given size.</summary>
+    static CrusherHazzard Crusher(Vector3 pos, Vector3 damageSize, out BoxCollider damage)
+    {
+        GameObject root = Obj("Crusher", pos);
+        CrusherHazzard crusher = root.AddComponent<CrusherHazzard>();
+        crusher.upperPosition = Obj("Arriba", new Vector3(0, 3, 0), root).transform;
+        crusher.lowerPosition = Obj("Abajo", new Vector3(0, -3, 0), root).transform;
+        crusher.upperCrusher = Obj("BloqueArriba", Vector3.zero, root).transform;
+        crusher.lowerCrusher = Obj("BloqueAbajo", Vector3.zero, root).transform;
+        GameObject damager = Obj("Danio", Vector3.zero, root);
+        damage = Box(damager, damageSize, true);
+        crusher.damager = damager.transform;
+        crusher.minSize = 0.5f;
+        crusher.moveSpeed = 5f;
+        crusher.maxDamageSize = 1f;
+        crusher.startOpen = true;
+        return crusher;
+    }
+
     [Fact]
     public void L8_CrusherClosesHurtsAndShakesTheCamera()
     {
@@ -376,19 +395,7 @@ public class Level1Tests
         BoxCollider damage = null;
         Rig.Hero(-20f, () =>
         {
-            GameObject root = Obj("Crusher", Vector3.zero);
-            crusher = root.AddComponent<CrusherHazzard>();
-            crusher.upperPosition = Obj("Arriba", new Vector3(0, 3, 0), root).transform;
-            crusher.lowerPosition = Obj("Abajo", new Vector3(0, -3, 0), root).transform;
-            crusher.upperCrusher = Obj("BloqueArriba", Vector3.zero, root).transform;
-            crusher.lowerCrusher = Obj("BloqueAbajo", Vector3.zero, root).transform;
-            GameObject damager = Obj("Danio", Vector3.zero, root);
-            damage = Box(damager, Vector3.one, true);
-            crusher.damager = damager.transform;
-            crusher.minSize = 0.5f;
-            crusher.moveSpeed = 5f;
-            crusher.maxDamageSize = 1f;
-            crusher.startOpen = true;
+            crusher = Crusher(Vector3.zero, Vector3.one, out damage);
             crusher.autoStart = true;
             crusher.DoShakeOnClose = true;
         });
@@ -597,21 +604,9 @@ public class Level1Tests
         randallCharacterController hero = Rig.Hero(0f, () =>
         {
             // A crusher around x 6 that closes when the hero's hurt box reaches its sensor; its closing gap kills.
-            GameObject root = Obj("Crusher", new Vector3(6, 1.5f, 0));
-            crusher = root.AddComponent<CrusherHazzard>();
-            crusher.upperPosition = Obj("Arriba", new Vector3(0, 3, 0), root).transform;
-            crusher.lowerPosition = Obj("Abajo", new Vector3(0, -3, 0), root).transform;
-            crusher.upperCrusher = Obj("BloqueArriba", Vector3.zero, root).transform;
-            crusher.lowerCrusher = Obj("BloqueAbajo", Vector3.zero, root).transform;
-            GameObject damager = Obj("Danio", Vector3.zero, root);
-            damage = Box(damager, new Vector3(4, 1, 4), true);
-            damager.AddComponent<KillAndRespawn>();
-            crusher.damager = damager.transform;
-            crusher.minSize = 0.5f;
-            crusher.moveSpeed = 5f;
-            crusher.maxDamageSize = 1f;
-            crusher.startOpen = true;
-            Box(Obj("Sensor", new Vector3(-1, 0, 0), root), new Vector3(1, 6, 4), true).gameObject.AddComponent<RandallDetection>().hazzard = crusher;
+            crusher = Crusher(new Vector3(6, 1.5f, 0), new Vector3(4, 1, 4), out damage);
+            damage.gameObject.AddComponent<KillAndRespawn>();
+            Box(Obj("Sensor", new Vector3(-1, 0, 0), crusher.gameObject), new Vector3(1, 6, 4), true).gameObject.AddComponent<RandallDetection>().hazzard = crusher;
         });
         for (int i = 0; i < 200 && !crusher.IsRunning; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
         Input.SetKey(KeyCode.RightArrow, false);
