@@ -125,17 +125,24 @@ public class Enemies1Tests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>The wave's search profile: the hero is looked for up to 10 units out and 3 above or below.</summary>
+    static PerfilPrefab_Busqueda SearchProfile()
+    {
+        PerfilPrefab_Busqueda search = new GameObject("PerfilBusqueda").AddComponent<PerfilPrefab_Busqueda>();
+        search.UsarSistemaDeBusqueda = true;
+        search.LimiteAreaBusquedaExterna = 10f;
+        search.LimiteSuperiorAreaBusqueda = 3f;
+        search.LimiteInferiorAreaBusqueda = 3f;
+        return search;
+    }
+
     [Fact]
     public void E3_EnemySpotsTheHeroInItsSearchAreaAndWalksUpToHim()
     {
         PerfilPrefab_Busqueda afterContact = null;
         EnemyControllerBasico bot = Spawn(-4f, 4f, AwarenessLevel.EnemyActive, (b, wave) =>
         {
-            PerfilPrefab_Busqueda search = new GameObject("PerfilBusqueda").AddComponent<PerfilPrefab_Busqueda>();
-            search.UsarSistemaDeBusqueda = true;
-            search.LimiteAreaBusquedaExterna = 10f;
-            search.LimiteSuperiorAreaBusqueda = 3f;
-            search.LimiteInferiorAreaBusqueda = 3f;
+            PerfilPrefab_Busqueda search = SearchProfile();
             wave.PerfilPrefabBusqueda = search;
             // Once he is seen, the encounter's contact profile takes over: walk up to 2 units from him.
             afterContact = new GameObject("PerfilContacto").AddComponent<PerfilPrefab_Busqueda>();
@@ -460,11 +467,7 @@ public class Enemies1Tests
         PerfilPrefab_Busqueda hunt = null;
         EnemyControllerBasico bot = Spawn(-2f, 4f, AwarenessLevel.EnemyActive, (b, wave) =>
         {
-            PerfilPrefab_Busqueda search = new GameObject("PerfilBusqueda").AddComponent<PerfilPrefab_Busqueda>();
-            search.UsarSistemaDeBusqueda = true;
-            search.LimiteAreaBusquedaExterna = 10f;
-            search.LimiteSuperiorAreaBusqueda = 3f;
-            search.LimiteInferiorAreaBusqueda = 3f;
+            PerfilPrefab_Busqueda search = SearchProfile();
             wave.PerfilPrefabBusqueda = search;
             hunt = Object.Instantiate(search);
             hunt.CambiarValoresBusqueda = true;

@@ -69,15 +69,20 @@ public class PlayerTests
         Assert.Null(Engine.LastException);
     }
 
-    [Fact]
-    public void P4_JumpsOffAWall()
+    /// <summary>The hero jumping at a tall wall on his right, Right still held.</summary>
+    static randallCharacterController JumpAtAWall()
     {
         randallCharacterController hero = Rig.Hero(0f, () => Rig.Box("Pared", new Vector3(4f, 10f, 0f), new Vector3(2f, 20f, 4f)));
         hero.hasWallCollision = true;
         Input.SetKey(KeyCode.RightArrow, true);
-        Input.SetKey(KeyCode.Space, true);
-        Engine.Step(12);
-        Input.SetKey(KeyCode.Space, false);
+        Rig.Hold(12, KeyCode.Space);
+        return hero;
+    }
+
+    [Fact]
+    public void P4_JumpsOffAWall()
+    {
+        randallCharacterController hero = JumpAtAWall();
         int frames = 0;
         while (!hero.canParkour && frames++ < 40) Engine.Step();
         Assert.True(hero.canParkour, "no wall contact at x=" + hero.transform.position.x);
@@ -608,12 +613,7 @@ public class PlayerTests
     [Fact]
     public void Faults_AWallHoldEndsInTheSlideItsInspectorTimeChooses()
     {
-        randallCharacterController hero = Rig.Hero(0f, () => Rig.Box("Pared", new Vector3(4f, 10f, 0f), new Vector3(2f, 20f, 4f)));
-        hero.hasWallCollision = true;
-        Input.SetKey(KeyCode.RightArrow, true);
-        Input.SetKey(KeyCode.Space, true);
-        Engine.Step(12);
-        Input.SetKey(KeyCode.Space, false);
+        randallCharacterController hero = JumpAtAWall();
         bool slid = false;
         for (int i = 0; i < 120 && !slid; i++) { Engine.Step(); slid = hero.anim.GetFloat("TypeCollision") == 6f; }
         Input.SetKey(KeyCode.RightArrow, false);

@@ -67,13 +67,7 @@ public static class Rig
             InputControlObject input = root.AddComponent<InputControlObject>();
 
             GameObject body = Host.Child(root, name + "CC");
-            body.transform.localScale = new Vector3(1f, 3.074f, 1f);
-            CharacterController cc = body.AddComponent<CharacterController>();
-            cc.center = new Vector3(0f, 0.5f, 0f);
-            cc.height = 1f;
-            cc.radius = 0.4f;
-            body.AddComponent<PeleaReacciones>();
-            Host.Reacting(body.AddComponent<Reacciones>());
+            Host.Body(body);
             randallCharacterController enemy = body.AddComponent<randallCharacterController>();
             enemy.MaxSpeed = 6f;
             enemy.IObj = input;
