@@ -102,7 +102,6 @@ public class AreaLimite : MonoBehaviour {
 
 	void OnEnable()
 	{
-		gameObject.SetActive(false);
 		// Other instances compare against the name "Area" in OnTriggerExit.
 		name = "Area";
 		tag = "Untagged";
@@ -530,8 +529,8 @@ public class AreaLimite : MonoBehaviour {
 	}
 	/// <summary>
 	/// Interpolates x over tEnd = fixedDeltaTime * (|distance| / scale.x) * frames. Example: 0.5,
-	/// 1, 7 at 0.02 s gives 0.07 s, about 4 steps. Lerp clamps t at 1, so x reaches valChange
-	/// exactly and the loop ends.
+	/// 1, 7 at 0.02 s gives 0.07 s, about 4 steps. Once t reaches 1, x is set to valChange and
+	/// the loop ends.
 	/// </summary>
 	IEnumerator reposicionaA(object [] parms)
 	{
@@ -564,6 +563,7 @@ public class AreaLimite : MonoBehaviour {
 			}
 			float _time = tStart / tEnd;
 			newPosition.x = Mathf.Lerp(valStart, valChange, _time);
+			if(_time >= 1) newPosition.x = valChange;
 			// y is re-read each step so vertical motion continues during the push.
 			newPosition.y = AttackerCode.controller.transform.position.y; 
 			AttackerCode.controller.transform.position = newPosition;
