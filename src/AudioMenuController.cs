@@ -16,6 +16,8 @@ public class AudioMenuController : MenuControllerBase {
             ActiveBar = MusicBar;
         if (SelectedButton == 1)
             ActiveBar = FxBar;
+        else if (SelectedButton != 0)
+            return;
 
         // Each press adds 0.1, clamped at 1. For example, 0.95 becomes 1.05 and then 1.
         ActiveBar.localScale = new Vector2(ActiveBar.localScale.x + 0.1f, ActiveBar.localScale.y);
@@ -28,6 +30,8 @@ public class AudioMenuController : MenuControllerBase {
             ActiveBar = MusicBar;
         if (SelectedButton == 1)
             ActiveBar = FxBar;
+        else if (SelectedButton != 0)
+            return;
 
         ActiveBar.localScale = new Vector2(ActiveBar.localScale.x - 0.1f, ActiveBar.localScale.y);
         // Each press subtracts 0.1, clamped at 0.
