@@ -53,9 +53,11 @@ public class BajadaExplosion : MonoBehaviour {
 		posicionOriginal = transform.localPosition;
 		rotacionOriginal = transform.localRotation;
 		escalaOriginal = transform.localScale;
+		rotacionSpriteOriginal = spriteHijo.localRotation;
 	}
 
 	Quaternion rotacionOriginal;
+	Quaternion rotacionSpriteOriginal;
 	Vector3 posicionOriginal;
 	Vector3 escalaOriginal;
 	Vector4 colorOriginal;
@@ -307,6 +309,13 @@ public class BajadaExplosion : MonoBehaviour {
 		transform.localPosition = posicionOriginal;
 		transform.localRotation = rotacionOriginal;
 		transform.localScale = escalaOriginal;
+		spriteHijo.localRotation = rotacionSpriteOriginal;
+		velocidad = Vector3.zero;
+		miRB.velocity = Vector3.zero;
+		velInitYAfectada = velInitYOriginal;
+		tiempoEndEaseY = tiempoEndEaseYOriginal;
+		velInitXAfectada = velInitXOriginal;
+		tiempoEndEaseX = tiempoEndEaseXOriginal;
 		parentContainer.ResetablePiecesCountdown();
 		_accionTerminada = true;
 		gameObject.SetActive(false);
