@@ -1,6 +1,9 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Became : MonoBehaviour {
+
+	private readonly List<Behaviour> paused = new List<Behaviour>();
 
 	// Use this for initialization
 	void Start () {
@@ -13,13 +16,18 @@ public class Became : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Deactivates the object once no camera renders it.
+	/// Disables the object's other behaviours once no camera renders it.
 	/// </summary>
 	void OnBecameInvisible(){
-		gameObject.SetActive(false);
+		foreach (Behaviour b in GetComponents<Behaviour>()) {
+			if (b != this && b.enabled) { b.enabled = false; paused.Add(b); }
+		}
 	}
 
 	void OnBecameVisible(){
-		gameObject.SetActive(true);
+		foreach (Behaviour b in paused) {
+			if (b != null) b.enabled = true;
+		}
+		paused.Clear();
 	}
 }
