@@ -217,7 +217,7 @@ public class BehaviorControlLaserEnemy : MonoBehaviour {
 
 		for (int i = 0; i < sparkElement.Count; i++)
 		{
-			sparkElement[i].material = MaterialesEstados[materialIndex].flareMaterial;
+			sparkElement[i].material = MaterialesEstados[materialIndex].sparkMaterial;
 			
 		}
 
