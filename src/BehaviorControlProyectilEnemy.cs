@@ -232,6 +232,7 @@ public class BehaviorControlProyectilEnemy : MonoBehaviour {
 					_movementController.setSpeedValues(MaxSpeedPatrullaje, AccelerationPatrullaje, DecelerationPatrullaje);
 
 					StopCoroutine("waitOnLimit");
+					WaitingOnLimit = false;
 					StopCoroutine("Busqueda");
 					
 					StartCoroutine("Patrullaje");
