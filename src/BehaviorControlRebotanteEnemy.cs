@@ -211,6 +211,7 @@ public class BehaviorControlRebotanteEnemy : MonoBehaviour {
                     }
                     if (_movementController.CurrentAnchorPosition == AnchorPosition.OnTheCeiling || _movementController.CurrentAnchorPosition == AnchorPosition.OnTheGround) {
                         newAngle *= -1;
+                        _movementController.DireccionHorizontal = newAngle < 0 ? HeadingState.HeadingLeft : HeadingState.HeadingRight;
                     }
                     else {
                         if (trueAngle < 90) {
