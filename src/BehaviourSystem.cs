@@ -153,6 +153,8 @@ public class BehaviourSystem : BehaviourSystemBase{
             }
         }
         StopAllCoroutines();
+        procesandoCambioDireccion = false;
+        ProcesandoPerfilEscapePared = false;
         HaciendoBusqueda = false;
         HaciendoPatrullaje = false;
         HaciendoIdle = false;
@@ -346,12 +348,16 @@ public class BehaviourSystem : BehaviourSystemBase{
         MyGun.Shoot(1);
         //----luego de un tiempo desaparece la boca
         yield return new WaitForSeconds(0.5f);
-        macana.SetActive(false);
-        macana2.SetActive(false);
+        if (macana != null)
+            macana.SetActive(false);
+        if (macana2 != null)
+            macana2.SetActive(false);
         //-----luego de un tiempo puede recargar
         yield return new WaitForSeconds(SecondsCoolDownGunControlled);
-        macana.SetActive(true);
-        macana2.SetActive(true);
+        if (macana != null)
+            macana.SetActive(true);
+        if (macana2 != null)
+            macana2.SetActive(true);
         _startShottingUnderControl = false;
     }
 
@@ -1176,6 +1182,8 @@ public class BehaviourSystem : BehaviourSystemBase{
             {
                 if (botController.CanBeControlled && botController.EnemyUnderMindControl==false)
                 {
+                    StartShootingGun = false;
+                    ShootingGun = false;
                     yield break;
 
                 }
@@ -1881,8 +1889,7 @@ public class BehaviourSystem : BehaviourSystemBase{
 
         
         // Sensors flagged to switch off when the behaviour starts, plus the one that fired this
-        // profile, are turned off. Their flags are cleared by position in
-        // ProximitySensorCollection, not by SensorID.
+        // profile, are turned off. Their flags are cleared in the slot given by their SensorID.
         for (int i = 0; i < botController.ProximitySensorCollection.Count; i++)
         {
             BotSensorProximity s = botController.ProximitySensorCollection[i];
@@ -1892,8 +1899,8 @@ public class BehaviourSystem : BehaviourSystemBase{
                 if (s.DesactivarAlIniciarComportamiento || s.SensorID==accionesDeAtaque.SensorID)
                 {
                     s.gameObject.SetActive(false);
-                    _activeProximity[i] = false;
-                    listaPerfiles[i] = null;
+                    _activeProximity[s.SensorID] = false;
+                    listaPerfiles[s.SensorID] = null;
                 }
             }
         }

@@ -377,6 +377,8 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
         }
 
         this.StopAllCoroutines();
+        procesandoCambioDireccion = false;
+        ProcesandoPerfilEscapePared = false;
         HaciendoBusqueda = false;
         HaciendoPatrullaje = false;
         HaciendoIdle = false;
@@ -1826,8 +1828,8 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
                 if (sensor.DesactivarAlIniciarComportamiento || sensor.SensorID == this.accionesDeAtaque.SensorID)
                 {
                     sensor.gameObject.SetActive(false);
-                    this._activeProximity[x] = false;
-                    this.listaPerfiles[x] = null;
+                    this._activeProximity[sensor.SensorID] = false;
+                    this.listaPerfiles[sensor.SensorID] = null;
                 }                
             }
         }
