@@ -1510,8 +1510,8 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 				if (mysensor.DesactivarAlIniciarComportamiento || mysensor.SensorID == accionesDeAtaque.SensorID) {
 					if (!mysensor.DesactivarNunca) {
 						mysensor.gameObject.SetActive(false);
-						_activeProximity[i] = false;
-						listaPerfiles[i] = null;
+						_activeProximity[mysensor.SensorID] = false;
+						listaPerfiles[mysensor.SensorID] = null;
 					}
 				}
 			}
@@ -1959,9 +1959,10 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 
 			if (HaciendoAtaqueDash) {
 				if (myBodyController.FASE == "active") {
-					selectedReactionObjet.Stun -= Time.fixedDeltaTime;
-					
-					selectedReactionObjet.juggleTime -= Time.fixedDeltaTime;
+					if (selectedReactionObjet != null) {
+						selectedReactionObjet.Stun -= Time.fixedDeltaTime;
+						selectedReactionObjet.juggleTime -= Time.fixedDeltaTime;
+					}
 					tiempotemp+=Time.fixedDeltaTime;
 					
 					framesActive++;
