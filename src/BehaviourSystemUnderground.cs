@@ -133,6 +133,7 @@ public class BehaviourSystemUnderground : BehaviourSystemBase
 			}
 		}
 		StopAllCoroutines();
+		procesandoCambioDireccion = false;
 		HaciendoBusqueda = false;
 		HaciendoPatrullaje = false;
 		HaciendoIdle = false;
@@ -313,6 +314,11 @@ public class BehaviourSystemUnderground : BehaviourSystemBase
 			// While the body is player controlled or the player is held, everything is stopped on
 			// every step and no behaviour runs.
 			this.StopAllCoroutines ();
+			procesandoCambioDireccion = false;
+			HaciendoBusqueda = false;
+			HaciendoPatrullaje = false;
+			HaciendoIdle = false;
+			_isAttacking = false;
 			return;
 		}
 		if(EnemigoMareado)
@@ -1410,15 +1416,15 @@ public class BehaviourSystemUnderground : BehaviourSystemBase
 				if(_proximity.DesactivarAlIniciarComportamiento || _proximity.SensorID == accionesDeAtaque.SensorID)
 				{
 					_proximity.gameObject.SetActive(false);
-					_activeProximity[i] = false;
-					listaPerfiles[i]= null;
+					_activeProximity[_proximity.SensorID] = false;
+					listaPerfiles[_proximity.SensorID]= null;
 				}
 			}
 		}
 
 		if(InterrumpirAccion)
 		{
-			_accionesDeAtaque = bufferAccionesDeAtaque;
+			accionesDeAtaque = bufferAccionesDeAtaque;
 			bufferAccionesDeAtaque = null;
 			InterrumpirAccion = false;
 			_isAttacking = false;
@@ -1436,7 +1442,7 @@ public class BehaviourSystemUnderground : BehaviourSystemBase
 			//posible interrupcion de accion
 			if(InterrumpirAccion)
 			{
-				_accionesDeAtaque = bufferAccionesDeAtaque;
+				accionesDeAtaque = bufferAccionesDeAtaque;
 				bufferAccionesDeAtaque = null;
 				InterrumpirAccion = false;
 				_isAttacking = false;
