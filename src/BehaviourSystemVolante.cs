@@ -154,6 +154,7 @@ public class BehaviourSystemVolante : BehaviourSystemBase
             ShootingGun = false;
             StartShootingGun = false;
             StopAllCoroutines();
+            procesandoCambioDireccion = false;
             HaciendoBusqueda = false;
             HaciendoPatrullaje = false;
             HaciendoIdle = false;
@@ -1599,8 +1600,8 @@ public class BehaviourSystemVolante : BehaviourSystemBase
                 if (obj.DesactivarAlIniciarComportamiento || obj.SensorID == accionesDeAtaque.SensorID)
                 {
                     obj.gameObject.SetActive(false); 
-                    _activeProximity[i] = false;
-                    listaPerfiles[i] = null;
+                    _activeProximity[obj.SensorID] = false;
+                    listaPerfiles[obj.SensorID] = null;
                 }
                 
             }
@@ -1800,7 +1801,6 @@ public class BehaviourSystemVolante : BehaviourSystemBase
         float myDirection = myBodyController.direction;
         bool testForEndOfHit = false;
 
-        accion.ActionType = InputAction.SpecialButtonUp;
         // Check Input Action To Determine What To Do.
         switch (accion.ActionType)
         {
