@@ -215,6 +215,9 @@ public class BehaviourSystemWallRunner : BehaviourSystemBase
         }
 
         StopAllCoroutines();
+        _procesandoWallClimb = false;
+        procesandoCambioDireccion = false;
+        ProcesandoPerfilEscapePared = false;
 
         HaciendoBusqueda = false;
         HaciendoPatrullaje = false;
@@ -1389,6 +1392,7 @@ public class BehaviourSystemWallRunner : BehaviourSystemBase
         StopCoroutine("timerToStartShooting");
         StopCoroutine("StopAndShootWeapon");
         StopCoroutine("wallClimb");
+        _procesandoWallClimb = false;
         botController.sendToInput(InputAction.AxisMovementStop, 0, false, ActionHeading.HaciaRandall);
     }
 
@@ -1688,9 +1692,9 @@ public class BehaviourSystemWallRunner : BehaviourSystemBase
             /// Verifica constantemente si tiene que cambiar de direccion y pasar al siguiente perfil en caso de orilla o limite alcanzado.
             if (LimiteAlcanzado || OrillaDetectada || ParedDetectada)
             {
-                // A running dash finishes before the body stops. currentAccionMovimiento has been
-                // set by at least one profile by this point.
-                if (currentAccionMovimiento.ActionType == InputAction.DashButton)
+                // A running dash finishes before the body stops. currentAccionMovimiento stays
+                // unset until a profile has run.
+                if (currentAccionMovimiento != null && currentAccionMovimiento.ActionType == InputAction.DashButton)
                     while (true)
                     {
                         if (myBodyController.stateRandall != randallCharacterController.State.Dash)
@@ -2033,8 +2037,8 @@ public class BehaviourSystemWallRunner : BehaviourSystemBase
                 if (s.DesactivarAlIniciarComportamiento || s.SensorID == accionesDeAtaque.SensorID)
                 {
                     s.gameObject.SetActive(false);
-                    _activeProximity[i] = false;
-                    listaPerfiles[i] = null;
+                    _activeProximity[s.SensorID] = false;
+                    listaPerfiles[s.SensorID] = null;
                 }
             }
         }
