@@ -70,6 +70,7 @@ public class BlitzerTribalBehaviour : MonoBehaviour
 			}
 			if(!isClimbing && enemyController.bodyController.canParkour
 				&& !enemyController.bodyController.PLAYERCONTROLLED){
+				isClimbing = true;
 				if(enemyController.bodyController.direction == 1){
 					StartCoroutine("jumpWall","derecha");
 				}else{
@@ -159,13 +160,21 @@ public class BlitzerTribalBehaviour : MonoBehaviour
 		enemyController.bodyController.IObj.AccionCombinada(InputAction.JumpButton,UpDownState.UP,hs,0.3f,0.1f);
 		
 		Random.seed = (int)Time.time;
-		// Pushes up only once ColWall reports contact, and keeps waiting for as long as it
-		// doesn't.
+		// Pushes up only once ColWall reports contact, and gives up the climb if the body lands
+		// again without it.
+		bool leftGround = false;
 		while(true){
 			if(this.enemyController.bodyController.ColWall){
 				this.enemyController.sendToInput(InputAction.VerticalAxisUp, 0.1f,false,ActionHeading.HaciaRandall,0);
 				break;
 			} 
+			if(!this.enemyController.bodyController.isGrounded){
+				leftGround = true;
+			}else if(leftGround){
+				enemyController.SetGeneralState(AwarenessLevel.EnemyActive);
+				isClimbing = false;
+				yield break;
+			}
 			yield return new WaitForFixedUpdate();
 		}
 		StartCoroutine("jumpWall",direccion);
