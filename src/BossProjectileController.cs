@@ -444,6 +444,7 @@ public class ProjectileController : MonoBehaviour
         transform.rotation = Quaternion.Euler(0, 0, ProjectileAngle);
         // These factors compound with each bounce: 0.8 applied twice leaves 0.64.
         _currentProjectileSpeed *= SpeedModifierAfterReboundSpeed;
+        temporalSpeed.x *= SpeedModifierAfterReboundSpeed;
         _currentGravity *= SpeedModifierAfterReboundGravity;
         moveDirection = new Vector3(_currentProjectileSpeed, 0, 0);
         moveDirection = transform.TransformDirection(moveDirection);
