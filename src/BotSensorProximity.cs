@@ -179,6 +179,8 @@ public class BotSensorProximity : MonoBehaviour
 			for(int i = 0; i < EncounterController.Instance.enemyCollection.Count; i++)
 			{
 				GameObject possibleBot = EncounterController.Instance.enemyCollection[i].GetComponent<EnemyStateControllerBase>().bodyController.gameObject;
+				if (possibleBot == botController.bodyController.gameObject)
+					continue;
 				if (objetoDetectado == null)
 				{
 					if (EncounterController.Instance.ObjectsColliding(gameObject, possibleBot))
