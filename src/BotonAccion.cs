@@ -40,9 +40,7 @@ public class BotonAccion : MonoBehaviour
 	void OnTriggerExit (Collider col)
 	{
 		if (col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox) {
-			if(!EncounterController.Instance.ThePlayerController.randyIsSpider) {
-				StopCoroutine("randallInside");			
-			}
+			StopCoroutine("randallInside");
 		}
 	}
 	

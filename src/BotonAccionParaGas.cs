@@ -29,9 +29,7 @@ public class BotonAccionParaGas : MonoBehaviour
 	void OnTriggerExit (Collider col)
 	{
 		if (col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox) {
-			if(!EncounterController.Instance.ThePlayerController.randyIsSpider) {
-				StopCoroutine("randallInside");			
-			}
+			StopCoroutine("randallInside");
 		}
 	}
 	

@@ -134,7 +134,7 @@ public class MindControlZone : MonoBehaviour {
 	}
 	
 	void OnTriggerExit(Collider col){
-		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && !EncounterController.Instance.ThePlayerController.randyIsSpider){
+		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && randallInside){
 			onTriggerExitActions();
 		}
 	}

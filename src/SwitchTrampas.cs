@@ -43,7 +43,7 @@ public class SwitchTrampas : MonoBehaviour {
 	}
 
 	void OnTriggerExit(Collider col){
-		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && !EncounterController.Instance.ThePlayerController.randyIsSpider){
+		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox){
 			StopCoroutine("RandallInside");
 		}
 	}

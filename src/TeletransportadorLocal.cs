@@ -115,7 +115,7 @@ public class TeletransportadorLocal : ConversationBase
 	}
 	
 	void OnTriggerExit(Collider col){
-		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && !EncounterController.Instance.ThePlayerController.randyIsSpider){
+		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox){
 			inputSprite.SetActive(false);
 			StopCoroutine("WaitForGrounded");
 			StopCoroutine("checkEncounter");
