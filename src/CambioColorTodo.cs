@@ -148,6 +148,7 @@ public class CambioColorTodo : MonoBehaviour
 		{      
 			float _time = tStart / tFinal;
 			colorCurrent = Vector4.Lerp(colorInit, colorFin,  _time);
+			if (_time >= 1f) colorCurrent = colorFin;
 			srChild.color =  colorCurrent;
 			tStart += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
@@ -176,6 +177,7 @@ public class CambioColorTodo : MonoBehaviour
 		{      
 			float _time = tStart / tFinal;
 			colorCurrent = Vector4.Lerp(colorInit, colorFin,  _time);
+			if (_time >= 1f) colorCurrent = colorFin;
 			srChild.vertexColor = colorCurrent;
 			srChild.RecreatePath (true);
 			tStart += Time.fixedDeltaTime;
