@@ -33,7 +33,7 @@ public class CameraSetting : MonoBehaviour
 	
 	public void ChangeCameraTo(float newValue)
 	{
-		// Stored relative to the main camera size, e.g. 11 / 5.5 gives a factor of 2.
-		cameraValue = newValue / (mainCameraValue);
+		// Stored as a size, the same way Start stores the initial size.
+		cameraValue = newValue;
 	}	
 }
