@@ -126,9 +126,12 @@ public class CameraSmoothFollow2D: MonoBehaviour
 		thisTransform = transform;
 		// Takes the spawn point whose ID matches RandallGame's current one, or -1 when there is no
 		// RandallGame instance. The camera's own z is kept.
-		Vector3 p = FindCurrentSpawnPoint().transform.position;
-		p.z = transform.position.z;
-		transform.position = p;
+		RandallSpawnPoint spawnPoint = FindCurrentSpawnPoint();
+		if(spawnPoint != null) {
+			Vector3 p = spawnPoint.transform.position;
+			p.z = transform.position.z;
+			transform.position = p;
+		}
 	
 		boxCollider = gameObject.GetComponent<BoxCollider>();
 		
@@ -273,8 +276,8 @@ public class CameraSmoothFollow2D: MonoBehaviour
 					limD.transform.localPosition = newPositionLimD;
 					yield return new WaitForSeconds(0f);		
 				}
+				zoomeando = false;
 			}
-			zoomeando = false;
 		}		
 	}
 	
@@ -517,7 +520,7 @@ public class CameraSmoothFollow2D: MonoBehaviour
 		// limiteHabit_* of 0 means "do not move this bound" to ReescalaLimitesEase. A computed
 		// value of exactly 0 is treated the same way.
 		if(MAX_Y != 3000) {
-			limiteHabit_Up = MAX_Y - limUp.transform.localPosition.y;
+			limiteHabit_Up = MAX_Y + limUp.transform.localPosition.y;
 		}
 		else {
 			limiteHabit_Up = 0f;
@@ -1006,8 +1009,8 @@ public class CameraSmoothFollow2D: MonoBehaviour
     }
 	/// <summary>
 	/// Moves X to the follow point plus olguraMax in the facing direction. Example: follow point at
-	/// 100 while facing left gives 97.5 with olguraMax 2.5. It stops on exact arrival, when a
-	/// scripted move starts, or when the player turns, and it always clears centrando.
+	/// 100 while facing left gives 97.5 with olguraMax 2.5. It stops on exact arrival, when its time
+	/// runs out, when a scripted move starts, or when the player turns, and it always clears centrando.
 	/// </summary>
 	private IEnumerator reposicionCamXCorutina() {
         				
@@ -1035,7 +1038,7 @@ public class CameraSmoothFollow2D: MonoBehaviour
 		Vector3 poscCurrent = new Vector3(0f, 0f, 0f);
 		poscCurrent.x = xInit;
 			
-			while(Vector3.Distance(poscFinal, poscCurrent) > 0f && !targetCommActive) {
+			while(tStart <= tFinal && Vector3.Distance(poscFinal, poscCurrent) > 0f && !targetCommActive) {
 				// easeInSine for the first 0.1 s, then easeOutSine.
 				if(tStart <= 0.1f) {
 					ease = easeEqVar.easeInSine(tStart, xInit, xFin - xInit, tFinal);
@@ -1177,26 +1180,27 @@ public class CameraSmoothFollow2D: MonoBehaviour
 		float _yFinal = (float)parms[0];
 		float _tiempoMov = (float)parms[1];
 		
-		posInitFP = cameraTarget.transform.localPosition;
-		posFinFP = new Vector3(0f, _yFinal, 0f);
-		posCurrentFP = posInitFP;
-		tStartFP = 0f;
-		tFinalFP = _tiempoMov;
 		// A call made while another move is running does not move the point.
 		if(canMovFollowPoint) {
 			canMovFollowPoint = false;
+			posInitFP = cameraTarget.transform.localPosition;
+			posFinFP = new Vector3(0f, _yFinal, 0f);
+			posCurrentFP = posInitFP;
+			tStartFP = 0f;
+			tFinalFP = _tiempoMov;
 			while(Vector3.Distance(posFinFP, posCurrentFP) > 0f) {			
 				// Each frame adds fixedDeltaTime, so the move lasts _tiempoMov / fixedDeltaTime
-				// frames. Lerp clamps the fraction at 1.
+				// frames. At a fraction of 1 the point is set to the end.
 				float _timeFP = tStartFP / tFinalFP;
 			
 				posCurrentFP = Vector3.Lerp(posInitFP, posFinFP, _timeFP);
+				if(_timeFP >= 1f) posCurrentFP = posFinFP;
 				cameraTarget.transform.localPosition = posCurrentFP;
 				tStartFP += Time.fixedDeltaTime;
 				yield return new WaitForSeconds(0f);
 			}
+			canMovFollowPoint = true;
 		}
-		canMovFollowPoint = true;
 	}
 	/* ************************** ASI ES ANTES COMO SE LLAMABAN TODAS LAS CAMARAS************************/
 		
