@@ -53,6 +53,7 @@ public class ChompBlocks : Hazzard {
         }
         if (!isWaitingToReturn) {
             if (fallDelay > 0f) {
+                isWaitingToReturn = true;
                 StartCoroutine("WaitToFall");
             } else {
                 ActivateDetection();
