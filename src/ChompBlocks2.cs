@@ -39,6 +39,7 @@ public class ChompBlocks2 : Hazzard {
     public override void Detected() {
         if (!isWaitingToReturn) {
             if (fallDelay > 0f) {
+                isWaitingToReturn = true;
                 StartCoroutine("WaitToFall");
             } else {
                 ActivateDetection();
