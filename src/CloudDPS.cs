@@ -25,13 +25,14 @@ public class CloudDPS : MonoBehaviour {
     private void OnTriggerEnter(Collider col) {
         if (col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox
             && !EncounterController.Instance.ThePlayerController.randyIsSpider) {
+            StopCoroutine("stopdpsOnRandall");
+            StopCoroutine("startdpsOnRandall");
             StartCoroutine("startdpsOnRandall", col);
         }
     }
 
     private void OnTriggerExit(Collider col) {
-        if (col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox
-            && !EncounterController.Instance.ThePlayerController.randyIsSpider) {
+        if (col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox) {
             // Drain stops 0.2 s after leaving. Stopping by name ends every running
             // startdpsOnRandall.
             StartCoroutine("stopdpsOnRandall");
