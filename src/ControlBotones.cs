@@ -306,6 +306,7 @@ public class ControlBotones : MonoBehaviour
                 botRecolector.bodyController.cancelAnyGolpe();
                 yield return new WaitForSeconds(.2f);
                 botRecolector.GetComponent<recolectorExtendedController>().StartDash();
+                _lucesActivas = false;
                 _doingSequence = false;
                 break;
             }
