@@ -99,6 +99,7 @@ public class CrusherHazzard : Hazzard {
     /// </summary>
     public override void Exited(bool reset) {
         if (reset) {
+            StopCoroutine("WaitToContinue");
             SetOpen();
         }
     }
@@ -140,6 +141,7 @@ public class CrusherHazzard : Hazzard {
         }
         updateSize = false;
         damager.GetComponent<BoxCollider>().enabled = false;
+        isDamagerOn = false;
         if (moveUpper) {
             SetSizeU(minSize);
         } else {
@@ -166,6 +168,7 @@ public class CrusherHazzard : Hazzard {
             closedSize -= staticSize;
         }
         damager.GetComponent<BoxCollider>().enabled = false;
+        isDamagerOn = false;
         if (moveUpper) {
             SetSizeU(closedSize);
         } else {
