@@ -230,10 +230,10 @@ public class TriggerCinematic : ConversationBase
         }
 
         triggerActivo = true;
+        randy = EncounterController.Instance.ThePlayerController;
         ////// Limpia a randall 
         if (DeactivateRandallOnEnter)
         {
-            randy = EncounterController.Instance.ThePlayerController;
             // Clears any attack in progress and any held input before scripted control begins.
             randy.cancelAnyGolpe();
             randy.PLAYERCONTROLLED = false;
@@ -315,6 +315,7 @@ public class TriggerCinematic : ConversationBase
 			return;
 		}	
 		currentSerie = Acciones[nextSerie];
+		currentSerie.finished = false;
 		nextSerie++;
 		
 		StartCoroutine("tiempoSerie");
