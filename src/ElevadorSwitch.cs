@@ -21,6 +21,7 @@ public class ElevadorSwitch : MonoBehaviour {
 	public Animator elGrafico;
 	GuiPuerta guiPuerta;
 	bool puedeAbrir;
+	bool jugadorDentro;
 	bool plataformaActiva = true;
 	public float inTapaNegra = 0.25f;//fadeABlack
 	public float outTapaNegra = 0.25f;//fadeTransparente
@@ -40,6 +41,9 @@ public class ElevadorSwitch : MonoBehaviour {
 		}
 	}
 	void OnTriggerEnter(Collider col){
+		if (col.name == "RandallCC") {
+			jugadorDentro = true;
+		}
 		if (plataformaActiva) {
 			if (col.name == "RandallCC") {
 				// guiPuerta is used without a null check, so gui_A_Mostrar_Over must be set.
@@ -52,6 +56,7 @@ public class ElevadorSwitch : MonoBehaviour {
 		if (col.name == "RandallCC") {
 			guiPuerta.FadeToZero ();
 			puedeAbrir = false;
+			jugadorDentro = false;
 		}
 	}
 	
@@ -143,11 +148,11 @@ public class ElevadorSwitch : MonoBehaviour {
 				break;
 			}
 		}
-		// Once every platform is complete, puedeAbrir is set again, so a held input restarts the
-		// elevator without re-entering the trigger.
+		// Once every platform is complete, puedeAbrir is set again while the player is still inside,
+		// so a held input restarts the elevator without re-entering the trigger.
 		plataformaActiva = completo;
 		if (plataformaActiva) {
-			puedeAbrir = plataformaActiva;
+			puedeAbrir = jugadorDentro;
 		}
 		if (tieneGrafico) {
 			// pisoRandall stays true while any platform is still incomplete.
