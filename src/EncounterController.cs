@@ -747,7 +747,6 @@ public class EncounterController : MonoBehaviour
 
 			enemy.transform.parent = poolAnchor_Enemies;
 														
-			_enemyPoolCollection.Add(enemy.GetComponent<EnemyStateControllerBase>());
 			EnemyStateControllerBase enemyBot = enemy.GetComponent<EnemyStateControllerBase>();
 			enemyBot.body.name = "DUMMY";
 			enemyBot.bodyController._randall.name = "DUMMY2";
