@@ -855,10 +855,12 @@ public class EncounterObject : MonoBehaviour{
         }
     }
 
-    private int currentlySpawning;
+    private Dictionary<int, int> spawningPerTree = new Dictionary<int, int>();
     public IEnumerator summonEnemy(object[] parms)
     {
-        currentlySpawning++;
+        int treeSpawning;
+        spawningPerTree.TryGetValue((int)parms[2], out treeSpawning);
+        spawningPerTree[(int)parms[2]] = treeSpawning + 1;
         EnemyInWaveObject enemyInWave = parms[0] as EnemyInWaveObject;
         bool waveCalledAtLeastOnce = (bool)parms[1];
         int platformId = 0;
@@ -1071,7 +1073,7 @@ public class EncounterObject : MonoBehaviour{
         NextEnemyID++;
 
         enemyInWave.NotifyObservers(enemy);
-        currentlySpawning--;
+        spawningPerTree[waveTreeId]--;
     }
 
     void showTeleporterEffect(EnemyInWaveObject enemy)
@@ -1102,10 +1104,10 @@ public class EncounterObject : MonoBehaviour{
         {
             theWave.ObjectToEnable.SetActive(true);
         }
-        // The counter is zeroed before the loop. Each summonEnemy coroutine increments it
+        // This tree's counter is zeroed before the loop. Each summonEnemy coroutine increments it
         // synchronously, before its first yield, inside StartCoroutine. The wait below therefore
         // cannot see zero until every enemy of this wave has finished spawning.
-        currentlySpawning = 0;
+        spawningPerTree[waveTree.WaveTreeID] = 0;
         for (int i = 0; i < theWave.EnemyList.Count; i++)
         {
             // StartCoroutine with a method name accepts a single argument, so the enemy, the
@@ -1116,7 +1118,7 @@ public class EncounterObject : MonoBehaviour{
         }
         while (true)
         {
-            if (currentlySpawning <= 0)
+            if (spawningPerTree[waveTree.WaveTreeID] <= 0)
             {
                 break;
             }
