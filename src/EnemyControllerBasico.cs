@@ -176,7 +176,7 @@ public class EnemyControllerBasico : EnemyStateControllerBase
 						{
 							for (int i = 0; i < this.FXCount; i++)
 							{
-								UnityEngine.Object.Destroy(this.bodyController.FXGolpes.transform.GetChild(0).gameObject);
+								UnityEngine.Object.Destroy(this.bodyController.FXGolpes.transform.GetChild(i).gameObject);
 							}
 						}
 					}

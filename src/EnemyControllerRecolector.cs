@@ -164,7 +164,7 @@ public class EnemyControllerRecolector : EnemyStateControllerBase
 					{
 						for (int i = 0; i < this.FXCount; i++)
 						{
-							UnityEngine.Object.Destroy(this.bodyController.FXGolpes.transform.GetChild(0).gameObject);
+							UnityEngine.Object.Destroy(this.bodyController.FXGolpes.transform.GetChild(i).gameObject);
 						}
 					}
 				}
