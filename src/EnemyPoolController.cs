@@ -33,11 +33,12 @@ public class EnemyPoolController : MonoBehaviour
 
     /// <summary>
     /// Preloads Quantity instances of each requested enemy at the pool position, with audio muted
-    /// on each copy.
+    /// on each copy. Requested projectiles are made and pooled as ReturnProjectileToPool does.
     /// </summary>
     void Start ()
 	{
         _enemyPoolCollection = new List<EnemyStateControllerBase>();
+        _projectilePoolCollection = new List<ProjectileController>();
 	    Vector3 poolPos = transform.position;
 	    for (int a = 0; a < EnemyRequestList.Count; a++)
 	    {
@@ -58,7 +59,14 @@ public class EnemyPoolController : MonoBehaviour
 
             }
 	    }
-	    
+	    for (int a = 0; a < ProjectileRequestList.Count; a++)
+	    {
+            for (int i = 0; i < ProjectileRequestList[a].Quantity; i++)
+            {
+                ReturnProjectileToPool((GameObject) Instantiate(Resources.Load(ProjectileRequestList[a].RequestedClass.ToString()),
+                    poolPos, this.transform.rotation));
+            }
+	    }
         
 	}
 
