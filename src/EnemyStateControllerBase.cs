@@ -1133,9 +1133,9 @@ public abstract class EnemyStateControllerBase : MonoBehaviour {
 
     if(bodyController.selecAngleInteraccionFisica) {
       while(esperaEspecial < 6) {
-        // Dying is abandoned whenever selecAngleInteraccionFisica is set at a check.
-        if(bodyController.selecAngleInteraccionFisica) {
-          yield break;
+        // The wait ends early once selecAngleInteraccionFisica is cleared.
+        if(!bodyController.selecAngleInteraccionFisica) {
+          break;
         }
 
         yield return new WaitForFixedUpdate();
