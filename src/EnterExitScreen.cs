@@ -41,8 +41,8 @@ public class EnterExitScreen : MonoBehaviour
 
     public void StopMovement()
     {
-        // With no arguments, iTween.Stop stops every iTween in the scene, not just this object's.
-        iTween.Stop();
+        // Passing this object to iTween.Stop stops only this object's tweens.
+        iTween.Stop(gameObject);
         StopCoroutine("MoveObject");
         StopCoroutine("MoveObjectInReverse");
         StopCoroutine("MoveStraightInLoop");
