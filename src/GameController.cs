@@ -182,7 +182,7 @@ public class GameController : MonoBehaviour
         Vector3 newPosition = new Vector3(0, 0, 0);
         int _respawnPoint = RandallGame.Instance ? RandallGame.Instance.CurrentSpawnPoint : 0;
         HeadingState dir = HeadingState.HeadingRight;
-        float _roomAtualID = RandallGame.Instance.CurrentRoomId;
+        float _roomAtualID = RandallGame.Instance ? RandallGame.Instance.CurrentRoomId : -1;
 
         // The first spawn point whose ID matches wins. If none matches, Randall stays at (0,0,0)
         // facing right.
@@ -198,7 +198,7 @@ public class GameController : MonoBehaviour
                 
                 // A room ID of -1 means no room is stored yet, so it is taken from the spawn
                 // point's room.
-                if (RandallGame.Instance.CurrentRoomId == -1) {
+                if (RandallGame.Instance && RandallGame.Instance.CurrentRoomId == -1) {
                     RandallGame.Instance.CurrentRoomId = _respawn.room.ID;
                 }
                 break;
@@ -239,7 +239,7 @@ public class GameController : MonoBehaviour
     }
 
     void SetInitialRoom(){
-        Room _roomLoaded = RoomsSystem.Instance.GetRoom(RandallGame.Instance.CurrentRoomId);
+        Room _roomLoaded = RandallGame.Instance ? RoomsSystem.Instance.GetRoom(RandallGame.Instance.CurrentRoomId) : null;
         if (_roomLoaded != null) {
             //centra la camara
             bool encontroSalaAdyacente = setLastSavedRoom(_roomLoaded);
