@@ -65,13 +65,13 @@ public class GameMapUITeleportList : UICanvas
 		currentItemList.Clear();
 
 		// create items for level
+		itemGroup.Clear();
+		currentLevelId = -1;
 		LevelNavigationData navData = RandallGame.Instance.LevelData.GetLevelNavigationData(levelId);
 		if(navData)
 		{
 			// Set only when the level has navigation data; accept needs it to travel.
 			currentLevelId = levelId;
-
-			itemGroup.Clear();
 
 			foreach(RandallLevelTeleportData teleportData in navData.TeleportDataList)
 			{
