@@ -71,7 +71,7 @@ public class GasController : MonoBehaviour {
 				if (timeOff != 0) {
 					StartCoroutine ("fadeIn");
 				}else{
-					InitGas ();
+					StartCoroutine ("fadeInStandalone");
 				}
 			} else {
 				// Without activateFade only the lids open here; InitGas and StopGas drive the gas
