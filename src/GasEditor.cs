@@ -21,7 +21,7 @@ public class GasEditor : MonoBehaviour {
 	void Start() {
 		// Disabling the component stops Update, so the rebuild never runs while playing. The
 		// isPlaying check in Update is a second guard.
-		enabled = false;
+		if(Application.isPlaying) enabled = false;
 	}
 
 	void Update() {
