@@ -26,6 +26,8 @@ public class GridTilemap : MonoBehaviour {
 	void	Awake ()
 	{
 		showing = false;
+		mainObjectsS = mainObjects;
+		psaiGOS = psaiGO;
 	}
 
 	/// <summary>
