@@ -45,6 +45,10 @@ public class HidePlatform : Hazzard
 		isDeactivating = false;
 		isRunning = false;
 		isActivating = false;
+		if (mainCollider != null)
+		{
+			mainCollider.isTrigger = false;
+		}
 	}
 	
 	public override void Detected()
