@@ -129,6 +129,7 @@ public class Lanzallamas : MonoBehaviour
     
     public void StopFlame()
     {
+        CancelInvoke("DamageStarter");
         flama.emissionRate = 0;
 
         if (danios != null)
