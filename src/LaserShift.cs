@@ -77,6 +77,18 @@ public class LaserShift : Rayo
 	public override void ApagaRayo()
 	{
 		laseres[currentLaser].ApagaRayo();
+		if(shiftAll)
+		{
+			for (int i=0; i<laseres.Count; i++)
+			{
+				laseres[i].ApagaRayo();
+			}
+
+			for (int i=0; i<laseres2.Count; i++)
+			{
+				laseres2[i].ApagaRayo();
+			}
+		}
 		isRunning = false;
 		StopCoroutine("MainUpdate");
 		StopCoroutine("MainUpdate2");
