@@ -38,6 +38,8 @@ public class LevelObjectSave : MonoBehaviour {
         int levelId = RandallGame.Instance.CurrentLevel;
         LevelNavigationData levelData = RandallGame.Instance.LevelData.GetLevelNavigationData(levelId);
 
-        levelData.SetObjectDataValue(objectId, newData);
+        if (levelData) {
+            levelData.SetObjectDataValue(objectId, newData);
+        }
     }
 }
