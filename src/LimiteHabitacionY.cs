@@ -149,7 +149,7 @@ public class LimiteHabitacionY : MonoBehaviour
 
             
 
-            Vector3 targetPose = new Vector3();
+            Vector3 targetPose = camara.transform.position;
             // One offset past the boundary puts the camera edge on it. With the trigger at y 10
             // and offset 6, rising gives camera y 16 and MIN_Y 16.
             float offSetTarget = this.bordeCamUp.localPosition.y;
