@@ -56,7 +56,11 @@ public class MeshCollection : MonoBehaviour {
 		set{ 
 			int nRenderers = renderers.Count; 
 			for (int i = 0; i < nRenderers; i++) {
-				renderers [i].material.color = value;
+				if (renderers [i].material.HasProperty ("_CustomColorMultiplier")) {
+					renderers [i].material.SetColor ("_CustomColorMultiplier", value);
+				} else {
+					renderers [i].material.color = value;
+				}
 			}
 		}
 	}
