@@ -156,6 +156,7 @@ public class MinoSummoningBehaviour : MonoBehaviour
 	public void stopSummoning()
 	{
 		StopAllCoroutines();
+		setShield(false);
 		EncounterController.Instance.currentEncounterObject.StopCoroutine("summonEnemy");
 		setBehaviourSystem(true);
 		StartCoroutine("startCooldownCount");
