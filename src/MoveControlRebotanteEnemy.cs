@@ -138,9 +138,14 @@ public class MoveControlRebotanteEnemy : MonoBehaviour {
 	/// </summary>
 	public void FullStop() {
 		StopCoroutine ("stayIdle");
+		StopCoroutine ("waitAndSetNewAngle");
 		StopCoroutine ("moveToNewPosition");
 		_myCurrentSpeed.x = 0f;
 		_myCurrentSpeed.y = 0f;
+		_doingIdle = false;
+		_doingMovement = false;
+		_hitBox.SetActive (false);
+		efecto.SetActive (false);
 	}
 	/// <summary>
 	/// While flying, the model is laid flat and the whole animation object is rolled to the travel
