@@ -171,8 +171,6 @@ public class ProjectileMino : MonoBehaviour
 		explotando = true;
 		canMove = false;
 		
-		gameObject.SetActive(false);				
-
 		if (minoCC != null) {
 			minoCC.CancelHitToRecovery = true;
 			if (siControlMinoCC) {
@@ -182,7 +180,10 @@ public class ProjectileMino : MonoBehaviour
 		
 		transform.position = posOriginal;		
 
-		StartCoroutine("returnToParent");
+		if (gameObject.activeInHierarchy) {
+			StartCoroutine("returnToParent");
+		}
+		gameObject.SetActive(false);
 	}
 	
 	private IEnumerator returnToParent()
