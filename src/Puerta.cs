@@ -106,7 +106,7 @@ public class Puerta : MonoBehaviour {
 	void OnTriggerEnter(Collider col)
 	{
 		// Only the object named "RandallCC" counts. The prompt shows only while the door is
-		// closed, but opening is allowed either way.
+		// closed, but entry arms the switch either way; Update waits for the door to close.
 		if (col.transform.name == "RandallCC")
 		{
 			if (activo)
@@ -139,7 +139,8 @@ public class Puerta : MonoBehaviour {
 	void Update()
 	{
 
-		if (puedeAbrir)
+		// The puertaCerrada check allows one activation per closed period.
+		if (puedeAbrir && puertaCerrada)
 		{
 			// The stick angle must be within 22.5 degrees either side of 0, a 45-degree cone, and
 			// the stick must be active.
@@ -181,6 +182,7 @@ public class Puerta : MonoBehaviour {
 
 				// 0.7 is the open x. Both movers compare against this exact float literal to
 				// decide between the open and closed branches.
+				puertaCerrada = false;
 				StartCoroutine(MoverPuerta(objPuerta.transform.localPosition.x, 0.7f));
 				cambiaEncendido(true);
 
