@@ -185,6 +185,7 @@ public class PuertaLasers : MonoBehaviour {
 				
 				
 				// 0.7 selects the open branch by exact float match.
+				puertaCerrada = false;
 				StartCoroutine(MoverPuerta(objPuerta.transform.localPosition.x, 0.7f));
 				cambiaEncendido(true);
 				
@@ -290,8 +291,8 @@ public class PuertaLasers : MonoBehaviour {
 		float valStart=_valStart;
 		float valEnd=_valEnd;
 		
-		// Set before the branch, so presses in Update are ignored from here until the closing call
-		// sets it back.
+		// Set before the branch (Update also clears it on the press), so presses in Update are
+		// ignored until the closing call sets it back.
 		puertaCerrada = false;
 		
 		float ease = 0;
