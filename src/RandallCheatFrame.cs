@@ -70,7 +70,9 @@ public class RandallCheatFrame : UIFrame
             UIFrameManager.Instance.PushFrame(this);
             _IsActive = true;
             _CanHandleInputs = true;
-			EncounterController.Instance.SetPlayerStatus(false);
+			if(EncounterController.Instance!=null){
+				EncounterController.Instance.SetPlayerStatus(false);
+			}
             if(bkgCanvas)
             {
                 bkgCanvas.ShowCanvas();
