@@ -214,6 +214,7 @@ public class RandallEnemyBar : MonoBehaviour
 		{
 			// Promotion restarts the hide timer at barHideTime.
 			CopyFromBar(ref mainEnemyData, secondaryEnemyData);
+			mainEnemyData.isBoss = secondaryEnemyData.isBoss;
 			secondaryEnemyData.HideBar();
 		}
 	}
