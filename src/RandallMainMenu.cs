@@ -62,7 +62,7 @@ public class RandallMainMenu : RandallCanvas
 	
 	void Update(){
 		// The flag is cleared before pushing, so the erase notice is shown only once.
-		if(RandallGame.Instance.DataWasErasedAtStart){
+		if(RandallGame.Instance != null && RandallGame.Instance.DataWasErasedAtStart){
 			RandallGame.Instance.DataWasErasedAtStart = false;
 			MenuFrame.PushCanvas(MenuFrame.EraseDataDialog);
 		}
@@ -105,7 +105,7 @@ public class RandallMainMenu : RandallCanvas
 		case NEW_GAME_BUTTON:
 			// After a finished normal game, mode selection is offered. Otherwise an unused save
 			// starts a normal game at once, and an existing save asks for confirmation.
-			if(RandallGame.Instance.Save.normalGameFinished){
+			if(RandallGame.Instance && RandallGame.Instance.Save.normalGameFinished){
 				MenuFrame.PushCanvas(MenuFrame.GameModeSelectionDialog);
 			}else
 			if(RandallGame.Instance && RandallGame.Instance.Save.isNew){
