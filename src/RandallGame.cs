@@ -393,6 +393,7 @@ public class RandallGame : MonoBehaviour
     private IEnumerator StartNewGameInternal(bool hardMode)
     {
         ResetSaveGame();
+        _SaveObject.RestartDataToGameObjects();
         _SaveObject.isHardMode = hardMode;
         _SaveComponent.SaveGameData(_SaveObject);
 
@@ -401,7 +402,6 @@ public class RandallGame : MonoBehaviour
         _CurrentSpawnPoint = 0;
         _CurrentRoomId = 0;
 
-        _SaveObject.RestartDataToGameObjects();
         if (hardMode)
         {
             _SaveObject.isHardMode = hardMode;

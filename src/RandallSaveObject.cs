@@ -146,7 +146,7 @@ public class RandallSaveObject {
     // this will pickup the data from the save file and restore it on a new game to start over
     public void RestartDataToGameObjects()
     {
-        GatterOrRestoreGameObjects(false);
+        GatterOrRestoreGameObjects(false, true);
     }
 
     // this will put all the saved data from the file intot the game (load game)
