@@ -836,6 +836,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		energyBall();
 		yield return new WaitForSeconds(0.5f);
+		StopCoroutine("detectRandallMovement");
 		finishAttack2();
 	}
 
