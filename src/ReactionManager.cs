@@ -71,6 +71,7 @@ public class ReactionManager : MonoBehaviour {
 	public IEnumerator checkReaction(){
 		while(true){
 			if(randallcc.reactionActive){
+				StopCoroutine("pressJab");
 				ReleaseRandall();
 				break;
 			}
@@ -101,7 +102,7 @@ public class ReactionManager : MonoBehaviour {
 	
 	//--------------------
 	public void ResetColor(){
-		if(EncounterController.Instance.InitialAmbientColor == RenderSettings.ambientLight){
+		if(EncounterController.Instance.InitialAmbientColor != RenderSettings.ambientLight){
 			StartCoroutine("SetNormalColor");
 		}
 	}
