@@ -30,7 +30,7 @@ public class RemovedorDeClase : MonoBehaviour {
 				
 				PropsEditorRotationSystem p = t.GetComponent<PropsEditorRotationSystem>();
 				
-				Destroy(p);
+				if(Application.isPlaying) Destroy(p); else DestroyImmediate(p);
 				
 			}
 			BuscaChilds(t);
