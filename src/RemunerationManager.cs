@@ -53,7 +53,7 @@ public class RemunerationManager
     public void RestoreMentalPower(float amount)
     {
         RandallHUDFrame.Instance.ObjetoBarras.BarraControlMental.AddToCurrentValue(amount);
-        EncounterController.Instance.ThePlayerController.MentalGauge.AddToCurrentValue(1f);
+        EncounterController.Instance.ThePlayerController.MentalGauge.AddToCurrentValue(amount);
     }
 
     public void setCollectable(RandallCharItems item)
