@@ -24,8 +24,5 @@ public class ResolutionObject : MonoBehaviour
         {
             print(reso.width+"x"+reso.height);
         }
-        // Each ResolutionObject's Awake switches to fullscreen at the first entry of
-        // Screen.resolutions.
-        Screen.SetResolution(resol[0].width, resol[0].height, true);
     }
 }
