@@ -23,12 +23,12 @@ public class Resolutions: MonoBehaviour
 	 // fullscreen/windowed  
      public static bool Windowed
 	 {  		 
-		get{return fullScreen;  }		  
+		get{return !fullScreen;  }		  
 		set 
 		{
 			// Setting it flags apply, so the next Update calls Screen.SetResolution.
 			apply = true;  
-			fullScreen = value;  
+			fullScreen = !value;  
    		}
   	}	  
   	public static bool fullScreen;  
@@ -112,6 +112,12 @@ public class Resolutions: MonoBehaviour
 		fullScreen = PlayerPrefs.GetInt("Globals/Screen/Windowed", 0) == 0;
 
 		resolutions = new List<string>();
+		resolutions169.Clear();
+		resolutions1610.Clear();
+		resolutions32.Clear();
+		resolutions43.Clear();
+		resolutions54.Clear();
+		resolucionesAceptables.Clear();
 		
 		foreach(Resolution resolution in listOfResolutions)//Evalua posibles resoluciones
 		{			
