@@ -24,7 +24,8 @@ public class RotatingLight : MonoBehaviour {
 		myLight.intensity = maxIntensity;
 		myRotatingObject.transform.localScale = new Vector3(1, 1, 1);
 		myRotatingObject.transform.rotation = startingRotation;
-		// Start and OnEnable both start this loop.
+		// OnEnable, which runs first, has already started this loop; it is restarted so only one runs.
+		StopCoroutine("rotateLight");
 		StartCoroutine("rotateLight");
 	}
 	
