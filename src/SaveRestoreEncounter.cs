@@ -55,7 +55,7 @@ public class SaveRestoreEncounter : MonoBehaviour
 					
 					string[] substrings = str.Split(';');
 					
-					if(substrings[1] == "1")
+					if(substrings.Length > 1 && substrings[1] == "1")
 					{
                         encounterCollection.Add(int.Parse(substrings[0]));
 					}
