@@ -59,6 +59,7 @@ public class SpecialRoomChompBlocks : Hazzard
 	/// </summary>
 	public void RestartRoom()
 	{
+		StopCoroutine("MainUpdate");
 		hasStarted = false;
 		
 		crusherPair1[0].SetOpen();
