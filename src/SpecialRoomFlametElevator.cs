@@ -76,8 +76,8 @@ public class SpecialRoomFlametElevator : Hazzard
 		lastFlamethrower.StopFlame();
 		lastFlamethrowerUp.StopFlame();
 
-		movementDown.positionsToCover[0] = pointsUp[0];
-		movementDown.positionsToCover[1] = pointsUp[1];
+		movementDown.positionsToCover[0] = pointsDown[0];
+		movementDown.positionsToCover[1] = pointsDown[1];
 
 		movementDown.StopMovement();
 		movementDown.RestartMovement();
