@@ -95,7 +95,7 @@ public class SpecialRoomSawRoom : MonoBehaviour
 		float r = Random.Range(0.0f, 1.0f);
 		// The integer Range gives 0 to 2; this saw index on one side stays out.
 		float removeSaw = Random.Range(0, 3);
-		if (r >= 0.0f)
+		if (r >= 0.5f)
 		{
 			selectedDirection = 1;
 			// rightSaws is read with leftSaws' indices, so both lists need the same length.
