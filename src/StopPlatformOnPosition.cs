@@ -12,6 +12,7 @@ public class StopPlatformOnPosition : MonoBehaviour {
 
     private Transform thisTransform;
     private MovingPlatform movingPlatform;
+    private bool leavingStop;
 
 	// Use this for initialization
 	void Start () 
@@ -32,11 +33,12 @@ public class StopPlatformOnPosition : MonoBehaviour {
         if (continueMoving)
         {
             continueMoving = false;
+            leavingStop = true;
             movingPlatform.encendido = true;
         }
 
-        // This runs after continueMoving in the same frame, so a platform still within 0.1 of an
-        // active stop is switched straight off again.
+        // This runs after continueMoving in the same frame; a stop the platform is leaving is
+        // ignored until it has moved beyond 0.1 of every active stop.
         CheckPositions();
 
 	}
@@ -45,16 +47,22 @@ public class StopPlatformOnPosition : MonoBehaviour {
     {
         // positionActive drives the loop and indexes stopPositions, so stopPositions needs at
         // least as many entries.
+        bool nearStop = false;
         for(int i = 0; i < positionActive.Count; i++)
         {
             if(positionActive[i])
             {
                 if((thisTransform.position-stopPositions[i].position).magnitude<0.1f)
                 {
+                    nearStop = true;
+                    if (leavingStop)
+                        continue;
                     movingPlatform.encendido = false;
 					break;
                 }
             }
         }
+        if (!nearStop)
+            leavingStop = false;
     }
 }
