@@ -73,9 +73,15 @@ public class SwitchTrampas : MonoBehaviour {
 	
 	public void empiezaAcciones()
 	{
-		InputSprite.SetActive(false);
-		luzOff.SetActive(false);
-		luzOn.SetActive(true);
+		if(InputSprite != null){
+			InputSprite.SetActive(false);
+		}
+		if(luzOff != null){
+			luzOff.SetActive(false);
+		}
+		if(luzOn != null){
+			luzOn.SetActive(true);
+		}
 		
 		// encendido stops repeated presses from restarting a running cycle. The lights and prompt
 		// are still set on each press.
@@ -119,9 +125,15 @@ public class SwitchTrampas : MonoBehaviour {
 		// A one-second gap passes before the switch can fire again.
 		yield return new WaitForSeconds(1);
 		encendido = false;
-		luzOn.SetActive(false);
-		luzOff.SetActive(true);
-		InputSprite.SetActive(true);
+		if(luzOn != null){
+			luzOn.SetActive(false);
+		}
+		if(luzOff != null){
+			luzOff.SetActive(true);
+		}
+		if(InputSprite != null){
+			InputSprite.SetActive(true);
+		}
 	}
 	
 	public void ActivaTrampas(bool activa){
