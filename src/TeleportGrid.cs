@@ -49,7 +49,7 @@ public class TeleportGrid : MonoBehaviour
 		// Indices are drawn once at Start. The getters replay the same sequence of
 		// totalRandomPositions entries, wrapping back to zero.
 		for (int i = 0; i < totalRandomPositions; i++) {
-			_index = Random.Range (0, _teleportPointCollection.Count - 1);
+			_index = Random.Range (0, _teleportPointCollection.Count);
 			indexCollection.Add (_index);
 		}
 
@@ -57,7 +57,7 @@ public class TeleportGrid : MonoBehaviour
 		indexCollectionEnemy = new List<int> ();
 
 		for (int i = 0; i < totalRandomPositions; i++) {
-			_index = Random.Range (0, _teleportPointEnemyCollection.Count - 1);
+			_index = Random.Range (0, _teleportPointEnemyCollection.Count);
 			indexCollectionEnemy.Add (_index);
 		}
 
