@@ -257,20 +257,6 @@ public class TileMapLedgeDetector : MonoBehaviour
 
                     }
 
-					//X P X
-					//x x O
-					//x O x
-                    if (down && doubleDown && left && doubleLeft && !downLeft)
-                    {
-                        var location = tileMap.GetTilePosition(i, j);
-                        var endLocation = tileMap.GetTilePosition(i - 1, j - 1);
-                        if (!limitLedgeType || ledgeTypeFilter == LedgeType.Internal)
-                        {
-                            AddLedgeDataTo(ref ledgeList, location, endLocation, LedgeType.Internal);
-                        }
-                    }
-
-
 					//externos
 					if (up && down && left && right && upLeft && upRight && !downLeft && !downRight &&
 					    doubleUp && !doubleDown && doubleLeft && doubleRight ) {
