@@ -118,6 +118,8 @@ public class Trampoline : MonoBehaviour {
 			timeStart=timeStart+Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
+		_escala.y=valEnd;
+		transform.localScale = _escala;
 	}
 
 }
