@@ -133,6 +133,14 @@ public class Trampoline2 : MonoBehaviour {
 			timeStart=timeStart+Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
+		_escala.y=valEnd;
+		if(pistonGrafico!=null)
+		{
+			Vector3 nuevaPos=pistonGrafico.localPosition;
+			nuevaPos.y=_escala.y;
+			pistonGrafico.localPosition=nuevaPos;
+		}
+		transform.localScale = _escala;
 	}
 	
 }
