@@ -130,6 +130,14 @@ public class TrampolineAuto : MonoBehaviour {
 			timeStart=timeStart+Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
+		_escala.y=valEnd;
+		if(pistonGrafico!=null)
+		{
+			Vector3 nuevaPos=pistonGrafico.localPosition;
+			nuevaPos.y=_escala.y;
+			pistonGrafico.localPosition=nuevaPos;
+		}
+		transform.localScale = _escala;
 	}
 	
 }
