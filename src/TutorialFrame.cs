@@ -65,7 +65,7 @@ public class TutorialFrame : UIFrame {
             UIFrameManager.Instance.PushFrame(this);
 
             TutorialMenu tutorial = FindTutorial(type);
-            if (forMap) {
+            if (forMap && tutorial) {
                 tutorial.SetYouAreHereImage(xPos, yPos);
             }
             if (tutorial) {
