@@ -13,6 +13,7 @@ public class TutorialManager: MonoBehaviour {
 	public AccionTutorial[] acciones;
 
 	private int currentActionCount = 0;
+	private bool tutorialTriggered = false;
 
 	void Start()
 	{
@@ -93,8 +94,9 @@ public class TutorialManager: MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && !EncounterController.Instance.ThePlayerController.randyIsSpider)
+		if(!tutorialTriggered && col.gameObject == EncounterController.Instance.ThePlayerController.myHurtBox && !EncounterController.Instance.ThePlayerController.randyIsSpider)
 		{
+			tutorialTriggered = true;
 			// The encounter starts before the tutorial, because checkCurrentAction reads its enemy
 			// straight away.
 			EncounterController.Instance.startEncounter(encounterController.EncounterId);
