@@ -153,6 +153,7 @@ public class UIFrame : UIInputHandler {
 		
 		// Clear the screen stack
 		canvasStack.Clear();
+		currentCanvas = null;
 	}
 	
 	/// Handler methods ============
