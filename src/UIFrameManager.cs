@@ -91,9 +91,9 @@ public class UIFrameManager : MonoBehaviour {
 	
 	// Pop a frame down
 	public void PopFrame (UIFrame frame) {
-		// Only the current frame can pop. Stack.Pop throws on an empty stack, so popping after
-		// SetMainFrame, which clears the stack, or without a matching push throws.
-		if (_InputManager.Frame == frame) {
+		// Only the current frame can pop. Popping after SetMainFrame, which clears the stack,
+		// or without a matching push does nothing.
+		if (_InputManager.Frame == frame && frameStack.Count > 0) {
 			// Get the next frame from stack and make it current
 			_InputManager.Frame = frameStack.Pop();
 		}
