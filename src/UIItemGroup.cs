@@ -39,7 +39,13 @@ public class UIItemGroup : UIItem
 	}
 
 	public void RemoveItem(UIItem item){
+		int removedIdx = itemList.IndexOf(item);
 		itemList.Remove(item);
+		if (removedIdx == selectedItemIdx) {
+			selectedItemIdx = -1;
+		} else if (removedIdx != -1 && removedIdx < selectedItemIdx) {
+			--selectedItemIdx;
+		}
 	}
 
     /// <summary>
