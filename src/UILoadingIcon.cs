@@ -20,7 +20,7 @@ public class UILoadingIcon : UIShowIcon
 		//Comenzar un nuevo llamado al loadFrame, y este a su vez encuentra otro instancia del LoadingIcon
 		if(smInstance != null)
 		{
-			DestroyObject(this);
+			DestroyObject(gameObject);
 			//se destruye esta instancia, porque ya existe una mas
 			return;
 		}

@@ -46,7 +46,7 @@ public class UILoadingImage : MonoBehaviour
     {
         if (smInstance != null)
         {
-            DestroyObject(this);
+            DestroyObject(gameObject);
             return;
         }
         
