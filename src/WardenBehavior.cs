@@ -350,6 +350,7 @@ public class WardenBehavior : MonoBehaviour, EnemyInWaveObjectObserver
 
             // Restores the hurtbox that StartTeleportWarden disabled.
             botController.bodyController.myHurtBox.SetActive(true);
+            randallCC.IsInvencible = false;
 
             StopCoroutine("bombAndHealingProcess");
             ChangeToNormalState();
