@@ -34,8 +34,8 @@ public class animationEventsEnemy : MonoBehaviour
 				SpriteRenderer sr = transform.GetChild(i).GetComponent<SpriteRenderer>();
 				if(sr.sprite != null)
 				{
-					// The path depends on the texture's ToString() text.
-					string normal = sr.sprite.texture.ToString() + "_Normal";
+					// The path depends on the texture's name.
+					string normal = sr.sprite.texture.name + "_Normal";
 					string spriteRoute = "Normals/"+anima.transform.parent.name + "/" + normal;
 					Texture2D texturaNormals = Resources.Load(spriteRoute) as Texture2D;
 					transform.GetChild(i).GetComponent<SpriteRenderer>().material.SetTexture("_NormalsTex", texturaNormals);
