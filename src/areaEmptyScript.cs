@@ -53,11 +53,9 @@ public class areaEmptyScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Any activation switches the object off again at once. It keeps the name AreaEmpty and the
-	/// tag AreaPlayerEmpty.
+	/// Each activation names the object AreaEmpty and tags it AreaPlayerEmpty.
 	/// </summary>
 	void OnEnable(){
-  		gameObject.SetActive(false);
   		this.name = "AreaEmpty";
 		this.tag = "AreaPlayerEmpty";
   }
@@ -162,12 +160,13 @@ public class areaEmptyScript : MonoBehaviour {
 			canceltransition = true;
 		}
 		float extra = 0f;
-		// Lerp clamps at 1, so the last step lands exactly on the target and ends the loop.
+		// Once the time reaches 1, the step is set to the target itself, which ends the loop.
 		while(Mathf.Abs(pos.x- valChange)  > 0f && !canceltransition){
 			float _time = (tStart / tEnd); 
 			if(cc != null){
 			if(cc.inGrabOfChango){
 				canceltransition = true;
+				inTransition = false;
 				yield break;
 			}}
 			// A push toward a wall on that side is cancelled.
@@ -232,7 +231,7 @@ public class areaEmptyScript : MonoBehaviour {
 				}
 			}
 			if(!canceltransition){
-				pos.x = Mathf.Lerp(valStart, valChange, _time);
+				pos.x = _time >= 1f ? valChange : Mathf.Lerp(valStart, valChange, _time);
 			}
 
 			if(cc != null){
