@@ -77,7 +77,7 @@ public class bossReactionController : MonoBehaviour
         float direction = bodyController.direction * -1;
 
         Vector3 position = bodyController.transform.localPosition;
-        Vector3 velocidad = new Vector3(xSpeedReaction, 0, 0);
+        Vector3 velocidad = new Vector3(xSpeedReaction * direction, 0, 0);
         CharacterController cc = bodyController.GetComponent<CharacterController>();
 
         while (frames < ReactionMovementFrames)
