@@ -1107,7 +1107,7 @@ public class hitBox_a_randall : MonoBehaviour
 										if(tempEnemy.GetInstanceID()==tempEnemy.idEnemy)
 											if(tempEnemy.stateRandy == tempEnemy.stateFirstGolpe)
 												if(AttackerCode.currentGolpe.hitBoxForever)
-													return;
+													continue;
 										tempEnemy.stateFirstGolpe = tempEnemy.stateRandy;
 										tempEnemy.idEnemy = tempEnemy.GetInstanceID();
 										hitTriggerRandall (tempEnemy, countHitGrabs);
@@ -1179,7 +1179,7 @@ public class hitBox_a_randall : MonoBehaviour
 														for(int a = 0; a < EncounterController.Instance.enemyCollection.Count; a++)
 														{
 															randallCharacterController tempEnemy2 = EncounterController.Instance.enemyCollection[a].GetComponent<EnemyStateControllerBase>().bodyController;
-															if(intersectObjects(base.gameObject, tempEnemy2.myHurtBox))
+															if(intersectObjects(base.gameObject, tempEnemy2.myHurtBox) && tempEnemy2.MyBotController.CanBeGrabbed)
 															{
 																RecieverCode = tempEnemy2;
 																AcomodoGrabDash(tempEnemy2,0);
