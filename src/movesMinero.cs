@@ -162,7 +162,7 @@ public class movesMinero : MonoBehaviour {
 			pressDirUp = true;
 			pressDirDw = false;
 		}
-		if (ObjCharacterController.directionY == -1 || ObjCharacterController.SpeedY < 0)
+		if (ObjCharacterController.directionY == -1 || ObjCharacterController.SpeedY > 0)
 		{
 			// Each step changes SpeedY by accY * dt * factor. For example, accY 10, dt 0.02 and
 			// factor 2 give 0.4 per step.
