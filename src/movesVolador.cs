@@ -113,7 +113,7 @@ public class movesVolador : MonoBehaviour {
 		runningRight = false;
 		runningLeft = false;
 		dirRandy *= -1;
-		if (dirRandy == 1)
+		if (dirRandy == -1)
 		{
 			rotationIn.y = 120;
 		}
@@ -425,7 +425,7 @@ public class movesVolador : MonoBehaviour {
 			pressDirDw = false;
 		}		
 		
-		if(ObjCharacterController.directionY == -1 || ObjCharacterController.SpeedY < 0) 
+		if(ObjCharacterController.directionY == -1 || ObjCharacterController.SpeedY > 0) 
 		{
 			ObjCharacterController.SpeedY = ObjCharacterController.SpeedY - accY * Time.fixedDeltaTime * DecelerationNormal;
 			ObjCharacterController.accActiveY = false;
