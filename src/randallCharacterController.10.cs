@@ -135,7 +135,7 @@ public partial class randallCharacterController : MonoBehaviour {
 		//no animation dash
 
 				//reutilizar
-				if((string)keys[keys.Count-1]=="dashDw" && isGrounded)
+				if((keys.Count>0 ? (string)keys[keys.Count-1] : ANIM)=="dashDw" && isGrounded)
 				{
 					PeleaReacciones.ClassGolpe newGolpeSpecial=searchGolpePR("dashDw");
 					StartCoroutine(MovingDashDw(timeDashDwMove)); // segundo parametro es tiempo de impulso
@@ -155,7 +155,7 @@ public partial class randallCharacterController : MonoBehaviour {
 		}
 
 				//reutilizar
-		if((string)keys[keys.Count-1]=="dash" && isGrounded)
+		if((keys.Count>0 ? (string)keys[keys.Count-1] : ANIM)=="dash" && isGrounded)
 		{
 			StartCoroutine(MovingDash(timeDashMove)); // segundo parametro es tiempo de impulso
 		}
