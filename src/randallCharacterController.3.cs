@@ -645,7 +645,7 @@ public partial class randallCharacterController : MonoBehaviour
 		}
 		if (this.canParkour && !this.isGrounded && !this.isGroundedInverted && this.dirParkour == this.direction && !this.jumpParkourVertical)
 		{
-			this.SpeedX = this.MaxSpeed * this.dirParkour;
+			this.SpeedX = -this.MaxSpeed * this.dirParkour;
 		}
 		if (this.keys.Count < 1 || this.GolpeAirWithChangeDir)
 		{
