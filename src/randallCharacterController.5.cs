@@ -562,6 +562,7 @@ public partial class randallCharacterController : MonoBehaviour
 			hitterInteraccionFisica.GetComponent<Collider>().enabled = true;
 			// A chango grab ends the live window at once.
 			if (inGrabOfChango) tStart = tEnd;
+			tStart += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
 		HitterGrabDead = true;
@@ -581,6 +582,7 @@ public partial class randallCharacterController : MonoBehaviour
 		{
 			hitterInteraccionFisica.GetComponent<Collider>().enabled = false;
 			if (inGrabOfChango) tStart = tEnd;
+			tStart += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
 		HitterGrabDead = false;
@@ -764,13 +766,14 @@ public partial class randallCharacterController : MonoBehaviour
 		PLAYERCONTROLLED = false;
 		IObj.ButtonValueDown_jump = false;
 		IObj.ButtonValueUp_jump = false;
-		// Mathf.Lerp clamps t to 0..1, so the first step at or past tEndY lands exactly on
-		// posPlatform.y and the exact-equality test ends the loop.
+		// Mathf.Lerp clamps t to 0..1, and the first step at or past tEndY is set to
+		// posPlatform.y, so the exact-equality test ends the loop.
 		while (Mathf.Abs(posPlatform.y - posCurrent.y) > 0 && !respawnActive)
 		{
 			float _time = tStartY / tEndY;
 
 			posCurrent.y = Mathf.Lerp(posRandall.y, posPlatform.y,  _time);
+			if (_time >= 1) posCurrent.y = posPlatform.y;
 			// Y-phase frames run 1..fY. For example, slow (fY = 24) at _time 0.5 shows frame 13.
 			_frame = Mathf.Clamp(Mathf.FloorToInt(_time * fY) + 1, 1, fY);
 
@@ -801,6 +804,7 @@ public partial class randallCharacterController : MonoBehaviour
             // The x scale is forced to 1 on every X-phase step and again after the climb.
             transform.localScale = new Vector3(1, 3.074f, 1);
 			posCurrent.x = Mathf.Lerp(posRandall.x, posPlatform.x, _time);
+			if (_time >= 1) posCurrent.x = posPlatform.x;
 			// X-phase frames continue after the Y phase, from fY + 1 to fX + fY. Slow is 25..36
 			// and fast is 13..18.
 			_frame = Mathf.Clamp(Mathf.FloorToInt(_time * fX) + 1 + fY, 1, fX + fY );
