@@ -34,12 +34,15 @@ public partial class randallCharacterController : MonoBehaviour {
         //ANIM ---------
         float _frames = 0f;
 
-        // Vector3.Lerp clamps t to 0..1, so once tStart reaches tFinal the position equals posEnd,
+        // Vector3.Lerp clamps t to 0..1, and once tStart reaches tFinal the position is set to posEnd,
         // the distance becomes 0 and the loop ends. Releasing the ledge or a respawn stops it
         // earlier.
         while (ledgeGrabbed && Vector3.Distance(posEnd, posCurrent) > 0 && !respawnActive) {
             var _time = tStart / tFinal;
             posCurrent = Vector3.Lerp(posStart, posEnd, _time);
+            if (_time >= 1f) {
+                posCurrent = posEnd;
+            }
             controller.transform.position = posCurrent;
 
             if (ledgeGrabbed && preventLedge) {
