@@ -387,7 +387,7 @@ public partial class randallCharacterController : MonoBehaviour
 							{
 								specialIn();
 							}
-							if (!isRecolector)
+							else if (!isRecolector)
 							{
 								if (isSpider)
 								{
