@@ -214,16 +214,16 @@ public partial class randallCharacterController : MonoBehaviour
             else{
                 if(EnemyInPosesion.spiderUnderGround){
                     if(EnemyInPosesion.keys.Count > 0){
-                        // This reads this controller's currF. At 12 or less it waits to rise, from
+                        // This reads the enemy's currF. At 12 or less it waits to rise, from
                         // 13 up to 105 it scales out directly, and at 106 or more it waits down
                         // for 1 s.
-                        if(currF <= 12){
+                        if(EnemyInPosesion.currF <= 12){
                             StartCoroutine(waitDesmontadaUpSpider());
                         }
-                        else if(currF > 6 && currF < 106){
+                        else if(EnemyInPosesion.currF > 6 && EnemyInPosesion.currF < 106){
                             mochila.GetComponent<RandallIk>().scaleZeroFN(time);
                         }
-                        else if(currF >= 106){
+                        else if(EnemyInPosesion.currF >= 106){
                             StartCoroutine(waitDesmontadaDwSpider(1));
                         }
                     }
