@@ -115,7 +115,10 @@ public partial class randallCharacterController : MonoBehaviour
         polvito.transform.parent = transform.parent;
         polvito.transform.position = posPolvito;
 
-        Fx_circuloInteraccionChango.GetComponent<Animator>().SetBool("exit", true);
+        if (circuloInteraccionChango != null && Fx_circuloInteraccionChango != null)
+        {
+            Fx_circuloInteraccionChango.GetComponent<Animator>().SetBool("exit", true);
+        }
 
         float timeShake = 0.05f;
         float ShakeAgarre = 0.08f;
