@@ -166,6 +166,10 @@ public class recolectorExtendedController : MonoBehaviour {
 					}
 
 		
+					if( !_isEnabled || _onDelay ){
+						return;
+					}
+
 					if( botController.generalState == AwarenessLevel.NonActive || botController.generalState == AwarenessLevel.Reacting ){
 						return;
 					}
