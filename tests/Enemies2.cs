@@ -84,6 +84,51 @@ public class Enemies2Tests
     }
 
     [Fact]
+    public void E13_CrawlerThatSpotsTheHeroWhileWaitingAtALimitPatrolsAgainOnceItLosesHim()
+    {
+        GameObject root = null, wall = null;
+        MoveControlProyectilEnemy move = null;
+        BehaviorControlProyectilEnemy bot = null;
+        Rig.Hero(0f, () =>
+        {
+            wall = Rig.Box("Muro", new Vector3(6f, 5f, 0f), new Vector3(1f, 10f, 1f));
+            root = SurfaceEnemy("Crawler", new Vector3(12f, 0.5f, 0f));
+            root.transform.Find("Cuerpo").gameObject.AddComponent<GunCannon>().cProjectile = ProjectileClass.GotaAcido01;
+            move = root.AddComponent<MoveControlProyectilEnemy>();
+            move.direccionHorizontalInicial = HeadingState.HeadingRight;
+            bot = root.AddComponent<BehaviorControlProyectilEnemy>();
+            bot.PatrullajeLimite1 = bot.PatrullajeLimite2 = 3f;
+            bot.MaxSpeedPatrullaje = bot.MaxSpeedSearch = 5f;
+            bot.AccelerationPatrullaje = bot.AccelerationSearch = 10f;
+            bot.DecelerationPatrullaje = bot.DecelerationSearch = 2f;
+            bot.SecondsIdleOnLimit = 1f;
+            bot.secondsToLoseSight = 0.5f;
+            bot.SegundosAntesDeDisparar = 0.2f;
+            bot.distanciaSeparacionBusqueda = 5f;
+        });
+        ProjectilePrefab(ProjectileClass.GotaAcido01);
+        Rig.Cc.myHurtBox.layer = Rig.Cc.triggerHitBox.layer = 2;
+        Transform body = move.MyBody.transform;
+        // Behind the wall it runs right and stops at its limit to wait there.
+        for (int i = 0; i < 100 && !(body.position.x > 14f && move.MyCurrentSpeed.x == 0f); i++) Engine.Step();
+        Assert.Equal(0f, move.MyCurrentSpeed.x);
+
+        // While it waits the hero shows up, then the wall hides him again until it gives up.
+        Object.Destroy(wall);
+        for (int i = 0; i < 20 && !bot.RandallDetected; i++) Engine.Step();
+        Assert.True(bot.RandallDetected);
+        Rig.Box("Muro", new Vector3(6f, 5f, 0f), new Vector3(1f, 10f, 1f));
+        for (int i = 0; i < 60 && bot.RandallDetected; i++) Engine.Step();
+        Assert.False(bot.RandallDetected);
+
+        // Back on patrol, it turns and runs on instead of standing at the limit for good.
+        float x = body.position.x;
+        Engine.Step(100);
+        Assert.True(body.position.x < x - 1f);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
     public void E14_BouncerLeapsBetweenSurfacesAndExplodesNextToTheHero()
     {
         GameObject root = null;
@@ -354,17 +399,18 @@ public class Enemies2Tests
         ProjectilePrefab(ProjectileClass.GotaAcido01);
         randallCharacterController body = boss.bodyController;
         List<GameObject> shots = EncounterController.Instance.ProjectileCollection;
-        int punches = 0, gapsInWave = 0;
+        int punches = 0, gapsInWave = 0, firstPunch = -1;
         string last = "";
-        for (int i = 0; i < 900 && shots.Count < 4; i++)
+        for (int i = 0; i < 1100 && shots.Count < 4; i++)
         {
             Engine.Step();
-            if (body.ANIM == "especial" && last != "especial") punches++;
+            if (body.ANIM == "especial" && last != "especial" && punches++ == 0) firstPunch = i;
             if (body.ANIM == "especialEnergyWave") gapsInWave = traps.FindAll(t => !t.Active).Count;
             last = body.ANIM;
         }
-        // Two punches, then its energy wave with one vent (never the first) shut, then the cannon: four shots
-        // at the hero, every vent back on.
+        // It stands through its start delay; then two punches, its energy wave with one vent (never the first)
+        // shut, then the cannon: four shots at the hero, every vent back on.
+        Assert.True(firstPunch * Time.fixedDeltaTime >= boss.GetComponent<recolectorExtendedController>().SecondsDelayInit);
         Assert.Equal(2, punches);
         Assert.Equal(1, gapsInWave);
         Assert.True(traps[0].Active && traps[1].Active && traps[2].Active);
