@@ -267,6 +267,25 @@ public class Enemies1Tests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void E8_TheHitClearsEveryHitEffectLeftOnTheEnemy()
+    {
+        GameObject first = null, second = null;
+        EnemyControllerBasico bot = Spawn(0f, 2f, AwarenessLevel.EnemyActive, (b, wave) =>
+        {
+            randallCharacterController body = b.GetComponentInChildren<randallCharacterController>();
+            body.FXGolpes = Host.Child(body._randall, "FXGolpes");
+            first = Host.Child(body.FXGolpes, "Golpe1");
+            second = Host.Child(body.FXGolpes, "Golpe2");
+        });
+        foreach (string n in new[] { "jab", "jabFollowup", "jabEnder" }) Rig.Move(Rig.Cc, n, 3, 3, 6, Rig.Reaction(4f));
+        Host.Press(KeyCode.C);
+        for (int i = 0; i < 10 && bot.generalState != AwarenessLevel.Reacting; i++) Engine.Step();
+        Engine.Step();
+        Assert.True(first == null && second == null);
+        Assert.Null(Engine.LastException);
+    }
+
     /// <summary>A shield bar of the enemy's prefab, under its signs; with a wait it grows back whole that long after it empties.</summary>
     static Barra Shield(EnemyControllerBasico bot, string name, float max, float wait = 0f)
     {

@@ -476,6 +476,26 @@ public class PlayerTests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void P17_TheMindLocksRedLightFadesBackWhenTheOldBossIsTakenAway()
+    {
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            Host.Wire(new GameObject("MindControlBar").AddComponent<UIMindControlBar>());
+            OldBoss();
+        });
+        hero.efectoRayosStun = new GameObject("EfectoRayosStun");
+        hero.gameObject.AddComponent<ReactionManager>();
+        Color initial = EncounterController.Instance.InitialAmbientColor;
+        for (int i = 0; i < 2000 && hero.PLAYERCONTROLLED; i++) Engine.Step();
+        Engine.Step(60);
+        Assert.True(RenderSettings.ambientLight.r > RenderSettings.ambientLight.g + 0.3f); // lit red
+        Object.FindObjectOfType<RandallViejoBehaviour>().gameObject.SetActive(false);
+        Engine.Step(80);
+        Assert.Equal(initial, RenderSettings.ambientLight);
+        Assert.Null(Engine.LastException);
+    }
+
     /// <summary>A TriggerControlRandall zone at pos, with the cinematic bars and the GUIS it shows and hides around it.</summary>
     internal static TriggerControlRandall ControlTrigger(Vector3 pos)
     {
