@@ -132,6 +132,37 @@ public class PlayerTests
     }
 
     [Fact]
+    public void P5_AHangThatEndsARoundingStepOffTheLedgeStillLetsTheHeroJumpUp()
+    {
+        // From x -0.24 the move to the hang point (x 0.14) ends one float step short of it.
+        randallCharacterController hero = Rig.Hero(-0.24f, () =>
+        {
+            GameObject platform = Rig.Box("Piso", new Vector3(2.76f, 9.6f, 0f), new Vector3(4f, 1f, 4f));
+            GameObject ledge = Rig.Box("Ledge", new Vector3(0.76f, 10f, 0f), new Vector3(0.4f, 0.4f, 4f));
+            ledge.GetComponent<BoxCollider>().isTrigger = true;
+            ledge.transform.parent = platform.transform;
+        });
+        hero.IObj.DontUse_ledge = false;
+        hero.hitterLedge.transform.localPosition = new Vector3(0.62f, 1.9f, 0f);
+        Host.Press(KeyCode.Space);
+        for (int i = 0; i < 80 && (hero.velocity.y >= 0f || hero.transform.position.y > 9f); i++) Engine.Step();
+        Input.SetKey(KeyCode.Z, true);
+        for (int i = 0; i < 20 && !hero.ledgeGrabbed; i++) Engine.Step();
+        Input.SetKey(KeyCode.Z, false);
+        Assert.True(hero.ledgeGrabbed);
+        Engine.Step(130); // past the grip's first two seconds, when only a fast climb takes a jump
+        Assert.Equal(0.14f, hero.transform.position.x, 3); // hanging from the edge
+        float hanging = hero.transform.position.y;
+        Input.SetKey(KeyCode.UpArrow, true);
+        Host.Press(KeyCode.Space); // jumps up off the ledge
+        Engine.Step(10);
+        Input.SetKey(KeyCode.UpArrow, false);
+        Assert.False(hero.ledgeGrabbed);
+        Assert.True(hero.transform.position.y > hanging + 1f, "y=" + hero.transform.position.y);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
     public void P6_DashesForward()
     {
         randallCharacterController hero = Rig.Hero();
