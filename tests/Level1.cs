@@ -369,6 +369,31 @@ public class Level1Tests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void L7_AVentWithNoOffTimeOpensAndStaysOn()
+    {
+        World();
+        GasController gas = null;
+        GameObject danio = null;
+        Engine.LoadObjects(() =>
+        {
+            GameObject vent = Obj("Vent", Vector3.zero);
+            danio = Obj("Danio", Vector3.zero, vent);
+            danio.SetActive(false);
+            GameObject cloud = Obj("Gas", Vector3.zero, vent);
+            cloud.AddComponent<ParticleSystem>().emissionRate = 30f;
+            gas = cloud.AddComponent<GasController>();
+            gas.tapas = new[] { Obj("Tapa", Vector3.zero, vent).AddComponent<Animator>() };
+            gas.timeOn = 1f;
+        });
+
+        Engine.Step(70);                        // t = 1.4: the lids opened 1.2 s ago
+        Assert.True(gas.Active && danio.activeSelf);
+        Engine.Step(200);                       // no off time: it never closes
+        Assert.True(gas.Active && danio.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
+
     /// <summary>A crusher at pos, open at the start, whose blocks meet 3 above and below it; its damage box has the given size.</summary>
     static CrusherHazzard Crusher(Vector3 pos, Vector3 damageSize, out BoxCollider damage)
     {
@@ -421,6 +446,61 @@ public class Level1Tests
         Assert.Equal(crusher.upperCrusher.localScale.y, crusher.lowerCrusher.localScale.y);
         Assert.Equal(3f - crusher.upperCrusher.localScale.y / 2f, crusher.upperCrusher.localPosition.y, 3);
         Assert.True(shakenFrames > 1);        // a medium shake dies down over several frames
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void L8_AResetZoneOpensTheCrusherForGoodAndItHurtsAgainWhenRestarted()
+    {
+        CrusherHazzard crusher = null;
+        BoxCollider damage = null;
+        Rig.Hero(-20f, () =>
+        {
+            crusher = Crusher(Vector3.zero, Vector3.one, out damage);
+            crusher.autoStart = true;
+            crusher.autoLoop = true;
+            crusher.timeToWaitClosed = 1f;
+            crusher.timeToWaitOpen = 1f;
+        });
+        // Zones around the hero, switched on when needed: a reset zone (its list gets Exited(true)) or the crusher's sensor.
+        System.Func<bool, GameObject> zone = resets =>
+        {
+            GameObject go = Obj(resets ? "Reset" : "Sensor", new Vector3(-20, 1.5f, 0));
+            go.SetActive(false);
+            Box(go, new Vector3(2, 6, 4), true);
+            RandallDetection detection = go.AddComponent<RandallDetection>();
+            detection.hazzardsList = new List<Hazzard>();
+            if (resets) { detection.UseToReset = true; detection.hazzardsList.Add(crusher); }
+            else detection.hazzard = crusher;
+            return go;
+        };
+        GameObject reset1 = zone(true), sensor1 = zone(false), reset2 = zone(true), sensor2 = zone(false);
+
+        Engine.Step(35);                        // closed, waiting to open again
+        Assert.False(crusher.IsRunning);
+        Assert.InRange(crusher.upperCrusher.localScale.y, 3f, 3.1f);
+        reset1.SetActive(true);
+        Engine.Step(2);
+        Assert.Equal(0.5f, crusher.upperCrusher.localScale.y);
+        for (int i = 0; i < 150; i++)           // the pending wait is dropped: it stays open
+        {
+            Engine.Step();
+            Assert.False(crusher.IsRunning);
+            Assert.Equal(0.5f, crusher.upperCrusher.localScale.y);
+        }
+
+        sensor1.SetActive(true);                // started again, it loops; reset while its damage is on
+        for (int i = 0; i < 150 && !damage.enabled; i++) Engine.Step();
+        Assert.True(damage.enabled);
+        reset2.SetActive(true);
+        Engine.Step(2);
+        Assert.False(damage.enabled);
+        Assert.Equal(0.5f, crusher.upperCrusher.localScale.y);
+
+        sensor2.SetActive(true);                // the next close hurts again
+        bool hurt = false;
+        for (int i = 0; i < 150 && !hurt; i++) { Engine.Step(); hurt = damage.enabled; }
+        Assert.True(hurt);
         Assert.Null(Engine.LastException);
     }
 
