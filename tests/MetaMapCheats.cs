@@ -350,6 +350,32 @@ public class MetaMapCheatsTests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void M15_KioskOfASectionWithoutAMapPanelStillClosesAndGivesControlBack()
+    {
+        World(() =>
+        {
+            GameObject go = new GameObject("MapKiosk");
+            go.transform.position = new Vector3(0f, 1f, 0f);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            MaquinaMapa kiosk = go.AddComponent<MaquinaMapa>();
+            kiosk.InputSprite = Host.Child(go, "Prompt");
+            kiosk.MostrarMapa = TutorialType.Mapa_Academia_Seccion1;   // no panel of this section in the level
+        });
+        Engine.Step(5);
+        Rig.Hold(2, KeyCode.C);
+        Assert.Null(Engine.LastException);
+        Assert.True(TutorialFrame.Instance.IsShowingTutorial);
+        Assert.Same(TutorialFrame.Instance, UIFrameManager.Instance.InputManager.Frame);
+        Assert.False(Rig.Cc.PLAYERCONTROLLED);
+        Host.Press(KeyCode.Return);
+        Engine.Step(3);
+        Assert.False(TutorialFrame.Instance.IsShowingTutorial);
+        Assert.IsType<RandallHUDSetup>(UIFrameManager.Instance.InputManager.Frame);
+        Assert.True(Rig.Cc.PLAYERCONTROLLED);
+        Assert.Null(Engine.LastException);
+    }
+
     static void PlayUntilControlReturns()
     {
         for (int i = 0; i < 300 && !(Rig.Cc.PLAYERCONTROLLED && Rig.Cc.CAN_PAUSE); i++) Engine.Step();

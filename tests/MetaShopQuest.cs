@@ -680,4 +680,53 @@ public class MetaShopQuestTests
         Assert.True(hero.PLAYERCONTROLLED);
         Assert.Null(Engine.LastException);
     }
+
+    [Fact]
+    public void M8_CutsceneThatLeavesTheHeroInControlSpeaksItsLinesAgainOnEachEntry()
+    {
+        DialogController bubble = null;
+        TriggerCinematic cut = null;
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            Bars();
+            GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
+            new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            GameObject box = new GameObject("Bubble", typeof(RectTransform));
+            Host.Child(box, "Text").AddComponent<Text>();
+            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
+            bubble = box.AddComponent<DialogController>();
+            cut = Cutscene(3f,
+                Steps(new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Hello.", dialog = bubble } }),
+                Steps(new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Again?", dialog = bubble } }));
+            cut.SaveValue = RandallCharDialogs.NONE;
+            cut.DeactivateRandallOnEnter = false;
+            cut.withZoom = false;
+            foreach (SerieAcciones2 serie in cut.Acciones) serie.acciones[0].dialogBox.dialogPosition = cut.transform;
+        });
+        for (int run = 1; run <= 2; run++)
+        {
+            // He walks in on his own: the first line shows and waits for Jump while he keeps control, then the second.
+            Input.SetKey(KeyCode.RightArrow, true);
+            for (int i = 0; i < 100 && !bubble.IsDialogVisible(); i++) Engine.Step();
+            Input.SetKey(KeyCode.RightArrow, false);
+            Engine.Step(20);
+            Assert.True(hero.PLAYERCONTROLLED);
+            Assert.True(bubble.IsDialogVisible(), "run " + run);
+            Assert.Equal("Hello.", bubble.DialogText);
+            Host.Press(KeyCode.Space);
+            for (int i = 0; i < 100 && bubble.DialogText != "Again?"; i++) Engine.Step();
+            Assert.Equal("Again?", bubble.DialogText);
+            Engine.Step(60);
+            Assert.True(bubble.IsDialogVisible(), "run " + run);
+            Host.Press(KeyCode.Space);
+            Engine.Step(60);
+            Assert.False(bubble.IsDialogVisible());
+
+            Rig.Hold(60, KeyCode.LeftArrow);   // out of the trigger, to come back in
+            Engine.Step(20);
+            Assert.True(hero.transform.position.x < 1f, "x=" + hero.transform.position.x);
+        }
+        Assert.True(cut.gameObject.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
 }

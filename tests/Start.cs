@@ -365,6 +365,55 @@ public class StartTests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void S16_OldMenusIgnoreArrowsOnBackAndApplyKeepsAnUntouchedScreen()
+    {
+        NewSaveFolder();
+        Engine.Reset();
+        Screen.SetResolution(1920, 1080, true);   // the player's screen before the menus open
+        QualitySettings.SetQualityLevel(3, false);
+        MainMenuController main = null; OptionsMenuController options = null; AudioMenuController audio = null; VideoMenuController video = null;
+        Engine.LoadObjects(() =>
+        {
+            new GameObject("Data").AddComponent<GameDataController>();
+            MainMenuManager manager = new GameObject("Menus").AddComponent<MainMenuManager>();
+            manager.MenuList = new System.Collections.Generic.List<GameObject>();
+            main = OldMenu<MainMenuController>(manager, 3);
+            options = OldMenu<OptionsMenuController>(manager, 3);
+            audio = OldMenu<AudioMenuController>(manager, 3);
+            audio.MusicBar = Host.Child(audio.gameObject, "MusicVolumeBar").transform;
+            audio.FxBar = Host.Child(audio.gameObject, "FxVolumeBar").transform;
+            video = OldMenu<VideoMenuController>(manager, 3);
+            video.resController = video.gameObject.AddComponent<ResolutionButtonController>();
+            video.resController.ResList = new System.Collections.Generic.List<GameObject> {
+                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1280; r.height = 720; }),
+                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1600; r.height = 900; }) };
+            video.qualController = video.gameObject.AddComponent<QualityButtonController>();
+            video.qualController.QualityList = new System.Collections.Generic.List<GameObject>();
+            for (int q = 0; q < 4; q++) { int level = q; video.qualController.QualityList.Add(Choice<QualityObject>(video.gameObject, o => o.Qlevel = level)); }
+        });
+        Engine.Step();
+        Assert.Equal(new[] { 1920, 1080, 3 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
+
+        // Audio: on BACK the arrows move no bar, and BACK saves the bars as they were.
+        Click(main, 1);
+        Click(options, 0);
+        audio.MusicBar.localScale = new Vector3(0.7f, 1, 1);
+        audio.FxBar.localScale = new Vector3(0.4f, 1, 1);
+        foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.Return }) Host.Press(key);
+        Assert.Null(Engine.LastException);
+        Assert.True(options.gameObject.activeSelf);
+        Assert.Equal(new[] { 0.7f, 0.4f }, new[] { GameDataController.Instance.GetMusicVolume(), GameDataController.Instance.GetFxVolume() });
+
+        // Video: APPLY with neither stepper touched keeps the screen and the quality.
+        Click(options, 1);
+        foreach (KeyCode key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return }) Host.Press(key);
+        Assert.True(options.gameObject.activeSelf);
+        Assert.Equal(new[] { 1920, 1080, 3 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
+        Assert.True(Screen.fullScreen);
+        Assert.Null(Engine.LastException);
+    }
+
     /// <summary>
     /// A gameplay level with the hero (Rig), the UI kept from the start scene, and the game instance loading the save
     /// from a fresh folder.
