@@ -418,6 +418,18 @@ public class MetaShopQuestTests
     }
 
     [Fact]
+    public void M2_EnergyRestorerGivesTheHeroItsAmount()
+    {
+        randallCharacterController hero = Rig.Hero(0f, () =>
+            Pickup(3f, RemunerationType.EnergyRestorer).gameObject.AddComponent<EnergyRestorerController>().EneryToRestore = 2f);
+        hero.MentalGauge.CurrentValue = 0f;
+
+        WalkTo(hero, 6f);
+        Assert.Equal(2f, hero.MentalGauge.CurrentValue);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
     public void M5_QuestMovesInOrderPaysAndSurvivesASave()
     {
         randallCharacterController hero = Rig.Hero();

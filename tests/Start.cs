@@ -139,6 +139,21 @@ public class StartTests
     }
 
     [Fact]
+    public void S3_NewGameLocksTheLevelsTheOldSaveHadUnlocked()
+    {
+        BootWithSave(g => g.LevelData.GetLevelNavigationData(2).isUnlocked = true);
+        Assert.True(RandallGame.Instance.LevelData.GetLevelNavigationData(2).isUnlocked);
+        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.Return);             // NEW GAME
+        Host.Press(KeyCode.Return);             // yes, over the save
+        StepUntil(() => SceneManager.GetActiveScene().name == Host.LevelScenes[0]);
+        Assert.False(RandallGame.Instance.LevelData.GetLevelNavigationData(2).isUnlocked);
+        BootToMainMenu();                       // and so in the save written for the new game
+        Assert.False(RandallGame.Instance.LevelData.GetLevelNavigationData(2).isUnlocked);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
     public void S4_HardModeChosenAfterAFinishedGameIsSaved()
     {
         BootWithSave(g => g.Save.normalGameFinished = true);
