@@ -638,6 +638,35 @@ public class Level1Tests
     }
 
     [Fact]
+    public void L11_PlatformHeldAtAStopPositionMovesOnWhenToldTo()
+    {
+        MovingPlatform platform = null;
+        StopPlatformOnPosition stops = null;
+        Rig.Hero(0f, () =>
+        {
+            GameObject system = Obj("Sistema", Vector3.zero);
+            Station a = Obj("A", new Vector3(42, 0, 0), system).AddComponent<Station>();
+            Station b = Obj("B", new Vector3(52, 0, 0), system).AddComponent<Station>();
+            a.NextPoint = b.transform;
+            a.ActiveConnection = new PlatformConnectionObject(b.transform);
+            a.ActiveConnection.ConfigList.Add(new PlatformConnectionConfigData { Active = true, Traveltime = 1f, easeType = MovementPlatformEaseOptionsEnum.linearTween });
+            GameObject plat = Obj("Plataforma", a.transform.position, system);
+            platform = plat.AddComponent<MovingPlatform>();
+            platform.CurrentStation = a;
+            stops = plat.AddComponent<StopPlatformOnPosition>();
+            stops.stopPositions = new List<Transform> { Obj("Alto", new Vector3(47, 0, 0), system).transform };
+            stops.positionActive = new List<bool> { true };
+        });
+        for (int i = 0; i < 200 && platform.encendido; i++) Engine.Step();
+        Engine.Step(20);                        // held at the stop
+        Assert.Equal(47f, platform.transform.position.x, 1);
+        stops.continueMoving = true;
+        Engine.Step(20);
+        Assert.InRange(platform.transform.position.x, 50.5f, 52f);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
     public void L10_SwitchFiresTheGasTrapsForAWhile()
     {
         GasController gas = null;
@@ -674,6 +703,41 @@ public class Level1Tests
         Assert.False(danio.activeSelf || gas.Active);
         Engine.Step(50);
         Assert.False(lightOn.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void L10_SwitchWithoutAPromptSpriteStillFiresItsTraps()
+    {
+        GasController gas = null;
+        Rig.Hero(0f, () =>
+        {
+            GameObject vent = Obj("Vent", new Vector3(10, 0, 0));
+            Obj("Danio", Vector3.zero, vent).SetActive(false);
+            GameObject cloud = Obj("Gas", Vector3.zero, vent);
+            cloud.AddComponent<ParticleSystem>().emissionRate = 30f;
+            gas = cloud.AddComponent<GasController>();
+            gas.tapas = new[] { Obj("Tapa", Vector3.zero, vent).AddComponent<Animator>() };
+            gas.activateFade = false;
+
+            GameObject button = Obj("Switch", new Vector3(0, 1.5f, 0));
+            Box(button, new Vector3(2, 3, 1), true);
+            SwitchTrampas sw = button.AddComponent<SwitchTrampas>();
+            sw.EncenderTrampas = true;
+            sw.tipoTrampas = TipoTrampa.Gas;
+            sw.trampas = new[] { vent };
+            sw.tiempoEncendidas = 2f;
+            sw.luzOn = Obj("LuzOn", Vector3.zero, button);
+            sw.luzOff = Obj("LuzOff", Vector3.zero, button);
+        });
+        Host.Press(KeyCode.C);
+        Engine.Step(70);
+        Assert.True(gas.Active);
+        Engine.Step(130);                       // reverted, and the switch is armed again
+        Assert.False(gas.Active);
+        Host.Press(KeyCode.C);
+        Engine.Step(70);
+        Assert.True(gas.Active);
         Assert.Null(Engine.LastException);
     }
     [Fact]

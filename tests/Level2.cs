@@ -404,6 +404,30 @@ public class Level2Tests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void L14_HoldingUpAtTheDoorSwitchOpensTheDoorOncePerClosedSpell()
+    {
+        GameObject door = null;
+        Rig.Hero(0, () =>
+        {
+            GameObject frame = new GameObject("PuertaSistema");
+            frame.transform.position = new Vector3(9, 0, 0);
+            door = Box("puerta", new Vector3(9, 2, 0), new Vector3(1, 4, 1), false, frame);
+            Box("Switch", new Vector3(6, 1, 0), new Vector3(1, 2, 1), true, frame).AddComponent<Puerta>();
+        });
+        Rig.Hold(40, KeyCode.RightArrow);
+        Engine.Step(10);
+        Rig.Hold(150, KeyCode.UpArrow);         // 3 s held: one open-and-shut cycle of 5.9 s
+        Engine.Step(160);
+        Assert.InRange(door.transform.localPosition.x, 0f, 0.01f);
+        Assert.True(door.GetComponent<Collider>().enabled);
+        Rig.Hold(5, KeyCode.UpArrow);           // still at the switch: the shut door opens again
+        Engine.Step(110);
+        Assert.InRange(door.transform.localPosition.x, 0.65f, 0.7f);
+        Assert.False(door.GetComponent<Collider>().enabled);
+        Assert.Null(Engine.LastException);
+    }
+
     /// <summary>A room from x left to right and y bottom to top, its walls as the room's children (named as RoomPared reads them).</summary>
     static Room NewRoom(string name, float left, float right, float bottom, float top)
     {
