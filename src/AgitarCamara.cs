@@ -21,10 +21,10 @@ public class AgitarCamara : MonoBehaviour
 
 	void LateUpdate()
 	{
-		// The camera goes back to where it was only if nothing else has placed it since.
-		if (_shaken && transform.position == _shakenPosition)
+		// The last offset is taken back, on top of any move another script made since.
+		if (_shaken)
 		{
-			transform.position = _restPosition;
+			transform.position = transform.position == _shakenPosition ? _restPosition : transform.position - _shakenPosition + _restPosition;
 		}
 		_shaken = false;
 		// A decay of zero or less would never end, so the shake stops after this frame.
