@@ -78,8 +78,8 @@ public class EnemyPoolController : MonoBehaviour
     {
         returnedProjectile.transform.parent = this.transform;
         returnedProjectile.transform.position = new Vector3(0, 0, 0);
-        var foo = returnedProjectile.GetComponent<ProjectileController>();       
-        _projectilePoolCollection.Add(foo);
+        var projectileController = returnedProjectile.GetComponent<ProjectileController>();       
+        _projectilePoolCollection.Add(projectileController);
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class EnemyPoolController : MonoBehaviour
     /// </summary>
     public GameObject GetEnemyForCloning(EnemyClass requestedClass)
     {
-        GameObject foo = null;
+        GameObject enemyObject = null;
         for (int i = 0; i < _enemyPoolCollection.Count; i++)
         {
             if (_enemyPoolCollection[i].MyClass == requestedClass)
@@ -138,19 +138,19 @@ public class EnemyPoolController : MonoBehaviour
                 // Snaps the body back onto the root before handing it out.
                 _enemyPoolCollection[i].body.transform.position =
                     _enemyPoolCollection[i].gameObject.transform.position;
-                foo = _enemyPoolCollection[i].gameObject;
+                enemyObject = _enemyPoolCollection[i].gameObject;
                 break;
             }
         }
-        if (foo != null)
+        if (enemyObject != null)
         {            
-            return foo;
+            return enemyObject;
         }
-        foo =
+        enemyObject =
                     (GameObject)Instantiate(Resources.Load(requestedClass.ToString()),
                     this.transform.position, this.transform.rotation);        
-        _enemyPoolCollection.Add(foo.GetComponent<EnemyStateControllerBase>());
-        return foo;
+        _enemyPoolCollection.Add(enemyObject.GetComponent<EnemyStateControllerBase>());
+        return enemyObject;
 
     }
 
