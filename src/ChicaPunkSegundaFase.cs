@@ -150,7 +150,7 @@ public class ChicaPunkSegundaFase : MonoBehaviour
 		// than MIN_JUMP_DIST. Walls on both sides start two runs, and no wall sends it right.
 		RaycastHit left;
 		RaycastHit right;
-		bool flag = false;
+		bool wallFound = false;
 		Vector3 actualPos = this.enemyController.bodyController.transform.position + new Vector3(0,2,0);
 		Debug.DrawRay(actualPos,Vector3.left * 23);
 		if(Physics.Raycast(actualPos,Vector3.left, out left,23)){
@@ -165,7 +165,7 @@ public class ChicaPunkSegundaFase : MonoBehaviour
 				}else{
 					StartCoroutine(startNormalBehaviour(ActionHeading.Izquierda));
 				}
-				flag = true;
+				wallFound = true;
 			}
 		}
 		Debug.DrawRay(actualPos,Vector3.right * 23);
@@ -180,10 +180,10 @@ public class ChicaPunkSegundaFase : MonoBehaviour
 				}else{
 					StartCoroutine(startNormalBehaviour(ActionHeading.Derecha));
 				}
-				flag = true;
+				wallFound = true;
 			}
 		}
-		if(!flag){
+		if(!wallFound){
 			StartCoroutine(startNormalBehaviour(ActionHeading.Derecha));
 		}
 	}
