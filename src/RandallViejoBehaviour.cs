@@ -207,10 +207,10 @@ public class RandallViejoBehaviour : MonoBehaviour
 		enemyController.bodyController.anim.SetTrigger("OldRandallDead");
 		for (int i = 0; i < EncounterController.Instance.ControlledEnemyCollection.Count; i++)
 		{
-			EnemyStateControllerBase component = EncounterController.Instance.ControlledEnemyCollection[i].GetComponent<EnemyStateControllerBase>();
-			if (component.MyClass != EnemyClass.EnemigoRandallViejo)
+			EnemyStateControllerBase enemy = EncounterController.Instance.ControlledEnemyCollection[i].GetComponent<EnemyStateControllerBase>();
+			if (enemy.MyClass != EnemyClass.EnemigoRandallViejo)
 			{
-				component.Die();
+				enemy.Die();
 			}
 		}
 		float secondsInterno = 0f;
@@ -225,10 +225,10 @@ public class RandallViejoBehaviour : MonoBehaviour
 				// single entry, which is taken to be the boss itself.
 				for (int j = 0; j < EncounterController.Instance.enemyCollection.Count; j++)
 				{
-					EnemyStateControllerBase component2 = EncounterController.Instance.enemyCollection[j].GetComponent<EnemyStateControllerBase>();
-					if (component2.MyClass != EnemyClass.EnemigoRandallViejo)
+					EnemyStateControllerBase enemy = EncounterController.Instance.enemyCollection[j].GetComponent<EnemyStateControllerBase>();
+					if (enemy.MyClass != EnemyClass.EnemigoRandallViejo)
 					{
-						component2.Die();
+						enemy.Die();
 						break;
 					}
 				}
