@@ -889,7 +889,7 @@ public partial class randallCharacterController : MonoBehaviour
 				this._hitSides = false;
 				this.collisionType = "None";
 				this.pushWall = false;
-				if (base.gameObject.name != "RandallCC" && ((Component)this.IObj).GetComponent<EnemyStateControllerBase>().BehaviourComponent.RandallHasEscapedDashAttack)
+				if (base.gameObject.name != "RandallCC" && this.IObj.GetComponent<EnemyStateControllerBase>().BehaviourComponent.RandallHasEscapedDashAttack)
 				{
 					EncounterController.Instance.ThePlayerController.RandallHasEscapedDashAttack = false;
 				}
@@ -1211,10 +1211,10 @@ public partial class randallCharacterController : MonoBehaviour
             base.transform.parent.parent = null;
             this.plataformContainer = null;
 		}
-		else if (((Component)this.IObj).GetComponent<EnemyStateControllerBase>().EnemigoInicializado)
+		else if (this.IObj.GetComponent<EnemyStateControllerBase>().EnemigoInicializado)
 		{
-            base.transform.parent.parent = ((Component)this.IObj).GetComponent<EnemyStateControllerBase>().MyParent;
-            this.plataformContainer = ((Component)this.IObj).GetComponent<EnemyStateControllerBase>().MyParent;
+            base.transform.parent.parent = this.IObj.GetComponent<EnemyStateControllerBase>().MyParent;
+            this.plataformContainer = this.IObj.GetComponent<EnemyStateControllerBase>().MyParent;
 		}
 		while (tStart < tEnd && !this.reactionActive)
 		{
@@ -1226,10 +1226,10 @@ public partial class randallCharacterController : MonoBehaviour
             base.transform.parent.parent = null;
             this.plataformContainer = null;
         }
-        else if (((Component)this.IObj).GetComponent<EnemyStateControllerBase>().EnemigoInicializado)
+        else if (this.IObj.GetComponent<EnemyStateControllerBase>().EnemigoInicializado)
         {
-            base.transform.parent.parent = ((Component)this.IObj).GetComponent<EnemyStateControllerBase>().MyParent;
-            this.plataformContainer = ((Component)this.IObj).GetComponent<EnemyStateControllerBase>().MyParent;
+            base.transform.parent.parent = this.IObj.GetComponent<EnemyStateControllerBase>().MyParent;
+            this.plataformContainer = this.IObj.GetComponent<EnemyStateControllerBase>().MyParent;
         }
         this._fallingPlatformCrouch = false;
         base.StartCoroutine(this.crouchUp());
