@@ -609,7 +609,7 @@ public class fight : MonoBehaviour
                 {
                     // Effects named with "Loop" are not stopped by themselves, so each one is shut
                     // down when its phase ends and again after the loop.
-                    if (fxFaseS != null && ((UnityEngine.Object)fxFaseS).name.Contains("Loop"))
+                    if (fxFaseS != null && fxFaseS.name.Contains("Loop"))
                     {
                         fxFaseS.GetComponent<efectoPelea>().DisabledAndRestart();
                     }
@@ -845,7 +845,7 @@ public class fight : MonoBehaviour
                 Character.triggerHitBox.transform.localScale = Vector3.zero;
                 if (Character.FASE != "recovery")
                 {
-                    if (fxFaseA != null && ((UnityEngine.Object)fxFaseA).name.Contains("Loop"))
+                    if (fxFaseA != null && fxFaseA.name.Contains("Loop"))
                     {
                         fxFaseA.GetComponent<efectoPelea>().DisabledAndRestart();
                         fxFaseA = null;
@@ -957,7 +957,7 @@ public class fight : MonoBehaviour
                         // The velocity is negated against facing, and SpeedX elsewhere uses the
                         // opposite sign to velocity.x.
                         Character.SpeedXGolpes = anima.frameRangeMoves[k].xMove_VEL * Character._randall.transform.localScale.x * -1f;
-                        if (((UnityEngine.Object)base.gameObject).name != "RandallCC")
+                        if (base.gameObject.name != "RandallCC")
                         {
                             if (Character.IObj.GetComponent<EnemyStateControllerBase>().BehaviourComponent.RandallCaughtOnDashAttack && EncounterController.Instance.runningScaleTimeIn)
                             {
@@ -1324,17 +1324,17 @@ public class fight : MonoBehaviour
             Character.limitArea.GetComponent<AreaLimite>().inGround();
         }
         doImpulse = false;
-        if (fxFaseS != null && ((UnityEngine.Object)fxFaseS).name.Contains("Loop"))
+        if (fxFaseS != null && fxFaseS.name.Contains("Loop"))
         {
             fxFaseS.GetComponent<efectoPelea>().DisabledAndRestart();
             fxFaseS = null;
         }
-        if (fxFaseA != null && ((UnityEngine.Object)fxFaseA).name.Contains("Loop"))
+        if (fxFaseA != null && fxFaseA.name.Contains("Loop"))
         {
             fxFaseA.GetComponent<efectoPelea>().DisabledAndRestart();
             fxFaseA = null;
         }
-        if (fxFaseR != null && ((UnityEngine.Object)fxFaseR).name.Contains("Loop"))
+        if (fxFaseR != null && fxFaseR.name.Contains("Loop"))
         {
             fxFaseR.GetComponent<efectoPelea>().DisabledAndRestart();
             fxFaseR = null;
