@@ -511,71 +511,71 @@ public partial class randallCharacterController : MonoBehaviour
 		switch (name) {
 			
 		case Reacciones.reaccionName.Overhead:
-			audios.playSound((string)audios._audioOverhead.nameAudio,true);
+			audios.playSound(audios._audioOverhead.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Face1:
-			audios.playSound((string)audios._audioFace1.nameAudio,true);
+			audios.playSound(audios._audioFace1.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Face2:
-			audios.playSound((string)audios._audioFace2.nameAudio,true);
+			audios.playSound(audios._audioFace2.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Face3:
-			audios.playSound((string)audios._audioFace3.nameAudio,true);
+			audios.playSound(audios._audioFace3.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Torso1:
-			audios.playSound((string)audios._audioTorso1.nameAudio,true);
+			audios.playSound(audios._audioTorso1.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Torso2:
-			audios.playSound((string)audios._audioTorso2.nameAudio,true);
+			audios.playSound(audios._audioTorso2.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Torso3:
-			audios.playSound((string)audios._audioTorso3.nameAudio,true);
+			audios.playSound(audios._audioTorso3.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Legs1:
-			audios.playSound((string)audios._audioLegs1.nameAudio,true);
+			audios.playSound(audios._audioLegs1.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Legs2:
-			audios.playSound((string)audios._audioLegs2.nameAudio,true);
+			audios.playSound(audios._audioLegs2.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Crouch1:
-			audios.playSound((string)audios._audioCrouch1.nameAudio,true);
+			audios.playSound(audios._audioCrouch1.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Crouch2:
-			audios.playSound((string)audios._audioCrouch2.nameAudio,true);
+			audios.playSound(audios._audioCrouch2.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Trip1:
-			audios.playSound((string)audios._audioTrip1.nameAudio,true);
+			audios.playSound(audios._audioTrip1.nameAudio,true);
 			break;
 
 		case Reacciones.reaccionName.Trip2:
-			audios.playSound((string)audios._audioTrip2.nameAudio,true);
+			audios.playSound(audios._audioTrip2.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Crumple:
-			audios.playSound((string)audios._audioCrumple.nameAudio,true);
+			audios.playSound(audios._audioCrumple.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.GrabDash:
-			audios.playSound((string)audios._audioGrabDash.nameAudio,true);
+			audios.playSound(audios._audioGrabDash.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.GrabGround:
-			audios.playSound((string)audios._audioGrabGround.nameAudio,true);
+			audios.playSound(audios._audioGrabGround.nameAudio,true);
 			break;
 			
 		case Reacciones.reaccionName.Mental:
-			audios.playSound((string)audios._audioMental.nameAudio,true);
+			audios.playSound(audios._audioMental.nameAudio,true);
 			break;
 			
 		}
@@ -593,39 +593,39 @@ public partial class randallCharacterController : MonoBehaviour
 		switch (name) {
 
 		case PeleaReacciones.reactionObject.ReaacionType.AirGrab:
-			audios.playSound((string)audios._audioAirGrab.nameAudio,true);
+			audios.playSound(audios._audioAirGrab.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Knockdown:
-			audios.playSound((string)audios._audioHard_Knockdown.nameAudio,true);
+			audios.playSound(audios._audioHard_Knockdown.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Knockdown2:
-			audios.playSound((string)audios._audioHard_Knockdown2.nameAudio,true);
+			audios.playSound(audios._audioHard_Knockdown2.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Trip:
-			audios.playSound((string)audios._audioHard_Trip.nameAudio,true);
+			audios.playSound(audios._audioHard_Trip.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.MentalAir:
-			audios.playSound((string)audios._audioMentalAir.nameAudio,true);
+			audios.playSound(audios._audioMentalAir.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Soft_Knockdown:
-			audios.playSound((string)audios._audioSoft_Knockdown.nameAudio,true);
+			audios.playSound(audios._audioSoft_Knockdown.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Soft_Trip:
-			audios.playSound((string)audios._audioSoft_Trip.nameAudio,true);
+			audios.playSound(audios._audioSoft_Trip.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.UpperCut:
-			audios.playSound((string)audios._audioUpperCut.nameAudio,true);
+			audios.playSound(audios._audioUpperCut.nameAudio,true);
 			break;
 
 		case PeleaReacciones.reactionObject.ReaacionType.Air_Reset:
-			audios.playSound((string)audios._audioAir_Reset.nameAudio,true);
+			audios.playSound(audios._audioAir_Reset.nameAudio,true);
 			break;
 			
 		}
@@ -643,35 +643,35 @@ public partial class randallCharacterController : MonoBehaviour
 		switch (name) {
 			
 		case PeleaReacciones.reactionObject.ReaacionType.AirGrab:
-			audios.playSound((string)audios._audioAirGrabRebote.nameAudio,true);
+			audios.playSound(audios._audioAirGrabRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Knockdown:
-			audios.playSound((string)audios._audioHard_KnockdownRebote.nameAudio,true);
+			audios.playSound(audios._audioHard_KnockdownRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Knockdown2:
-			audios.playSound((string)audios._audioHard_Knockdown2Rebote.nameAudio,true);
+			audios.playSound(audios._audioHard_Knockdown2Rebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Hard_Trip:
-			audios.playSound((string)audios._audioHard_TripRebote.nameAudio,true);
+			audios.playSound(audios._audioHard_TripRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.MentalAir:
-			audios.playSound((string)audios._audioMentalAirRebote.nameAudio,true);
+			audios.playSound(audios._audioMentalAirRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Soft_Knockdown:
-			audios.playSound((string)audios._audioSoft_KnockdownRebote.nameAudio,true);
+			audios.playSound(audios._audioSoft_KnockdownRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.Soft_Trip:
-			audios.playSound((string)audios._audioSoft_TripRebote.nameAudio,true);
+			audios.playSound(audios._audioSoft_TripRebote.nameAudio,true);
 			break;
 			
 		case PeleaReacciones.reactionObject.ReaacionType.UpperCut:
-			audios.playSound((string)audios._audioUpperCutRebote.nameAudio,true);
+			audios.playSound(audios._audioUpperCutRebote.nameAudio,true);
 			break;
 			
 		}
