@@ -147,7 +147,7 @@ public class MovingPlatform : MonoBehaviour {
 		{
 			encendido = false;;		
 			transform.position = StartPoint.position;
-			CurrentStation = StartPoint.GetComponent<Station>() as Station;
+			CurrentStation = StartPoint.GetComponent<Station>();
 			t = 0;
 		}
 	}
@@ -166,7 +166,7 @@ public class MovingPlatform : MonoBehaviour {
 		{
 			encendido = false;;		
 			
-			CurrentStation = StartPoint.GetComponent<Station>() as Station;
+			CurrentStation = StartPoint.GetComponent<Station>();
 			t = 0;
 			StartCoroutine("EsperaReset");
 		}

@@ -28,7 +28,7 @@ public class NPCActor : MonoBehaviour
 
 	protected void Awake()
 	{
-		triggerCollider = (BoxCollider) gameObject.GetComponent<BoxCollider>();
+		triggerCollider = gameObject.GetComponent<BoxCollider>();
 		triggerCollider.isTrigger = true;
 		randallObject = null;
 		isShowingDialog = false;

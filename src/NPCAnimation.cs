@@ -20,7 +20,7 @@ public class NPCAnimation : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		animator = (Animator) transform.GetComponent<Animator>();
+		animator = transform.GetComponent<Animator>();
 	}
 	
 	// Update is called once per frame

@@ -23,7 +23,7 @@ public class NPC_ChicaTutorial : MonoBehaviour {
 	void OnEnable()
 	{
 		// The animator is fetched here rather than in Start because OnEnable runs before Start.
-		animator = (Animator)transform.GetComponent<Animator>();
+		animator = transform.GetComponent<Animator>();
 		Spooked = true;
 		PlaySpookedAnim();
 		StartCoroutine("validateEncounter");

@@ -51,7 +51,7 @@ public class PropsContent : MonoBehaviour {
 			}
 			if(t.GetComponent<MeshRenderer>() && t.GetComponent<ObjectSetSorting_Culling>()){
 
-				ObjectSetSorting_Culling osc = (ObjectSetSorting_Culling)t.GetComponent<ObjectSetSorting_Culling>();
+				ObjectSetSorting_Culling osc = t.GetComponent<ObjectSetSorting_Culling>();
 
 				if(osc.CanSetSortingLayer){
 					t.GetComponent<MeshRenderer>().GetComponent<Renderer>().sortingLayerName = sortingLayer;
@@ -65,7 +65,7 @@ public class PropsContent : MonoBehaviour {
 			
 			if(t.GetComponent<ParticleSystem>() && t.GetComponent<ObjectSetSorting_Culling>()){
 
-				ObjectSetSorting_Culling osc = (ObjectSetSorting_Culling)t.GetComponent<ObjectSetSorting_Culling>();
+				ObjectSetSorting_Culling osc = t.GetComponent<ObjectSetSorting_Culling>();
 
 				if(osc.CanSetSortingLayer){
 					t.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingLayerName = sortingLayer;
@@ -80,7 +80,7 @@ public class PropsContent : MonoBehaviour {
 			
 			if(t.GetComponent<SpriteRenderer>() && t.GetComponent<ObjectSetSorting_Culling>()){
 
-				ObjectSetSorting_Culling osc = (ObjectSetSorting_Culling)t.GetComponent<ObjectSetSorting_Culling>();
+				ObjectSetSorting_Culling osc = t.GetComponent<ObjectSetSorting_Culling>();
 
 				if(osc.CanSetSortingLayer){
 					t.GetComponent<SpriteRenderer>().sortingLayerName = sortingLayer;

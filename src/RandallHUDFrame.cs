@@ -107,7 +107,7 @@ public class RandallHUDFrame : UIFrame
 			if(randallCC == null){
 				GameObject auxPJ = GameObject.Find("RandallCC");
 				if(auxPJ != null){
-					randallCC = (randallCharacterController) auxPJ.GetComponent<randallCharacterController>();
+					randallCC = auxPJ.GetComponent<randallCharacterController>();
 				}
 			}
 		}	

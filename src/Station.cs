@@ -23,7 +23,7 @@ public class Station : MonoBehaviour {
 		// The station must have a parent transform, or Start throws.
 		parentObject = transform.parent.gameObject;
 		if(GetComponent<StationCross>() != null){
-			stationCross = GetComponent<StationCross>() as StationCross;
+			stationCross = GetComponent<StationCross>();
 		}
 		
 	}

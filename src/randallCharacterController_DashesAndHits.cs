@@ -948,9 +948,9 @@ public partial class randallCharacterController : MonoBehaviour {
 		}
 		else
 		{
-			EnemyStateControllerBase enemyStateControllerSC=((EnemyStateControllerBase)transform.parent.GetComponent<EnemyStateControllerBase>());
+			EnemyStateControllerBase enemyStateControllerSC=transform.parent.GetComponent<EnemyStateControllerBase>();
 			
-			bool escudoIsActive=((EnemyStateControllerBase)transform.parent.GetComponent<EnemyStateControllerBase>()).EnemigoConEscudo;
+			bool escudoIsActive=transform.parent.GetComponent<EnemyStateControllerBase>().EnemigoConEscudo;
 			// While the shield is up, all damage goes to BarraEscudo and life is untouched.
 			if(escudoIsActive)
 			{

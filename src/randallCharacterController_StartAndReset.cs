@@ -33,7 +33,7 @@ public partial class randallCharacterController : MonoBehaviour
 				stunReleaseBarra=releaseBarra.GetComponent<Barra>();
 			}
 			// Reads from the parent, so the reparenting above must happen first.
-			randallObjectCollection randallObjC=(randallObjectCollection) transform.parent.GetComponent<randallObjectCollection>();
+			randallObjectCollection randallObjC=transform.parent.GetComponent<randallObjectCollection>();
 			animaPosesion=randallObjC.animaPosesion;
 			if(randallObjC.reaccion_electricidad_FX.Count>0){
 				reaccion_electricidad_FX.Add(randallObjC.reaccion_electricidad_FX[0]);
