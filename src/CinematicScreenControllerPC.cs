@@ -49,7 +49,7 @@ public class CinematicScreenControllerPC : MonoBehaviour
 	{
         // Loads from a Cinematics folder under Resources.
         movie = Resources.Load("Cinematics/" + video, typeof(MovieTexture)) as MovieTexture;
-		this.Screen.GetComponent<RawImage>().texture = movie as Texture;
+		this.Screen.GetComponent<RawImage>().texture = movie;
 	}
 	
 	public void ActivateVideoScreen(bool screen, bool skip = false)

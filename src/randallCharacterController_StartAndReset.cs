@@ -25,7 +25,7 @@ public partial class randallCharacterController : MonoBehaviour
 			//la asignacion de los objetos root, sera la misma que para teatro
 
 			if(transform.parent.name!="RandallContainer"){//es el caso en donde la escena es de teatro, no en parque
-						transform.parent=(GameObject.Find("RandallContainer") as GameObject).transform;
+						transform.parent=GameObject.Find("RandallContainer").transform;
 			}
 			Transform releaseBarra=GameObject.Find("Main Camera").transform.FindChild("ReleaseBar");
 			
