@@ -137,7 +137,7 @@ public class Bajada : MonoBehaviour {
 		// fall, with the original time and speed.
 		if(multi == 1 && aMoverY){
 			multiGlobalY = -1;
-			object[] parms1 = new object[3]{multiGlobalY, (float)tiempoEndEaseYOriginal,velInitYOriginal};
+			object[] parms1 = new object[3]{multiGlobalY, tiempoEndEaseYOriginal,velInitYOriginal};
 			StartCoroutine("FunctionMoveY", parms1);
 		}
 		
@@ -209,7 +209,7 @@ public class Bajada : MonoBehaviour {
 					tiempoEndEaseY *= factorMultiplicadorY;
 					velInitYAfectada *= factorMultiplicadorY;
 					
-					object[] parms = new object[3]{multiGlobalY, (float)tiempoEndEaseY,velInitYAfectada};
+					object[] parms = new object[3]{multiGlobalY, tiempoEndEaseY,velInitYAfectada};
 					StartCoroutine("FunctionMoveY", parms);
 				
 				} else if(velocidad.y > 0){
@@ -222,7 +222,7 @@ public class Bajada : MonoBehaviour {
 			
 					tiempoEndEaseY *= factorMultiplicadorY;
 					
-					object[] parms = new object[3]{multiGlobalY, (float)tiempoEndEaseY,velInitYOriginal};
+					object[] parms = new object[3]{multiGlobalY, tiempoEndEaseY,velInitYOriginal};
 					StartCoroutine("FunctionMoveY", parms);
 				}
 			
@@ -259,7 +259,7 @@ public class Bajada : MonoBehaviour {
 		float ease = 0f;
 		
 		// The sprite's RGB is kept; only alpha changes.
-		Vector4 elColor = (Vector4)((Color)spriteHijo.GetComponent<SpriteRenderer>().color);
+		Vector4 elColor = (Vector4)spriteHijo.GetComponent<SpriteRenderer>().color;
 		
 		while(timeStart < timeEnd){
 			
