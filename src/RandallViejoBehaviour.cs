@@ -163,7 +163,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	private void OnEnable()
 	{
 		enemyController = GetComponent<EnemyControllerBasico>();
-		if ((bool)enemyController.bodyController)
+		if (enemyController.bodyController)
 		{
 			// Negative x scale sets the boss's starting facing; reset restores the same value.
 			enemyController.bodyController.anim.transform.localScale = new Vector3(-1f, 1f, 1f);
@@ -300,12 +300,12 @@ public class RandallViejoBehaviour : MonoBehaviour
 		sierraIzquierda = GameObject.Find("ViejoSawLeft");
 		// Each saw is replaced by its Sphere child; if a saw object is absent the field stays null
 		// and the saw calls do nothing.
-		if ((bool)sierraIzquierda)
+		if (sierraIzquierda)
 		{
 			sierraIzquierda = sierraIzquierda.transform.FindChild("Sphere").gameObject;
 		}
 		sierraDerecha = GameObject.Find("ViejoSawRight");
-		if ((bool)sierraDerecha)
+		if (sierraDerecha)
 		{
 			sierraDerecha = sierraDerecha.transform.FindChild("Sphere").gameObject;
 		}
@@ -729,7 +729,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 			enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 2);
 			yield return new WaitForSeconds(0.4f);
 			GameObject fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(projectileName);
-			if ((bool)fxFaseS)
+			if (fxFaseS)
 			{
 				fxFaseS.SetActive(true);
 				fxFaseS.GetComponent<bombaCarcelero>().init(EncounterController.Instance.ThePlayerController.transform.position, enemyController.bodyController.transform.position);
@@ -782,7 +782,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 
 	public void mostrarSierras()
 	{
-		if ((bool)sierraIzquierda && (bool)sierraDerecha)
+		if (sierraIzquierda && sierraDerecha)
 		{
 			MasterAudio.PlaySound("laser_loop_sierra_");
 			// MoveBy is relative: showing shifts both saws +4 on x and ocultarSierras shifts them
@@ -799,7 +799,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 
 	public void ocultarSierras()
 	{
-		if ((bool)sierraIzquierda && (bool)sierraDerecha)
+		if (sierraIzquierda && sierraDerecha)
 		{
 			// Sound stops once the saws finish moving; StopAllSoundsOfTransform stops every sound
 			// on this transform, not only the saw loop.
@@ -869,7 +869,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		MasterAudio.PlaySound("2-BOSS-viejosilla_esferaenergia");
 		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 2);
 		GameObject fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(projectileName);
-		if ((bool)fxFaseS)
+		if (fxFaseS)
 		{
 			fxFaseS.SetActive(true);
 			fxFaseS.GetComponent<bombaCarcelero>().init(EncounterController.Instance.ThePlayerController.transform.position, enemyController.bodyController.transform.position);

@@ -527,7 +527,7 @@ public class fight : MonoBehaviour
                     fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(anima._FaseStartup.FXFase);
                     if (fxFaseS != null)
                     {
-                        if ((bool)fxFaseS.GetComponent<efectoPelea>() && fxFaseS.GetComponent<efectoPelea>().usePosAsigned)
+                        if (fxFaseS.GetComponent<efectoPelea>() && fxFaseS.GetComponent<efectoPelea>().usePosAsigned)
                         {
                             fxFaseS.transform.position = Character.transform.position;
                             fxFaseS.transform.localScale = Character._randall.transform.localScale;
@@ -643,7 +643,7 @@ public class fight : MonoBehaviour
                         }
                         if (fxFaseA != null)
                         {
-                            if ((bool)fxFaseA.GetComponent<efectoPelea>() && fxFaseA.GetComponent<efectoPelea>().usePosAsigned)
+                            if (fxFaseA.GetComponent<efectoPelea>() && fxFaseA.GetComponent<efectoPelea>().usePosAsigned)
                             {
                                 fxFaseA.transform.position = Character.transform.position;
                                 fxFaseA.transform.localScale = Character._randall.transform.localScale;
@@ -855,7 +855,7 @@ public class fight : MonoBehaviour
                         fxFaseR = Singleton<PoolFXManager>.Instance.GetPooledObject(anima._FaseRecovery.FXFase);
                         if (fxFaseR != null)
                         {
-                            if ((bool)fxFaseR.GetComponent<efectoPelea>() && fxFaseR.GetComponent<efectoPelea>().usePosAsigned)
+                            if (fxFaseR.GetComponent<efectoPelea>() && fxFaseR.GetComponent<efectoPelea>().usePosAsigned)
                             {
                                 fxFaseR.transform.position = Character.transform.position;
                                 fxFaseR.transform.localScale = Character._randall.transform.localScale;

@@ -158,15 +158,15 @@ public partial class randallCharacterController : MonoBehaviour
 		}
 		
 		// Ensures a fight component exists before it is fetched.
-		if(!(bool) GetComponent<fight>()){
+		if(!GetComponent<fight>()){
 			gameObject.AddComponent<fight>();
 		}
 		//COMPONENTE DE PELEA
 		_fightComponent=gameObject.GetComponent<fight>();
-		if((bool) GetComponent<audiosLista>()){
+		if(GetComponent<audiosLista>()){
 			audios=GetComponent<audiosLista>();
 		}
-		if((bool) GetComponent<FxAccionesLista>()){
+		if(GetComponent<FxAccionesLista>()){
 			fxLista=GetComponent<FxAccionesLista>();
 		}
 	}
