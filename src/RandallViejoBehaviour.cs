@@ -309,20 +309,20 @@ public class RandallViejoBehaviour : MonoBehaviour
 		{
 			sierraDerecha = sierraDerecha.transform.FindChild("Sphere").gameObject;
 		}
-		startMoving(0, -1);
+		startMoving(NO, IZQUIERDA);
 		StartCoroutine("startCountingForAttack");
 	}
 
 	/// <summary>
 	/// 2 means keep the current axis value for that direction.
 	/// </summary>
-	public void startMoving(int verticalDir = 2, int horizontalDir = 2)
+	public void startMoving(int verticalDir = MISMA_DIRECCION, int horizontalDir = MISMA_DIRECCION)
 	{
-		if (verticalDir != 2)
+		if (verticalDir != MISMA_DIRECCION)
 		{
 			moveToVerticalDir(verticalDir);
 		}
-		if (horizontalDir != 2)
+		if (horizontalDir != MISMA_DIRECCION)
 		{
 			moveToHorizontalDir(horizontalDir);
 		}
@@ -355,15 +355,15 @@ public class RandallViejoBehaviour : MonoBehaviour
 				flagCollection.Left = false;
 				StartCoroutine("deactivateSide", RayDirection.left);
 				verticalDir = getRandomDir();
-				horizontalDir = 1;
+				horizontalDir = DERECHA;
 				if (Physics.Raycast(actualPos, Vector3.up, out hit, upDist, mask) && hit.collider.tag.Equals("Construccion"))
 				{
-					verticalDir = -1;
+					verticalDir = ABAJO;
 					break;
 				}
 				if (Physics.Raycast(actualPos, Vector3.down, out hitdown, downDist, mask) && hitdown.collider.tag.Equals("Construccion"))
 				{
-					verticalDir = 1;
+					verticalDir = ARRIBA;
 					break;
 				}
 				break;
@@ -374,15 +374,15 @@ public class RandallViejoBehaviour : MonoBehaviour
 				flagCollection.Right = false;
 				StartCoroutine("deactivateSide", RayDirection.right);
 				verticalDir = getRandomDir();
-				horizontalDir = -1;
+				horizontalDir = IZQUIERDA;
 				if (Physics.Raycast(actualPos, Vector3.up, out hit, upDist, mask) && hit.collider.tag.Equals("Construccion"))
 				{
-					verticalDir = -1;
+					verticalDir = ABAJO;
 					break;
 				}
 				if (Physics.Raycast(actualPos, Vector3.down, out hitdown, downDist, mask) && hitdown.collider.tag.Equals("Construccion"))
 				{
-					verticalDir = 1;
+					verticalDir = ARRIBA;
 					break;
 				}
 				break;
@@ -391,24 +391,24 @@ public class RandallViejoBehaviour : MonoBehaviour
 			{
 				flagCollection.Up = false;
 				StartCoroutine("deactivateSide", RayDirection.up);
-				verticalDir = -1;
-				horizontalDir = 2;
+				verticalDir = ABAJO;
+				horizontalDir = MISMA_DIRECCION;
 				break;
 			}
 			if (Physics.Raycast(actualPos, Vector3.down, out hit, downDist, mask) && hit.collider.tag.Equals("Construccion") && flagCollection.Down)
 			{
 				flagCollection.Down = false;
 				StartCoroutine("deactivateSide", RayDirection.down);
-				verticalDir = 1;
-				horizontalDir = 2;
+				verticalDir = ARRIBA;
+				horizontalDir = MISMA_DIRECCION;
 				break;
 			}
 			// With no wall after timeMoving seconds, vertical motion stops and horizontal motion
 			// keeps its current value.
 			if (timeMovingCounter >= timeMoving)
 			{
-				verticalDir = 0;
-				horizontalDir = 2;
+				verticalDir = NO;
+				horizontalDir = MISMA_DIRECCION;
 				break;
 			}
 			yield return new WaitForFixedUpdate();
@@ -579,7 +579,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 			seconds += Time.fixedDeltaTime;
 		}
 		senialeticaViejoMareado.SetActive(false);
-		startMoving(0, -1);
+		startMoving(NO, IZQUIERDA);
 		StartCoroutine("startCountingForAttack");
 	}
 
