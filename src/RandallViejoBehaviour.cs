@@ -550,7 +550,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 		MasterAudio.PlaySound("2-BOSS-viejosilla_invocaenemigos2_Sencillo");
-		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 3);
+		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_INVOCACION);
 		yield return new WaitForSeconds(0.4f);
 		summoningEnemies = true;
 		StartCoroutine("startSummoningEnemies");
@@ -563,7 +563,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		yield return StartCoroutine(deactivateShield());
 		yield return new WaitForSeconds(0.3f);
 		MasterAudio.PlaySound("5-BOSS-viejosilla_standcansado");
-		enemyController.bodyController.showWonkie(-1f, 0f, 5);
+		enemyController.bodyController.showWonkie(-1f, 0f, WONKIE_CANSADO);
 		float seconds = 0f;
 		while (true)
 		{
@@ -587,7 +587,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	{
 		activatingShield = true;
 		MasterAudio.PlaySound("1-BOSS-viejosilla_escudo");
-		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 1);
+		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_ESCUDO);
 		yield return new WaitForSeconds(0.5f);
 		setShield(true);
 		activatingShield = false;
@@ -596,7 +596,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	private IEnumerator deactivateShield()
 	{
 		MasterAudio.PlaySound("5-BOSS-viejosilla_standcansado");
-		enemyController.sendToInput(InputAction.Wonkie, 2f, false, ActionHeading.HaciaRandall, 5);
+		enemyController.sendToInput(InputAction.Wonkie, 2f, false, ActionHeading.HaciaRandall, WONKIE_CANSADO);
 		yield return new WaitForSeconds(0.2f);
 		setShield(false);
 	}
@@ -726,7 +726,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		// 3 s apart.
 		for (int i = 0; i < 5; i++)
 		{
-			enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 2);
+			enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_ESFERA_ENERGIA);
 			yield return new WaitForSeconds(0.4f);
 			GameObject fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(projectileName);
 			if (fxFaseS)
@@ -832,7 +832,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	{
 		global::UnityEngine.Debug.LogError("reproduciendo sonido: 5-BOSS-viejosilla_telequinesis ");
 		MasterAudio.PlaySound("5-BOSS-viejosilla_telequinesis ");
-		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 4);
+		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_TELEKINESIS);
 		yield return new WaitForSeconds(1f);
 		energyBall();
 		yield return new WaitForSeconds(0.5f);
@@ -867,7 +867,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	public void energyBall()
 	{
 		MasterAudio.PlaySound("2-BOSS-viejosilla_esferaenergia");
-		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, 2);
+		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_ESFERA_ENERGIA);
 		GameObject fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(projectileName);
 		if (fxFaseS)
 		{
