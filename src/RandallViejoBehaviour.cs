@@ -326,7 +326,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		{
 			moveToHorizontalDir(horizontalDir);
 		}
-		MasterAudio.PlaySound("1-BOSS-viejosilla_standLevel2");
+		MasterAudio.PlaySound(SONIDO_STAND);
 		StartCoroutine("movingAround");
 	}
 
@@ -454,7 +454,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		int result = 0;
 		// Any axis other than "vertical" reads the horizontal value. An axis at 0 gets a random
 		// direction; values other than -1, 0 and 1 give 0.
-		int v = (!axis.Equals("vertical")) ? (int)enemyController.bodyController.IObj.HorizontalAxisValue : (int)enemyController.bodyController.IObj.VerticalAxisValue;
+		int v = (!axis.Equals(VERTICAL)) ? (int)enemyController.bodyController.IObj.HorizontalAxisValue : (int)enemyController.bodyController.IObj.VerticalAxisValue;
 		switch (v)
 		{
 		case 0:
@@ -549,7 +549,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		{
 			yield return new WaitForFixedUpdate();
 		}
-		MasterAudio.PlaySound("2-BOSS-viejosilla_invocaenemigos2_Sencillo");
+		MasterAudio.PlaySound(SONIDO_INVOCACIONES);
 		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_INVOCACION);
 		yield return new WaitForSeconds(0.4f);
 		summoningEnemies = true;
@@ -562,7 +562,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 		senialeticaViejoMareado.SetActive(true);
 		yield return StartCoroutine(deactivateShield());
 		yield return new WaitForSeconds(0.3f);
-		MasterAudio.PlaySound("5-BOSS-viejosilla_standcansado");
+		MasterAudio.PlaySound(SONIDO_CANSADO);
 		enemyController.bodyController.showWonkie(-1f, 0f, WONKIE_CANSADO);
 		float seconds = 0f;
 		while (true)
@@ -586,7 +586,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	private IEnumerator activateShield()
 	{
 		activatingShield = true;
-		MasterAudio.PlaySound("1-BOSS-viejosilla_escudo");
+		MasterAudio.PlaySound(SONIDO_ESCUDO);
 		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_ESCUDO);
 		yield return new WaitForSeconds(0.5f);
 		setShield(true);
@@ -595,7 +595,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 
 	private IEnumerator deactivateShield()
 	{
-		MasterAudio.PlaySound("5-BOSS-viejosilla_standcansado");
+		MasterAudio.PlaySound(SONIDO_CANSADO);
 		enemyController.sendToInput(InputAction.Wonkie, 2f, false, ActionHeading.HaciaRandall, WONKIE_CANSADO);
 		yield return new WaitForSeconds(0.2f);
 		setShield(false);
@@ -721,7 +721,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 			mostrarSierras();
 			StartCoroutine("mostrarLaser");
 		}
-		MasterAudio.PlaySound("2-BOSS-viejosilla_esferaenergia");
+		MasterAudio.PlaySound(SONIDO_ESFERA_ENERGIA);
 		// Five bombs at 0.4 s plus 1.6 s each take 10 s, long enough for the three lasers started
 		// 3 s apart.
 		for (int i = 0; i < 5; i++)
@@ -784,7 +784,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	{
 		if (sierraIzquierda && sierraDerecha)
 		{
-			MasterAudio.PlaySound("laser_loop_sierra_");
+			MasterAudio.PlaySound(SOUND_SIERRA);
 			// MoveBy is relative: showing shifts both saws +4 on x and ocultarSierras shifts them
 			// -4, so each hide undoes one show.
 			iTween.MoveBy(sierraIzquierda, new Vector3(4f, 0f, 0f), tiempoSierras);
@@ -831,7 +831,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 	public IEnumerator telekinesis()
 	{
 		global::UnityEngine.Debug.LogError("reproduciendo sonido: 5-BOSS-viejosilla_telequinesis ");
-		MasterAudio.PlaySound("5-BOSS-viejosilla_telequinesis ");
+		MasterAudio.PlaySound(SONIDO_TELEKINESIS);
 		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_TELEKINESIS);
 		yield return new WaitForSeconds(1f);
 		energyBall();
@@ -866,7 +866,7 @@ public class RandallViejoBehaviour : MonoBehaviour
 
 	public void energyBall()
 	{
-		MasterAudio.PlaySound("2-BOSS-viejosilla_esferaenergia");
+		MasterAudio.PlaySound(SONIDO_ESFERA_ENERGIA);
 		enemyController.sendToInput(InputAction.Wonkie, 1f, false, ActionHeading.HaciaRandall, WONKIE_ESFERA_ENERGIA);
 		GameObject fxFaseS = Singleton<PoolFXManager>.Instance.GetPooledObject(projectileName);
 		if (fxFaseS)
