@@ -130,14 +130,14 @@ public class TutorialFrame : UIFrame {
         controlSchemeObject selectedControlScheme = Keyboard_graphics;
 
         switch (source) {
-            case "XBox 360 Controller":
+            case xbox:
             default:
                 selectedControlScheme = XBox_graphics;
                 break;
-            case "PlayStation 4 Controller":
+            case ps4:
                 selectedControlScheme = PS_graphics;
                 break;
-            case "Keyboard":
+            case pc:
                 selectedControlScheme = Keyboard_graphics;
                 break;
             case "None":
