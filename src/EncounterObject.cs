@@ -771,17 +771,17 @@ public class EncounterObject : MonoBehaviour{
                         if (RandallGame.Instance.CharData.NumFightsWithoutLoosing == 5)
                         {
                             Debug.LogError(">> Pidiendo el de 5 peleas sin perder ");
-                            RandallGame.Instance.AchievementManager.UnlockAchievement(12);
+                            RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardMode5Fight);
                         }
                         if (RandallGame.Instance.CharData.NumFightsWithoutLoosing == 10)
                         {
                             Debug.LogError(">> Pidiendo el de 10 peleas sin perder ");
-                            RandallGame.Instance.AchievementManager.UnlockAchievement(13);
+                            RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardMode10Fight);
                         }
                         if (RandallGame.Instance.CharData.NumFightsWithoutLoosing == 20)
                         {
                             Debug.LogError(">> Pidiendo el de 20 peleas sin perder ");
-                            RandallGame.Instance.AchievementManager.UnlockAchievement(14);
+                            RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardMode20Fight);
                         }
                     }
                     else

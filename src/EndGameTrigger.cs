@@ -22,19 +22,19 @@ public class EndGameTrigger : MonoBehaviour {
 		hasBadEnd = GetRealEnding();
 		if(hasBadEnd)
 		{
-			RandallGame.Instance.AchievementManager.UnlockAchievement(5); //Achievement Bad End Desbloqueado
+			RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementThisIsTheEnd); //Achievement Bad End Desbloqueado
 			badEnding.processTrigger();
 		}
 		else
 		{
-			RandallGame.Instance.AchievementManager.UnlockAchievement(6); //Achievement Good End Desbloqueado
+			RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementAllThisPower); //Achievement Good End Desbloqueado
 			goodEnding.processTrigger();
 		}
 		
 		// Hard mode grants achievement 11 whichever ending played.
 		if (RandallGame.Instance.CharData.IsHardMode)
 		{
-			RandallGame.Instance.AchievementManager.UnlockAchievement(11);
+			RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardModeWin);
 		}
 		// Extra hard-mode achievements: 16 needs no damage or instant death, and 15 needs no lost
 		// fight.
@@ -42,12 +42,12 @@ public class EndGameTrigger : MonoBehaviour {
 		{
 			if(!RandallGame.Instance.CharData.DamagedOrInstantDeath)
 			{
-				RandallGame.Instance.AchievementManager.UnlockAchievement(16);
+				RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardModeNoDamage);
 			}
 			
 			if(!RandallGame.Instance.CharData.HasLostFight)
 			{
-				RandallGame.Instance.AchievementManager.UnlockAchievement(15);
+				RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementHardModeNeverLostOne);
 			}
 			
 		}

@@ -25,7 +25,7 @@ public class TriggerMovies : MonoBehaviour
 	{
 		if(VideoName == "Cinematic_02")
 		{
-			RandallGame.Instance.AchievementManager.UnlockAchievement(0);
+			RandallGame.Instance.AchievementManager.UnlockAchievement(RandallAchievementComponent.AchievementANewWorld);
 		}
 		// IsCredits is set before Play, so the controller sees it for this video.
 		CinematicController.Instance.IsCredits = IsCredits;
