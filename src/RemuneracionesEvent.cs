@@ -98,7 +98,6 @@ public class RemuneracionesEvent : MonoBehaviour {
 
         float tiempoCurrent = tiempoInicial;
         float easeValor = 0.0f;
-        float num;
         // Time advances by fixedDeltaTime once per physics step, so 0.5 s at a 0.02 s step takes
         // 25 steps.
         while (tiempoCurrent < tiempoFinal)
@@ -109,15 +108,11 @@ public class RemuneracionesEvent : MonoBehaviour {
             tiempoCurrent += Time.fixedDeltaTime;
             if (tipo == "muestra")
             {
-                ScaleDisplay.z = (num = valorCurrent);
-                ScaleDisplay.y = (num = num);
-                ScaleDisplay.x = num;
+                ScaleDisplay.x = ScaleDisplay.y = ScaleDisplay.z = valorCurrent;
             }
             else
             {
-                ScaleDisplay.z = (num = 1f - valorCurrent);
-                ScaleDisplay.y = (num = num);
-                ScaleDisplay.x = num;
+                ScaleDisplay.x = ScaleDisplay.y = ScaleDisplay.z = 1f - valorCurrent;
             }
             remuneracionGUI.thisObj.localScale = ScaleDisplay;
             yield return new WaitForFixedUpdate();
@@ -127,15 +122,11 @@ public class RemuneracionesEvent : MonoBehaviour {
         // here.
         if (tipo == "muestra")
         {
-            ScaleDisplay.z = (num = 1f);
-            ScaleDisplay.y = (num = num);
-            ScaleDisplay.x = num;
+            ScaleDisplay.x = ScaleDisplay.y = ScaleDisplay.z = 1f;
         }
         else
         {
-            ScaleDisplay.z = (num = 0f);
-            ScaleDisplay.y = (num = num);
-            ScaleDisplay.x = num;
+            ScaleDisplay.x = ScaleDisplay.y = ScaleDisplay.z = 0f;
         }
         remuneracionGUI.thisObj.localScale = ScaleDisplay;
     }
