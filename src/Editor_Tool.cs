@@ -7,7 +7,6 @@ public class Editor_Tool
 	/// </summary>
 	public static Texture2D GetGizmo(string aFileName)
 	{
-		Texture2D texture2D = null;
-		return texture2D;
+		return null;
 	}
 }
