@@ -39,27 +39,35 @@ public class Enemies2Tests
         return p;
     }
 
+    /// <summary>A wall at x 6 and, behind it at x 12, a crawler heading right that patrols 3 either way and
+    /// shoots acid drops.</summary>
+    static BehaviorControlProyectilEnemy Crawler(out GameObject wall, out MoveControlProyectilEnemy move)
+    {
+        wall = Rig.Box("Muro", new Vector3(6f, 5f, 0f), new Vector3(1f, 10f, 1f));
+        GameObject root = SurfaceEnemy("Crawler", new Vector3(12f, 0.5f, 0f));
+        root.transform.Find("Cuerpo").gameObject.AddComponent<GunCannon>().cProjectile = ProjectileClass.GotaAcido01;
+        move = root.AddComponent<MoveControlProyectilEnemy>();
+        move.direccionHorizontalInicial = HeadingState.HeadingRight;
+        BehaviorControlProyectilEnemy bot = root.AddComponent<BehaviorControlProyectilEnemy>();
+        bot.PatrullajeLimite1 = bot.PatrullajeLimite2 = 3f;
+        bot.MaxSpeedPatrullaje = bot.MaxSpeedSearch = 5f;
+        bot.AccelerationPatrullaje = bot.AccelerationSearch = 10f;
+        bot.DecelerationPatrullaje = bot.DecelerationSearch = 2f;
+        bot.SegundosAntesDeDisparar = 0.2f;
+        bot.distanciaSeparacionBusqueda = 5f;
+        return bot;
+    }
+
     [Fact]
     public void E13_CrawlerPatrolsItsSurfaceThenShootsTheHeroAtAClampedAngle()
     {
-        GameObject root = null, wall = null;
+        GameObject wall = null;
         MoveControlProyectilEnemy move = null;
         Rig.Hero(0f, () =>
         {
-            wall = Rig.Box("Muro", new Vector3(6f, 5f, 0f), new Vector3(1f, 10f, 1f));
-            root = SurfaceEnemy("Crawler", new Vector3(12f, 0.5f, 0f));
-            root.transform.Find("Cuerpo").gameObject.AddComponent<GunCannon>().cProjectile = ProjectileClass.GotaAcido01;
-            move = root.AddComponent<MoveControlProyectilEnemy>();
-            move.direccionHorizontalInicial = HeadingState.HeadingRight;
-            BehaviorControlProyectilEnemy bot = root.AddComponent<BehaviorControlProyectilEnemy>();
-            bot.PatrullajeLimite1 = bot.PatrullajeLimite2 = 3f;
-            bot.MaxSpeedPatrullaje = bot.MaxSpeedSearch = 5f;
-            bot.AccelerationPatrullaje = bot.AccelerationSearch = 10f;
-            bot.DecelerationPatrullaje = bot.DecelerationSearch = 2f;
+            BehaviorControlProyectilEnemy bot = Crawler(out wall, out move);
             bot.SecondsIdleOnLimit = 0.1f;
             bot.secondsToLoseSight = 3f;
-            bot.SegundosAntesDeDisparar = 0.2f;
-            bot.distanciaSeparacionBusqueda = 5f;
         });
         ProjectilePrefab(ProjectileClass.GotaAcido01);
         // Sight rays pass the hero's hit and hurt boxes (Ignore Raycast) and meet "RandallCC".
@@ -86,25 +94,14 @@ public class Enemies2Tests
     [Fact]
     public void E13_CrawlerThatSpotsTheHeroWhileWaitingAtALimitPatrolsAgainOnceItLosesHim()
     {
-        GameObject root = null, wall = null;
+        GameObject wall = null;
         MoveControlProyectilEnemy move = null;
         BehaviorControlProyectilEnemy bot = null;
         Rig.Hero(0f, () =>
         {
-            wall = Rig.Box("Muro", new Vector3(6f, 5f, 0f), new Vector3(1f, 10f, 1f));
-            root = SurfaceEnemy("Crawler", new Vector3(12f, 0.5f, 0f));
-            root.transform.Find("Cuerpo").gameObject.AddComponent<GunCannon>().cProjectile = ProjectileClass.GotaAcido01;
-            move = root.AddComponent<MoveControlProyectilEnemy>();
-            move.direccionHorizontalInicial = HeadingState.HeadingRight;
-            bot = root.AddComponent<BehaviorControlProyectilEnemy>();
-            bot.PatrullajeLimite1 = bot.PatrullajeLimite2 = 3f;
-            bot.MaxSpeedPatrullaje = bot.MaxSpeedSearch = 5f;
-            bot.AccelerationPatrullaje = bot.AccelerationSearch = 10f;
-            bot.DecelerationPatrullaje = bot.DecelerationSearch = 2f;
+            bot = Crawler(out wall, out move);
             bot.SecondsIdleOnLimit = 1f;
             bot.secondsToLoseSight = 0.5f;
-            bot.SegundosAntesDeDisparar = 0.2f;
-            bot.distanciaSeparacionBusqueda = 5f;
         });
         ProjectilePrefab(ProjectileClass.GotaAcido01);
         Rig.Cc.myHurtBox.layer = Rig.Cc.triggerHitBox.layer = 2;

@@ -666,33 +666,37 @@ public class Level1Tests
         Assert.Null(Engine.LastException);
     }
 
+    // A gas vent at x 10 and, at the hero, the switch with its prompt and lights that fires it for 2 s.
+    static SwitchTrampas GasSwitch(out GasController gas, out GameObject danio)
+    {
+        GameObject vent = Obj("Vent", new Vector3(10, 0, 0));
+        danio = Obj("Danio", Vector3.zero, vent);
+        danio.SetActive(false);
+        GameObject cloud = Obj("Gas", Vector3.zero, vent);
+        cloud.AddComponent<ParticleSystem>().emissionRate = 30f;
+        gas = cloud.AddComponent<GasController>();
+        gas.tapas = new[] { Obj("Tapa", Vector3.zero, vent).AddComponent<Animator>() };
+        gas.activateFade = false;
+
+        GameObject button = Obj("Switch", new Vector3(0, 1.5f, 0));
+        Box(button, new Vector3(2, 3, 1), true);
+        SwitchTrampas sw = button.AddComponent<SwitchTrampas>();
+        sw.EncenderTrampas = true;
+        sw.tipoTrampas = TipoTrampa.Gas;
+        sw.trampas = new[] { vent };
+        sw.tiempoEncendidas = 2f;
+        sw.InputSprite = Obj("Prompt", Vector3.zero, button);
+        sw.luzOn = Obj("LuzOn", Vector3.zero, button);
+        sw.luzOff = Obj("LuzOff", Vector3.zero, button);
+        return sw;
+    }
+
     [Fact]
     public void L10_SwitchFiresTheGasTrapsForAWhile()
     {
         GasController gas = null;
         GameObject danio = null, lightOn = null;
-        Rig.Hero(0f, () =>
-        {
-            GameObject vent = Obj("Vent", new Vector3(10, 0, 0));
-            danio = Obj("Danio", Vector3.zero, vent);
-            danio.SetActive(false);
-            GameObject cloud = Obj("Gas", Vector3.zero, vent);
-            cloud.AddComponent<ParticleSystem>().emissionRate = 30f;
-            gas = cloud.AddComponent<GasController>();
-            gas.tapas = new[] { Obj("Tapa", Vector3.zero, vent).AddComponent<Animator>() };
-            gas.activateFade = false;
-
-            GameObject button = Obj("Switch", new Vector3(0, 1.5f, 0));
-            Box(button, new Vector3(2, 3, 1), true);
-            SwitchTrampas sw = button.AddComponent<SwitchTrampas>();
-            sw.EncenderTrampas = true;
-            sw.tipoTrampas = TipoTrampa.Gas;
-            sw.trampas = new[] { vent };
-            sw.tiempoEncendidas = 2f;
-            sw.InputSprite = Obj("Prompt", Vector3.zero, button);
-            sw.luzOn = lightOn = Obj("LuzOn", Vector3.zero, button);
-            sw.luzOff = Obj("LuzOff", Vector3.zero, button);
-        });
+        Rig.Hero(0f, () => lightOn = GasSwitch(out gas, out danio).luzOn);
         Assert.False(lightOn.activeSelf);
 
         Host.Press(KeyCode.C);                  // jab inside the switch
@@ -710,26 +714,8 @@ public class Level1Tests
     public void L10_SwitchWithoutAPromptSpriteStillFiresItsTraps()
     {
         GasController gas = null;
-        Rig.Hero(0f, () =>
-        {
-            GameObject vent = Obj("Vent", new Vector3(10, 0, 0));
-            Obj("Danio", Vector3.zero, vent).SetActive(false);
-            GameObject cloud = Obj("Gas", Vector3.zero, vent);
-            cloud.AddComponent<ParticleSystem>().emissionRate = 30f;
-            gas = cloud.AddComponent<GasController>();
-            gas.tapas = new[] { Obj("Tapa", Vector3.zero, vent).AddComponent<Animator>() };
-            gas.activateFade = false;
-
-            GameObject button = Obj("Switch", new Vector3(0, 1.5f, 0));
-            Box(button, new Vector3(2, 3, 1), true);
-            SwitchTrampas sw = button.AddComponent<SwitchTrampas>();
-            sw.EncenderTrampas = true;
-            sw.tipoTrampas = TipoTrampa.Gas;
-            sw.trampas = new[] { vent };
-            sw.tiempoEncendidas = 2f;
-            sw.luzOn = Obj("LuzOn", Vector3.zero, button);
-            sw.luzOff = Obj("LuzOff", Vector3.zero, button);
-        });
+        GameObject danio = null;
+        Rig.Hero(0f, () => GasSwitch(out gas, out danio).InputSprite = null);
         Host.Press(KeyCode.C);
         Engine.Step(70);
         Assert.True(gas.Active);
@@ -740,6 +726,7 @@ public class Level1Tests
         Assert.True(gas.Active);
         Assert.Null(Engine.LastException);
     }
+
     [Fact]
     public void L5_ACrusherKillsTheHeroAndIsOpenAgainWhenHeRespawns()
     {

@@ -378,19 +378,26 @@ public class Level2Tests
         Assert.Null(Engine.LastException);
     }
 
+    /// <summary>The hero walked up to a door switch at x 6 beside its sliding door at x 9; returns the door.</summary>
+    static GameObject DoorAtSwitch()
+    {
+    GameObject door = null;
+    Rig.Hero(0, () =>
+    {
+        GameObject frame = new GameObject("PuertaSistema");
+        frame.transform.position = new Vector3(9, 0, 0);
+        door = Box("puerta", new Vector3(9, 2, 0), new Vector3(1, 4, 1), false, frame);
+        Box("Switch", new Vector3(6, 1, 0), new Vector3(1, 2, 1), true, frame).AddComponent<Puerta>();
+    });
+    Rig.Hold(40, KeyCode.RightArrow);
+    Engine.Step(10);
+        return door;
+    }
+
     [Fact]
     public void L14_PushingUpAtTheDoorSwitchSlidesTheDoorOpenAndShut()
     {
-        GameObject door = null;
-        Rig.Hero(0, () =>
-        {
-            GameObject frame = new GameObject("PuertaSistema");
-            frame.transform.position = new Vector3(9, 0, 0);
-            door = Box("puerta", new Vector3(9, 2, 0), new Vector3(1, 4, 1), false, frame);
-            Box("Switch", new Vector3(6, 1, 0), new Vector3(1, 2, 1), true, frame).AddComponent<Puerta>();
-        });
-        Rig.Hold(40, KeyCode.RightArrow);
-        Engine.Step(10);
+        GameObject door = DoorAtSwitch();
         Assert.True(door.GetComponent<Collider>().enabled);
         Input.SetKey(KeyCode.UpArrow, true);
         Engine.Step(20);
@@ -407,16 +414,7 @@ public class Level2Tests
     [Fact]
     public void L14_HoldingUpAtTheDoorSwitchOpensTheDoorOncePerClosedSpell()
     {
-        GameObject door = null;
-        Rig.Hero(0, () =>
-        {
-            GameObject frame = new GameObject("PuertaSistema");
-            frame.transform.position = new Vector3(9, 0, 0);
-            door = Box("puerta", new Vector3(9, 2, 0), new Vector3(1, 4, 1), false, frame);
-            Box("Switch", new Vector3(6, 1, 0), new Vector3(1, 2, 1), true, frame).AddComponent<Puerta>();
-        });
-        Rig.Hold(40, KeyCode.RightArrow);
-        Engine.Step(10);
+        GameObject door = DoorAtSwitch();
         Rig.Hold(150, KeyCode.UpArrow);         // 3 s held: one open-and-shut cycle of 5.9 s
         Engine.Step(160);
         Assert.InRange(door.transform.localPosition.x, 0f, 0.01f);

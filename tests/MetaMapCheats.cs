@@ -136,10 +136,7 @@ public class MetaMapCheatsTests
             new GameObject("GUIS").AddComponent<GUISCollection>();
             new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
             GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
-            GameObject box = new GameObject("Bubble", typeof(RectTransform));
-            Host.Child(box, "Text").AddComponent<Text>();
-            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
-            bubble = box.AddComponent<DialogController>();
+            bubble = Rig.Bubble();
             Rig.Box("Pared", new Vector3(5.5f, 2f, 0f), new Vector3(1f, 4f, 4f));   // the room's wall behind the enemy
             GameObject zone = Rig.Box("Tutorial", new Vector3(2f, 2f, 0f), new Vector3(1f, 4f, 4f));
             zone.GetComponent<BoxCollider>().isTrigger = true;

@@ -170,10 +170,7 @@ public class MetaShopQuestTests
         {
             Screen2D();
             hero = Body("RandallCC", Vector3.zero);
-            GameObject go = new GameObject("Bubble", typeof(RectTransform));
-            Host.Child(go, "Text").AddComponent<Text>();
-            go.AddComponent<ConversationBubble>().rectTransform = (RectTransform)go.transform;
-            bubble = go.AddComponent<DialogController>();
+            bubble = Rig.Bubble();
         });
         HiddenWatch watch = new GameObject("Watch").AddComponent<HiddenWatch>();
         watch.target = bubble.transform;
@@ -637,10 +634,7 @@ public class MetaShopQuestTests
             Resolutions.currentCameraSize = room.zoomRoom;
             GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = room;
             new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
-            GameObject box = new GameObject("Bubble", typeof(RectTransform));
-            Host.Child(box, "Text").AddComponent<Text>();
-            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
-            bubble = box.AddComponent<DialogController>();
+            bubble = Rig.Bubble();
             cut = Cutscene(3f,
                 Steps(new AccionMovimientoRandy2 { ActionType = InputAction.WalkRight, SecondsForAction = 0.5f },
                       new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Who goes there?", dialog = bubble } }),
@@ -703,10 +697,7 @@ public class MetaShopQuestTests
             Bars();
             GameObject.Find("Main Camera").GetComponent<CameraSmoothFollow2D>().RoomActual = new GameObject("Room").AddComponent<Room>();
             new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
-            GameObject box = new GameObject("Bubble", typeof(RectTransform));
-            Host.Child(box, "Text").AddComponent<Text>();
-            box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
-            bubble = box.AddComponent<DialogController>();
+            bubble = Rig.Bubble();
             cut = Cutscene(3f,
                 Steps(new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Hello.", dialog = bubble } }),
                 Steps(new AccionMovimientoRandy2 { UseDialog = true, dialogBox = new DialogProperties { text = "Again?", dialog = bubble } }));

@@ -96,17 +96,18 @@ public class PlayerTests
         Assert.Null(Engine.LastException);
     }
 
-    [Fact]
-    public void P5_GrabsALedgeAndKicksUpOntoIt()
+    /// <summary>A platform at height 10 whose left edge, at x, holds a ledge trigger.</summary>
+    static void Ledge(float x)
     {
-        randallCharacterController hero = Rig.Hero(5f, () =>
-        {
-            GameObject platform = Rig.Box("Piso", new Vector3(8f, 9.6f, 0f), new Vector3(4f, 1f, 4f));
-            GameObject ledge = Rig.Box("Ledge", new Vector3(6f, 10f, 0f), new Vector3(0.4f, 0.4f, 4f));
-            ledge.GetComponent<BoxCollider>().isTrigger = true;
-            ledge.transform.parent = platform.transform;
-        });
-        Rig.Move(hero, "ledgeKick", 3, 3, 6);
+        GameObject platform = Rig.Box("Piso", new Vector3(x + 2f, 9.6f, 0f), new Vector3(4f, 1f, 4f));
+        GameObject ledge = Rig.Box("Ledge", new Vector3(x, 10f, 0f), new Vector3(0.4f, 0.4f, 4f));
+        ledge.GetComponent<BoxCollider>().isTrigger = true;
+        ledge.transform.parent = platform.transform;
+    }
+
+    /// <summary>The hero, given the ledge-grab reward, jumps and holds the grab key from the top of his jump until he hangs.</summary>
+    static void JumpAndGrabTheLedge(randallCharacterController hero)
+    {
         hero.IObj.DontUse_ledge = false; // the ledge-grab reward (RemunerationManager)
         hero.hitterLedge.transform.localPosition = new Vector3(0.62f, 1.9f, 0f); // at the hands
         Host.Press(KeyCode.Space);
@@ -115,6 +116,14 @@ public class PlayerTests
         for (int i = 0; i < 20 && !hero.ledgeGrabbed; i++) Engine.Step();
         Input.SetKey(KeyCode.Z, false);
         Assert.True(hero.ledgeGrabbed);
+    }
+
+    [Fact]
+    public void P5_GrabsALedgeAndKicksUpOntoIt()
+    {
+        randallCharacterController hero = Rig.Hero(5f, () => Ledge(6f));
+        Rig.Move(hero, "ledgeKick", 3, 3, 6);
+        JumpAndGrabTheLedge(hero);
         Engine.Step(30);
         Assert.Equal(5.38f, hero.transform.position.x, 3); // hanging from the edge
         Assert.Equal(10f - 1.9074f, hero.transform.position.y, 3);
@@ -135,21 +144,8 @@ public class PlayerTests
     public void P5_AHangThatEndsARoundingStepOffTheLedgeStillLetsTheHeroJumpUp()
     {
         // From x -0.24 the move to the hang point (x 0.14) ends one float step short of it.
-        randallCharacterController hero = Rig.Hero(-0.24f, () =>
-        {
-            GameObject platform = Rig.Box("Piso", new Vector3(2.76f, 9.6f, 0f), new Vector3(4f, 1f, 4f));
-            GameObject ledge = Rig.Box("Ledge", new Vector3(0.76f, 10f, 0f), new Vector3(0.4f, 0.4f, 4f));
-            ledge.GetComponent<BoxCollider>().isTrigger = true;
-            ledge.transform.parent = platform.transform;
-        });
-        hero.IObj.DontUse_ledge = false;
-        hero.hitterLedge.transform.localPosition = new Vector3(0.62f, 1.9f, 0f);
-        Host.Press(KeyCode.Space);
-        for (int i = 0; i < 80 && (hero.velocity.y >= 0f || hero.transform.position.y > 9f); i++) Engine.Step();
-        Input.SetKey(KeyCode.Z, true);
-        for (int i = 0; i < 20 && !hero.ledgeGrabbed; i++) Engine.Step();
-        Input.SetKey(KeyCode.Z, false);
-        Assert.True(hero.ledgeGrabbed);
+        randallCharacterController hero = Rig.Hero(-0.24f, () => Ledge(0.76f));
+        JumpAndGrabTheLedge(hero);
         Engine.Step(130); // past the grip's first two seconds, when only a fast climb takes a jump
         Assert.Equal(0.14f, hero.transform.position.x, 3); // hanging from the edge
         float hanging = hero.transform.position.y;

@@ -135,6 +135,15 @@ public static class Rig
     }
 
     /// <summary>A solid box (a floor, wall or ledge is told by its name), centred at pos.</summary>
+    /// <summary>A speech bubble as its prefab holds it: a "Bubble" with its "Text", moved by its ConversationBubble.</summary>
+    public static DialogController Bubble()
+    {
+        GameObject box = new GameObject("Bubble", typeof(RectTransform));
+        Host.Child(box, "Text").AddComponent<UnityEngine.UI.Text>();
+        box.AddComponent<ConversationBubble>().rectTransform = (RectTransform)box.transform;
+        return box.AddComponent<DialogController>();
+    }
+
     public static GameObject Box(string name, Vector3 pos, Vector3 size)
     {
         GameObject go = new GameObject(name);

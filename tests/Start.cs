@@ -309,6 +309,27 @@ public class StartTests
         Engine.Step();
     }
 
+    /// <summary>The old slot menus in their manager's order: main, options, audio with its two bars, and video
+    /// with two resolutions and four quality levels.</summary>
+    static void OldMenus(out MainMenuController main, out OptionsMenuController options, out AudioMenuController audio, out VideoMenuController video)
+    {
+        MainMenuManager manager = new GameObject("Menus").AddComponent<MainMenuManager>();
+        manager.MenuList = new System.Collections.Generic.List<GameObject>();
+        main = OldMenu<MainMenuController>(manager, 3);
+        options = OldMenu<OptionsMenuController>(manager, 3);
+        audio = OldMenu<AudioMenuController>(manager, 3);
+        audio.MusicBar = Host.Child(audio.gameObject, "MusicVolumeBar").transform;
+        audio.FxBar = Host.Child(audio.gameObject, "FxVolumeBar").transform;
+        video = OldMenu<VideoMenuController>(manager, 3);
+        video.resController = video.gameObject.AddComponent<ResolutionButtonController>();
+        video.resController.ResList = new System.Collections.Generic.List<GameObject> {
+            Choice<ResolutionObject>(video.gameObject, r => { r.width = 1280; r.height = 720; }),
+            Choice<ResolutionObject>(video.gameObject, r => { r.width = 1600; r.height = 900; }) };
+        video.qualController = video.gameObject.AddComponent<QualityButtonController>();
+        video.qualController.QualityList = new System.Collections.Generic.List<GameObject>();
+        for (int q = 0; q < 4; q++) { int level = q; video.qualController.QualityList.Add(Choice<QualityObject>(video.gameObject, o => o.Qlevel = level)); }
+    }
+
     [Fact]
     public void S16_OldSlotMenusKeepSlotsVolumesAndScreenSettings()
     {
@@ -319,22 +340,8 @@ public class StartTests
         {
             new GameObject("Data").AddComponent<GameDataController>();
             new GameObject("Levels").AddComponent<LevelsMapController>();
-            MainMenuManager manager = new GameObject("Menus").AddComponent<MainMenuManager>();
-            manager.MenuList = new System.Collections.Generic.List<GameObject>();
-            main = OldMenu<MainMenuController>(manager, 3);
+            OldMenus(out main, out options, out audio, out video);
             main.fadeOutAnim = main.gameObject.AddComponent<Animator>();
-            options = OldMenu<OptionsMenuController>(manager, 3);
-            audio = OldMenu<AudioMenuController>(manager, 3);
-            audio.MusicBar = Host.Child(audio.gameObject, "MusicVolumeBar").transform;
-            audio.FxBar = Host.Child(audio.gameObject, "FxVolumeBar").transform;
-            video = OldMenu<VideoMenuController>(manager, 3);
-            video.resController = video.gameObject.AddComponent<ResolutionButtonController>();
-            video.resController.ResList = new System.Collections.Generic.List<GameObject> {
-                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1280; r.height = 720; }),
-                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1600; r.height = 900; }) };
-            video.qualController = video.gameObject.AddComponent<QualityButtonController>();
-            video.qualController.QualityList = new System.Collections.Generic.List<GameObject>();
-            for (int q = 0; q < 4; q++) { int level = q; video.qualController.QualityList.Add(Choice<QualityObject>(video.gameObject, o => o.Qlevel = level)); }
         });
         Engine.Step();
         GameDataController data = GameDataController.Instance;
@@ -391,21 +398,7 @@ public class StartTests
         Engine.LoadObjects(() =>
         {
             new GameObject("Data").AddComponent<GameDataController>();
-            MainMenuManager manager = new GameObject("Menus").AddComponent<MainMenuManager>();
-            manager.MenuList = new System.Collections.Generic.List<GameObject>();
-            main = OldMenu<MainMenuController>(manager, 3);
-            options = OldMenu<OptionsMenuController>(manager, 3);
-            audio = OldMenu<AudioMenuController>(manager, 3);
-            audio.MusicBar = Host.Child(audio.gameObject, "MusicVolumeBar").transform;
-            audio.FxBar = Host.Child(audio.gameObject, "FxVolumeBar").transform;
-            video = OldMenu<VideoMenuController>(manager, 3);
-            video.resController = video.gameObject.AddComponent<ResolutionButtonController>();
-            video.resController.ResList = new System.Collections.Generic.List<GameObject> {
-                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1280; r.height = 720; }),
-                Choice<ResolutionObject>(video.gameObject, r => { r.width = 1600; r.height = 900; }) };
-            video.qualController = video.gameObject.AddComponent<QualityButtonController>();
-            video.qualController.QualityList = new System.Collections.Generic.List<GameObject>();
-            for (int q = 0; q < 4; q++) { int level = q; video.qualController.QualityList.Add(Choice<QualityObject>(video.gameObject, o => o.Qlevel = level)); }
+            OldMenus(out main, out options, out audio, out video);
         });
         Engine.Step();
         Assert.Equal(new[] { 1920, 1080, 3 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
