@@ -43,8 +43,8 @@ public class GameDataController:MonoBehaviour{
 		{
 			if( currentSlot == -1 )
 			{
-				SaveLastPlayedSlot();
 				currentSlot = value;
+				SaveLastPlayedSlot();
 			}
 		}
 	}

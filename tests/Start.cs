@@ -346,6 +346,11 @@ public class StartTests
         Engine.Step();
         GameDataController data = GameDataController.Instance;
 
+        // Choosing a slot stores it as the last one played; then back to none chosen (the demo slot).
+        data.CurrentSlot = 2;
+        Assert.Equal(2, PlayerPrefs.GetInt("LastPlayedSlot"));
+        data.ResetSlot();
+
         // Slots (none chosen: the demo slot): a checkpoint's health, the health and play time read back as written.
         data.EraseSlot(-1);
         Assert.Equal(new[] { -1, 100, 0 }, new[] { data.GetSlotData(-1).LevelNumber, data.GetSlotData(-1).RandallHealth, data.GetSlotData(-1).PlayTime });
