@@ -167,6 +167,7 @@ public class Resolutions: MonoBehaviour
 				
 				counter ++;
 			}
+			Screen.SetResolution(listOfResolutions[resolutionNumber].width, listOfResolutions[resolutionNumber].height, fullScreen);
 
 		}
   	}  

@@ -425,6 +425,13 @@ public class StartTests
         Assert.Equal(new[] { 1920, 1080, 3 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
         Assert.True(Screen.fullScreen);
         Assert.Null(Engine.LastException);
+
+        // The stored screen settings are applied when Resolutions wakes: windowed at 1366x768.
+        PlayerPrefs.SetInt("Globals/Screen/Windowed", 1);
+        PlayerPrefs.SetString("Globals/Screen/Resolution", "1366x768");
+        Engine.LoadObjects(() => new GameObject("Screen").AddComponent<Resolutions>());
+        Assert.Equal(new[] { 1366, 768 }, new[] { Screen.width, Screen.height });
+        Assert.False(Screen.fullScreen);
     }
 
     /// <summary>
