@@ -63,7 +63,7 @@ public class AchievementManager : MonoBehaviour
 	public const string INTO_THE_FIERY_PIT = "Into the fiery pit";
 	public const string THERE_IS_MORE_TO_THIS = "There is more to this...";
 	public const string THIS_IS_THE_END = "This is the end";
-	public const string ALL_THIS_POWER = "All this the end";
+	public const string ALL_THIS_POWER = "All this power";
 	public const string A_PIECE_OF_PAPER = "A piece of paper";
 	public const string SILENT_AND_COLD = "Silent and cold";
 	public const string SOMETHING_BURNING_IN_THE_HEARTH = "Something burning in the hearth";
