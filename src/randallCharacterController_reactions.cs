@@ -753,7 +753,7 @@ public partial class randallCharacterController : MonoBehaviour
 				if (reaction.VelReboteAnima * directionRandy < 0f) {
 					if (canMoveLimitRight) {
 					SpeedX = reaction.VelReboteAnima * directionRandy;
-					velocity.x -= SpeedX;
+					velocity.x = -SpeedX;
 					} else {
 						SpeedX = 0f;
 						velocity.x = SpeedX;
@@ -761,7 +761,7 @@ public partial class randallCharacterController : MonoBehaviour
 				} else if (reaction.VelReboteAnima * directionRandy > 0f) {
 					if (canMoveLimitLeft) {
 					SpeedX = reaction.VelReboteAnima * directionRandy;
-					velocity.x -= SpeedX;
+					velocity.x = -SpeedX;
 					} else {
 						SpeedX = 0f;
 						velocity.x = SpeedX;
