@@ -128,6 +128,7 @@ public class NPCDialogue : MonoBehaviour {
 			} else {
 				
 				lostBro = SearchingChildText (child);
+				if (lostBro != null) break;
 			}
 		}
 		
@@ -154,6 +155,7 @@ public class NPCDialogue : MonoBehaviour {
 			} else {
 				
 				lostBro = SearchingChildBtTxt (child,_name);
+				if (lostBro != null) break;
 			}
 		}
 		
@@ -176,6 +178,7 @@ public class NPCDialogue : MonoBehaviour {
 			} else {
 				
 				lostBro = SearchingChildBt1 (child,_name);
+				if (lostBro != null) break;
 			}
 		}
 		

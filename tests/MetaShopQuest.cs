@@ -533,18 +533,22 @@ public class MetaShopQuestTests
         randallCharacterController hero = BootToLevel(-10f);
         Bars();
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        GameObject box = Engine.MakePrefab(Bubble("Globo"));
+        GameObject globo = Bubble("Globo");
+        Host.Child(globo, "Pico");                // the tail: a later sibling of the branch holding the Text
+        GameObject box = Engine.MakePrefab(globo);
         GameObject choice = new GameObject("GloboPregunta", typeof(RectTransform));
         NPCDialogueSeleccionable options = choice.AddComponent<NPCDialogueSeleccionable>();
+        Host.Child(Host.Child(choice, "Fondo"), "Text").AddComponent<Text>().gameObject.AddComponent<ReescaleTextArea>();   // the question: the first Text
+        GameObject buttons = Host.Child(choice, "Opciones");   // the options sit one level down, before the tail
         foreach (string name in new[] { "opt1", "opt2" })
         {
-            GameObject opt = Host.Child(choice, name);
+            GameObject opt = Host.Child(buttons, name);
             opt.AddComponent<NPCButtons>().npcDS = options;
             Text label = Host.Child(opt, "Text").AddComponent<Text>();
             if (name == "opt1") { options.option1Obj = opt.transform; options.option1Txt = label; }
             else { options.option2Obj = opt.transform; options.option2Txt = label; }
         }
-        Host.Child(Host.Child(choice, "Fondo"), "Text").AddComponent<Text>().gameObject.AddComponent<ReescaleTextArea>();   // the question: its last branch
+        Host.Child(choice, "Pico");
         Engine.MakePrefab(choice);
         GameObject content = new GameObject("Content", typeof(RectTransform));
         NPCDialogue talk = TriggerBox("Platica", new Vector3(0f, 1.5f, 0f)).AddComponent<NPCDialogue>();
@@ -561,6 +565,8 @@ public class MetaShopQuestTests
         Host.Press(KeyCode.Space);
         Engine.Step(20);
         NPCDialogueSeleccionable shown = content.GetComponentInChildren<NPCDialogueSeleccionable>();
+        Assert.Equal("[chica1_sc1] Hello. Can you help?", content.GetComponentInChildren<Text>().text);
+        Assert.Equal("Yes", shown.option1Txt.text);
         Assert.Equal("No", shown.option2Txt.text);
         UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(shown.option2Obj.gameObject);   // the player moves to "No"
         Host.Press(KeyCode.Space);
