@@ -60,7 +60,7 @@ public class DialogController : MonoBehaviour {
 		if(IsDialogVisible() && Target != null ) {
 			// Follows only while the camera is in the bubble's room. A roomId of -1 means any
 			// room.
-			if( (roomId == cam.RoomActual.ID || roomId == -1)) {
+			if( (cam.RoomActual != null && roomId == cam.RoomActual.ID || roomId == -1)) {
 				
 				Vector3 tmpPos = Camera.main.WorldToScreenPoint(Target.position);
 				tmpPos.z = transform.localPosition.z;

@@ -199,6 +199,18 @@ public class MetaShopQuestTests
         Camera.main.GetComponent<CameraSmoothFollow2D>().RoomActual.ID = 4;
         Engine.Step(5);
         Assert.False(bubble.IsDialogVisible());
+
+        // With the camera in no room, a bubble for any room still follows its speaker, and one for a room stays up.
+        bubble.showDialog("Five", hero.transform, -1);
+        Engine.Step(5);
+        Camera.main.GetComponent<CameraSmoothFollow2D>().RoomActual = null;
+        Vector3 at = bubble.transform.position;
+        hero.transform.position = new Vector3(2f, 0f, 0f);
+        Engine.Step(2);
+        Assert.NotEqual(at, bubble.transform.position);
+        bubble.showDialog("Six", hero.transform, 3);
+        Engine.Step(5);
+        Assert.True(bubble.IsDialogVisible());
         Assert.Null(Engine.LastException);
     }
     [Fact]
