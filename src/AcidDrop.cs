@@ -74,13 +74,15 @@ public class AcidDrop : MonoBehaviour {
 	void	Update ()
 	{
 		// Runs once when respawning ends. RestartAcidDrop freezes the drop and stops all
-		// coroutines without starting a new cycle.
+		// coroutines; an auto drop then starts a new cycle.
 		if (GameController.Instance.RandallIsRespawning && isRespawning == false)
 			isRespawning = true;
 		if (isRespawning == true && GameController.Instance.RandallIsRespawning == false)
 		{
 			isRespawning = false;
 			RestartAcidDrop ();
+			if (AutoAcidDrop)
+				StartDrop ();
 		}
 	}
 
@@ -137,8 +139,8 @@ public class AcidDrop : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Freezes the drop where it is. With the animation, it splashes and restarts after 0.25 s plus
-	/// one physics step; otherwise it restarts at once.
+	/// Freezes the drop where it is. With the animation, it splashes and, after 0.25 s plus one
+	/// physics step, an auto drop restarts and any other is hidden; otherwise it restarts at once.
 	/// </summary>
 	public	void	StopDrop	(bool withAnimation = true)
 	{
@@ -182,7 +184,8 @@ public class AcidDrop : MonoBehaviour {
 			acidCollider.gameObject.SetActive (false);
  			myDamage.SetActive (false);
 		}
-		RestartDrop ();
+		else
+			RestartDrop ();
 	}
 
 	/// <summary>

@@ -520,6 +520,31 @@ public class Level1Tests
         return hazard;
     }
 
+    /// <summary>An acid drop over x 10 (root "Acido", its falling body "Gota" with the splash, the trigger box and the damage) that waits 0.5 s, then 1 s between drops.</summary>
+    static AcidDrop Acid(Vector3 at, bool auto)
+    {
+        AcidDrop acid = null;
+        Engine.LoadObjects(() =>
+        {
+            GameObject root = Obj("Acido", at);
+            GameObject body = Obj("Gota", Vector3.zero, root);
+            Rigidbody rb = body.AddComponent<Rigidbody>();
+            rb.useGravity = false;
+            rb.constraints = RigidbodyConstraints.FreezeAll;
+            AcidDropAnimation splash = body.AddComponent<AcidDropAnimation>();
+            acid = root.AddComponent<AcidDrop>();
+            acid.AutoAcidDrop = auto;
+            splash.acidDrop = acid;
+            acid.acidDropAnimation = splash;
+            acid.acidCollider = Box(body, new Vector3(0.5f, 0.5f, 0.5f), true);
+            acid.acidDropRigidbody = rb;
+            acid.myDamage = Obj("Danio", Vector3.zero, body);
+            acid.initialDropTime = 0.5f;
+            acid.timeBetweenDrops = 1f;
+        });
+        return acid;
+    }
+
     [Fact]
     public void L9_SpikesTravelAlongTheRowAndAcidDrips()
     {
@@ -556,26 +581,8 @@ public class Level1Tests
 
         // Acid: waits, falls onto the floor, splashes and drips again.
         Box(Obj("Piso", new Vector3(10, -5.5f, 0)), new Vector3(4, 1, 4), false);
-        AcidDrop acid = null;
-        Transform drop = null;
-        Engine.LoadObjects(() =>
-        {
-            GameObject root = Obj("Acido", new Vector3(10, 0, 0));
-            GameObject body = Obj("Gota", Vector3.zero, root);
-            drop = body.transform;
-            Rigidbody rb = body.AddComponent<Rigidbody>();
-            rb.useGravity = false;
-            rb.constraints = RigidbodyConstraints.FreezeAll;
-            AcidDropAnimation splash = body.AddComponent<AcidDropAnimation>();
-            acid = root.AddComponent<AcidDrop>();
-            splash.acidDrop = acid;
-            acid.acidDropAnimation = splash;
-            acid.acidCollider = Box(body, new Vector3(0.5f, 0.5f, 0.5f), true);
-            acid.acidDropRigidbody = rb;
-            acid.myDamage = Obj("Danio", Vector3.zero, body);
-            acid.initialDropTime = 0.5f;
-            acid.timeBetweenDrops = 1f;
-        });
+        AcidDrop acid = Acid(new Vector3(10, 0, 0), true);
+        Transform drop = acid.acidCollider.transform;
         Engine.Step(20);
         Assert.Equal(0f, drop.localPosition.y, 3);
         Engine.Step(40);                        // falling
@@ -589,6 +596,51 @@ public class Level1Tests
         Engine.Step(5);
         acid.gameObject.SetActive(true);
         Engine.Step(100);
+        bool fell = false;
+        for (int i = 0; i < 150 && !fell; i++) { Engine.Step(); fell = drop.localPosition.y < -0.5f; }
+        Assert.True(fell);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void L9_AnAcidDropThatDoesNotStartByItselfFallsOncePerStart()
+    {
+        World();
+        Box(Obj("Piso", new Vector3(10, -5.5f, 0)), new Vector3(4, 1, 4), false);
+        AcidDrop acid = Acid(new Vector3(10, 0, 0), false);
+        Transform drop = acid.acidCollider.transform;
+        Engine.Step(60);                        // nothing started it
+        Assert.Equal(0f, drop.localPosition.y, 3);
+        for (int round = 0; round < 2; round++)
+        {
+            acid.StartDrop();                   // as a group of drops starts each one
+            Engine.Step(100);                   // fell, splashed and hidden where it landed
+            Assert.True(drop.localPosition.y < -4.5f);
+            Assert.False(acid.myDamage.activeInHierarchy);
+            Engine.Step(150);                   // and it does not drip again by itself
+            Assert.False(acid.myDamage.activeInHierarchy);
+            Assert.True(drop.localPosition.y < -4.5f);
+        }
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void L9_AcidDripsAgainAfterTheHeroRespawns()
+    {
+        AcidDrop acid = null;
+        randallCharacterController hero = Rig.Hero(0f, () =>
+        {
+            acid = Acid(new Vector3(20, 6, 0), true);
+            Box(Obj("danio", new Vector3(3, 1.5f, 0)), new Vector3(1, 3, 4), true).gameObject.AddComponent<KillAndRespawn>();
+        });
+        Transform drop = acid.acidCollider.transform;
+        for (int i = 0; i < 100 && !GameController.Instance.RandallWasKilledByEnvironment; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.True(GameController.Instance.RandallWasKilledByEnvironment);
+        Object.FindObjectOfType<RespawnAnimatorControl>().EndAnimation();
+        for (int i = 0; i < 600 && (GameController.Instance.randallController == hero || GameController.Instance.RandallIsRespawning); i++) Engine.Step();
+        Assert.False(GameController.Instance.RandallIsRespawning);
+        Engine.Step(2);
         bool fell = false;
         for (int i = 0; i < 150 && !fell; i++) { Engine.Step(); fell = drop.localPosition.y < -0.5f; }
         Assert.True(fell);
