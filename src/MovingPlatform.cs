@@ -85,7 +85,7 @@ public class MovingPlatform : MonoBehaviour {
 	
 	/// <summary>
 	/// Searches only the children of padre, not padre itself, for a BoxCollider to use as the
-	/// floor. piso stays null when no child has one.
+	/// floor. piso keeps its value when no child has one.
 	/// </summary>
 	void BusquedaPiso(Transform padre)
 	{
@@ -102,6 +102,8 @@ public class MovingPlatform : MonoBehaviour {
 	
 	
 	void Start () {
+		// The platform's own BoxCollider is the floor unless a child has one.
+		piso = GetComponent<BoxCollider>();
 		BusquedaPiso(transform);
 		currenttipoSwitchToRelease = tipoSwitchToRelease;
 		// Keeps the inspector value so EsperaReset can switch the platform back to it.
@@ -335,9 +337,9 @@ public class MovingPlatform : MonoBehaviour {
 		if(ReachedDelayTime)
 		{
 			dist = Vector3.Distance(transform.position,NextPoint.transform.position);
-			// A station counts once, when distance is exactly 0. Moving again clears
+			// A station counts once, on arriving as the check below tests it. Moving again clears
 			// _estacionVisitada for the next one.
-			if(dist == 0 && _estacionVisitada == false) {
+			if(dist < 0.09f && dist > -0.09f && t >= TravelTime && _estacionVisitada == false) {
 				_estacionVisitada = true;
 				_totalEstacionesVisitadas++;
 			}

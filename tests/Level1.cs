@@ -680,12 +680,49 @@ public class Level1Tests
         Assert.Equal(platform.transform.position.x + onBoard, Rig.Cc.transform.position.x, 1);
         Engine.Step(40);                        // at B, waiting
         Assert.Equal(52f + onBoard, Rig.Cc.transform.position.x, 1);
+        Assert.Equal(1, platform.TotalEstacionesVisitadas);
         Engine.Step(90);                        // back at A: he walks off onto the floor and is let go
         Assert.Equal(42f + onBoard, Rig.Cc.transform.position.x, 1);
+        Assert.Equal(2, platform.TotalEstacionesVisitadas);
         Rig.Hold(30, KeyCode.LeftArrow);
         Engine.Step(10);
         Assert.True(Rig.Cc.transform.position.x < 39f, "x=" + Rig.Cc.transform.position.x);
         Assert.Null(Rig.Cc.transform.parent.parent);
+        Assert.Null(Engine.LastException);
+    }
+
+    [Fact]
+    public void L11_AZeroTimeLegJumpsAPlatformWhoseFloorIsItsOwnBox()
+    {
+        World();
+        MovingPlatform platform = null;
+        BoxCollider floor = null;
+        Engine.LoadObjects(() =>
+        {
+            // A platform, its floor box on itself, that glides from A (x 0) to B (x 10) in 1 s and jumps straight back.
+            GameObject system = Obj("Sistema", Vector3.zero);
+            Station a = Obj("A", Vector3.zero, system).AddComponent<Station>();
+            Station b = Obj("B", new Vector3(10, 0, 0), system).AddComponent<Station>();
+            a.NextPoint = b.transform;
+            b.NextPoint = a.transform;
+            a.ActiveConnection = new PlatformConnectionObject(b.transform);
+            a.ActiveConnection.ConfigList.Add(new PlatformConnectionConfigData { Active = true, Traveltime = 1f, easeType = MovementPlatformEaseOptionsEnum.easeInOutQuad, WaitTime = 0.5f });
+            b.ActiveConnection = new PlatformConnectionObject(a.transform);
+            b.ActiveConnection.ConfigList.Add(new PlatformConnectionConfigData { Active = true, Traveltime = 0f, WaitTime = 0.5f });
+            GameObject plat = Obj("ParedPlataforma", Vector3.zero, system);
+            floor = Box(plat, new Vector3(4, 0.5f, 1), false);
+            platform = plat.AddComponent<MovingPlatform>();
+            platform.CurrentStation = a;
+        });
+        Engine.Step(60);                        // at B, waiting
+        Assert.Equal(10f, platform.transform.position.x, 1);
+        Assert.Equal(1, platform.TotalEstacionesVisitadas);
+        Engine.Step(26);                        // jumped back, its floor off for a moment
+        Assert.Equal(0f, platform.transform.position.x, 3);
+        Assert.False(floor.enabled);
+        Engine.Step(15);
+        Assert.True(floor.enabled);
+        Assert.Equal(2, platform.TotalEstacionesVisitadas);
         Assert.Null(Engine.LastException);
     }
 
