@@ -929,12 +929,12 @@ public class BehaviourSystemRecolector : BehaviourSystemBase
                 puedePatrullar = false;
                 if (myBodyController.direction == 1f)
                 {
-                    if (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno)
+                    if (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno)
                         puedePatrullar = true;
                 }
                 else if (myBodyController.direction == -1f)
                 {
-                    if (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno)
+                    if (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno)
                         puedePatrullar = true;
                 }
             }

@@ -180,6 +180,34 @@ public class Enemies1Tests
         return new ObjetoPerfilAtaque { PerfilAtaque = sensor, TriggerPosition = new Vector3(reach / 2f, 1.5f, 0f), TriggerScale = new Vector3(reach, 3f, 1f) };
     }
 
+    /// <summary>The wave's search profile and an area patrol 6 wide, with a ledge over the search window for the hero.</summary>
+    internal static void SearchAndPatrol(EnemyInWaveObject wave)
+    {
+        wave.PerfilPrefabBusqueda = SearchProfile();
+        PerfilPrefab_Patrullaje patrol = new GameObject("PerfilPatrulla").AddComponent<PerfilPrefab_Patrullaje>();
+        patrol.UsarSistemaDePatrullaje = true;
+        patrol.PatrullajePorArea = true;
+        patrol.AreaDePatrullaje = 6f;
+        patrol.AccionesMovimientoPatrullaje = new List<PerfilAccionMovimiento> { Perfil(InputAction.AxisMovement, 0.5f, ActionHeading.DireccionActual) };
+        wave.PerfilPrefabPatrullaje = patrol;
+        Rig.Box("Cornisa", new Vector3(0f, 5.5f, 0f), new Vector3(4f, 1f, 4f));
+    }
+
+    /// <summary>With the hero on the ledge (in the search window of an enemy at x 4 facing left, above its band) the
+    /// enemy neither searches nor patrols but idles; with him on the floor beyond the window it patrols.</summary>
+    internal static void IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(BehaviourSystemBase ai)
+    {
+        Rig.Cc.transform.position = new Vector3(0f, 6f, 0f);
+        Engine.Step(30);
+        Assert.True(Rig.Cc.transform.position.y > 5f);
+        Assert.False(ai.HaciendoBusqueda || ai.HaciendoPatrullaje);
+        Assert.True(ai.HaciendoIdle);
+        Rig.Cc.transform.position = new Vector3(-10f, 0f, 0f);
+        Engine.Step(30);
+        Assert.True(ai.HaciendoPatrullaje);
+        Assert.Null(Engine.LastException);
+    }
+
     [Fact]
     public void E4_HeroInRangeTriggersTheMeleeComboAndGetsHit()
     {

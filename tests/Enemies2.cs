@@ -417,6 +417,19 @@ public class Enemies2Tests
     }
 
     [Fact]
+    public void E18_RecolectorWaitsWhileTheHeroIsInItsSearchWindowButAboveItsBand()
+    {
+        // Its fight has not begun: its start delay is long.
+        EnemyControllerRecolector boss = Summon(0f, EnemyClass.EnemigoRecolector, () =>
+        {
+            EnemyControllerRecolector b = Recolector(4f);
+            b.GetComponent<recolectorExtendedController>().SecondsDelayInit = 10f;
+            return b;
+        }, () => new GameObject("EncuentroRecolector"), (b, wave) => Enemies1Tests.SearchAndPatrol(wave));
+        Enemies1Tests.IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(boss.BehaviourComponent);
+    }
+
+    [Fact]
     public void E19_WardenTeleportsToAPlatformSummonsHelpersAndComesBackWhenTheyDie()
     {
         WardenBehavior warden = null;
