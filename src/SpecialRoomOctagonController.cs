@@ -58,10 +58,10 @@ public class SpecialRoomOctagonController : Hazzard
 			autoRotate.Restart();
 			ResetRoom();
 			StopAllCoroutines();
+			hasStarted = false;
 			Start();
 
 			isRespawning = false;
-			hasStarted = false;
 		}
 	}
 

@@ -533,6 +533,60 @@ public class Level2Tests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void L21_OctagonRoomOnFromStartRunsOneSpinCycleAfterARespawn()
+    {
+        SpecialRoomOctagonController room = null;
+        List<Transform> damage = new List<Transform>();
+        Rig.Hero(0f, () =>
+        {
+            // The octagon, on from the start, with its seven lasers (off until their spin) that slide in in place.
+            GameObject go = new GameObject("Octagono");
+            room = go.AddComponent<SpecialRoomOctagonController>();
+            room.EncendidoEnStart = true;
+            room.timeBetweenRotations = 1f;
+            room.rotationTime = room.laserPrepTime = room.laserTime = 0.5f;
+            room.autoRotate = Host.Child(go, "Giro").AddComponent<AutoRotate>();
+            room.autoRotate.rotateFromStart = false;
+            room.lasers = new List<Rayo>();
+            for (int i = 0; i < 7; i++)
+            {
+                GameObject laser = Host.Child(room.autoRotate.gameObject, "Laser" + i);
+                laser.transform.position = new Vector3(20f + i, 20f, 0f);
+                Rayo rayo = laser.AddComponent<Rayo>();
+                rayo.enabledOnStart = false;
+                rayo.rayoGrafico = Host.Child(laser, "Grafico").transform;
+                rayo.rayoGraficoFin = Host.Child(laser, "Fin").transform;
+                rayo.rayoGraficoSalida = Host.Child(laser, "Salida").transform;
+                rayo.danio = Host.Child(laser, "danio").transform;
+                damage.Add(rayo.danio);
+                EnterExitScreen slide = laser.AddComponent<EnterExitScreen>();
+                slide.speed1 = 10f;
+                slide.positionsToCover = new[] { laser.transform };
+                room.lasers.Add(rayo);
+            }
+            // Its entry trigger at x 2; acid at x 6.
+            Box("EntradaOctagono", new Vector3(2f, 1f, 0f), new Vector3(1f, 4f, 1f), true).AddComponent<HazzardTrigger>().hazzardToCall = room;
+            Box("danio", new Vector3(6f, 0.5f, 0f), Vector3.one, true).AddComponent<KillAndRespawn>();
+        });
+        // Through the entry (the room already runs) into the acid; he respawns at x 0 and walks in again.
+        for (int i = 0; i < 200 && !GameController.Instance.RandallWasKilledByEnvironment; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
+        Input.SetKey(KeyCode.RightArrow, false);
+        randallCharacterController hero = GameController.Instance.randallController;
+        Object.FindObjectOfType<RespawnAnimatorControl>().EndAnimation();
+        for (int i = 0; i < 300 && (GameController.Instance.randallController == hero || GameController.Instance.RandallIsRespawning); i++) Engine.Step();
+        hero = GameController.Instance.randallController;
+        for (int i = 0; i < 100 && hero.transform.position.x < 2.5f; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); }
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.InRange(hero.transform.position.x, 2.5f, 5f);
+
+        // One cycle runs: after the first spin only the first laser fires.
+        for (int i = 0; i < 300 && !damage[0].gameObject.activeSelf; i++) Engine.Step();
+        Assert.True(damage[0].gameObject.activeSelf);
+        Assert.False(damage[1].gameObject.activeSelf);
+        Assert.Null(Engine.LastException);
+    }
+
     internal static TeletransportadorLocal NewDoor(string name, float x)
     {
         TeletransportadorLocal door = Box(name, new Vector3(x, 1, 0), new Vector3(2, 2, 1), true).AddComponent<TeletransportadorLocal>();
