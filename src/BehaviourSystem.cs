@@ -825,7 +825,7 @@ public class BehaviourSystem : BehaviourSystemBase{
         {
             // Patrol when search is off, or when Randall is outside the horizontal band that
             // search uses.
-            if (!UsarSistemaDeBusqueda || (myBodyController.direction==1 && (posXRandall > posXLimiteTrasero || posXRandall<posXLimiteExterno)) || (myBodyController.direction == -1 && (posXRandall < posXLimiteTrasero || posXRandall>posXLimiteExterno)))
+            if (!UsarSistemaDeBusqueda || (myBodyController.direction==1 && (posXRandall < posXLimiteTrasero || posXRandall>posXLimiteExterno)) || (myBodyController.direction == -1 && (posXRandall > posXLimiteTrasero || posXRandall<posXLimiteExterno)))
             {
                 if (ReturningFromReaction)
                 {

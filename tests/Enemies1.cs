@@ -209,6 +209,13 @@ public class Enemies1Tests
     }
 
     [Fact]
+    public void E3_EnemyIdlesWhileTheHeroIsInItsSearchWindowButAboveItsBand()
+    {
+        EnemyControllerBasico bot = Spawn(0f, 4f, AwarenessLevel.EnemyActive, (b, wave) => SearchAndPatrol(wave));
+        IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(bot.BehaviourComponent);
+    }
+
+    [Fact]
     public void E4_HeroInRangeTriggersTheMeleeComboAndGetsHit()
     {
         EnemyControllerBasico bot = Spawn(2.6f, 4f, AwarenessLevel.EnemyActive, (b, wave) => wave.ColeccionPerfiles.Add(JabSensor(b)));
