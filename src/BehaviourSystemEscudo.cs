@@ -647,8 +647,8 @@ public class BehaviourSystemEscudo : BehaviourSystemBase {
 			// Patrols when search is disabled or when the player is outside the horizontal search
 			// window.
 			if (UsarSistemaDeBusqueda == false ||
-			    (myBodyController.direction == 1 && (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno)) ||
-			    (myBodyController.direction == -1 && (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno))) {
+			    (myBodyController.direction == 1 && (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno)) ||
+			    (myBodyController.direction == -1 && (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno))) {
 				if (ReturningFromReaction) {
 					myBodyController.direction = (int) EncounterController.Instance.LookTowardsRandall(botController.body.transform);
 					InstanciaPlataforma = null;

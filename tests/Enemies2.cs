@@ -346,6 +346,17 @@ public class Enemies2Tests
         Assert.Null(Engine.LastException);
     }
 
+    [Fact]
+    public void E17_ShieldEnemyIdlesWhileTheHeroIsInItsSearchWindowButAboveItsBand()
+    {
+        EnemyControllerBasico bot = Summon(0f, EnemyClass.EnemigoChango_Escudo, () => Variant<BehaviourSystemEscudo>(4f, "Escudo", e =>
+        {
+            e.PerfilDirecciones = new List<DireccionXTiempo>();
+            e.SecondsBetweenBurstList = new float[0];
+        }), null, (b, wave) => Enemies1Tests.SearchAndPatrol(wave));
+        Enemies1Tests.IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(bot.BehaviourComponent);
+    }
+
     /// <summary>The Recolector boss as its prefab holds it: the plain enemy body (Rig) under the boss controllers, cannon and phases.</summary>
     static EnemyControllerRecolector Recolector(float x)
     {
