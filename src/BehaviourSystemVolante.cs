@@ -668,8 +668,8 @@ public class BehaviourSystemVolante : BehaviourSystemBase
                 // Patrol runs when search is off or Randall is outside the horizontal limits for
                 // the current facing. Randall's Y plays no part here.
                 if (UsarSistemaDeBusqueda == false || ((myBodyController.direction == 1) &&
-                    (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno) || (myBodyController.direction == -1) &&
-                    (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno)) == true)
+                    (posXRandall < posXLimiteTrasero || posXRandall > posXLimiteExterno) || (myBodyController.direction == -1) &&
+                    (posXRandall > posXLimiteTrasero || posXRandall < posXLimiteExterno)) == true)
                 {
                     
 

@@ -89,7 +89,7 @@ public class Enemies1Tests
         Assert.Null(Engine.LastException);
     }
 
-    static PerfilAccionMovimiento Perfil(InputAction action, float seconds, ActionHeading heading = ActionHeading.HaciaRandall)
+    internal static PerfilAccionMovimiento Perfil(InputAction action, float seconds, ActionHeading heading = ActionHeading.HaciaRandall)
     {
         return new PerfilAccionMovimiento
         {

@@ -357,6 +357,23 @@ public class Enemies2Tests
         Enemies1Tests.IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(bot.BehaviourComponent);
     }
 
+    [Fact]
+    public void E15_FlyingEnemyIdlesWhileTheHeroIsInItsSearchWindowButAboveItsBand()
+    {
+        EnemyControllerBasico bot = Summon(0f, EnemyClass.EnemigoVoladorCabecita, () => Variant<BehaviourSystemVolante>(4f, "Cabecita", v =>
+        {
+            v.PerfilDirecciones = new List<DireccionXTiempo>();
+            v.SecondsBetweenBurstList = new float[0];
+            v.AccionesIdle = new List<PerfilAccionMovimiento> { Enemies1Tests.Perfil(InputAction.BothAxisStop, 0.5f) };
+            movesVolador wings = v.GetComponentInChildren<randallCharacterController>().gameObject.AddComponent<movesVolador>();
+            wings.MaxSpeedX = wings.MaxSpeedY = wings.MaxSpeedControlledY = 8f;
+            wings.AccelerationNormal = wings.DecelerationNormal = wings.DecelerationRelease = 1f;
+            v.gameObject.AddComponent<GunCannon>();
+            v.gameObject.AddComponent<EnemigoVolador_Cannon>();
+        }), null, (b, wave) => Enemies1Tests.SearchAndPatrol(wave));
+        Enemies1Tests.IdlesUnderTheLedgeAndPatrolsBeyondTheWindow(bot.BehaviourComponent);
+    }
+
     /// <summary>The Recolector boss as its prefab holds it: the plain enemy body (Rig) under the boss controllers, cannon and phases.</summary>
     static EnemyControllerRecolector Recolector(float x)
     {
