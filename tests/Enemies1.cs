@@ -101,15 +101,7 @@ public class Enemies1Tests
     [Fact]
     public void E2_ActiveEnemyPatrolsItsAreaBackAndForth()
     {
-        EnemyControllerBasico bot = Spawn(-30f, 4f, AwarenessLevel.EnemyActive, (b, wave) =>
-        {
-            PerfilPrefab_Patrullaje patrol = new GameObject("PerfilPatrulla").AddComponent<PerfilPrefab_Patrullaje>();
-            patrol.UsarSistemaDePatrullaje = true;
-            patrol.PatrullajePorArea = true;
-            patrol.AreaDePatrullaje = 6f;
-            patrol.AccionesMovimientoPatrullaje = new List<PerfilAccionMovimiento> { Perfil(InputAction.AxisMovement, 0.5f, ActionHeading.DireccionActual) };
-            wave.PerfilPrefabPatrullaje = patrol;
-        });
+        EnemyControllerBasico bot = Spawn(-30f, 4f, AwarenessLevel.EnemyActive, (b, wave) => AreaPatrol(wave));
         // The span is 6 wide and centred on the spawn point (the floor is narrower than it, as its scale says).
         float min = 4f, max = 4f;
         for (int i = 0; i < 400 && max < 6.5f; i++)
@@ -180,16 +172,22 @@ public class Enemies1Tests
         return new ObjetoPerfilAtaque { PerfilAtaque = sensor, TriggerPosition = new Vector3(reach / 2f, 1.5f, 0f), TriggerScale = new Vector3(reach, 3f, 1f) };
     }
 
-    /// <summary>The wave's search profile and an area patrol 6 wide, with a ledge over the search window for the hero.</summary>
-    internal static void SearchAndPatrol(EnemyInWaveObject wave)
+    /// <summary>The wave's patrol profile: an area patrol 6 wide, walking on in half-second steps.</summary>
+    static void AreaPatrol(EnemyInWaveObject wave)
     {
-        wave.PerfilPrefabBusqueda = SearchProfile();
         PerfilPrefab_Patrullaje patrol = new GameObject("PerfilPatrulla").AddComponent<PerfilPrefab_Patrullaje>();
         patrol.UsarSistemaDePatrullaje = true;
         patrol.PatrullajePorArea = true;
         patrol.AreaDePatrullaje = 6f;
         patrol.AccionesMovimientoPatrullaje = new List<PerfilAccionMovimiento> { Perfil(InputAction.AxisMovement, 0.5f, ActionHeading.DireccionActual) };
         wave.PerfilPrefabPatrullaje = patrol;
+    }
+
+    /// <summary>The wave's search profile and an area patrol 6 wide, with a ledge over the search window for the hero.</summary>
+    internal static void SearchAndPatrol(EnemyInWaveObject wave)
+    {
+        wave.PerfilPrefabBusqueda = SearchProfile();
+        AreaPatrol(wave);
         Rig.Box("Cornisa", new Vector3(0f, 5.5f, 0f), new Vector3(4f, 1f, 4f));
     }
 
